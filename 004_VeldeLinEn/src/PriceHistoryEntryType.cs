@@ -1,0 +1,11 @@
+namespace VeldeLin.En
+{
+    /// <summary>
+    /// Manual is zero, so an unset entry type defaults to Manual.
+    /// </summary>
+    public enum PriceHistoryEntryType
+    {
+        Manual, 
+        System
+    }
+}

@@ -1,0 +1,33 @@
+namespace VeldeLin.En.AppServiceContract
+{
+    /// <summary>
+    /// Null booleans leave that filter unset, unlike false, which is a real value.
+    /// </summary>
+    public class ProductGroupCriteria01
+    {
+        public string Code { get; set; }
+
+        public string ParentProductGroupCode { get; set; }
+
+        public bool? IsRootNode { get; set; }
+
+        public bool? IsActive { get; set; }
+    }
+
+
+    /// <summary>
+    /// This type is declared here, yet no operation in IProductGroupService takes it as its
+    /// criteria.
+    /// </summary>
+    public class ProductGroupCriteria02
+    {
+        public string ProductCode { get; set; }
+
+        public string ProductGroupCode { get; set; }
+
+        public string ParentProductGroupCode { get; set; }
+
+        public bool? IsRootNode { get; set; }
+    }
+
+}

@@ -1,0 +1,359 @@
+using System;
+using System.Reflection;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Prism;
+using Prism.Ioc;
+using Prism.Navigation;
+using Prism.Unity;
+using NorroTo.App.Views;
+using Unity;
+using System.Linq;
+using NorroTo.Core.SmartClient.Libs;
+using NorroTo.Core.AppServiceContract;
+using Unity.Lifetime;
+using NorroTo.Core.SmartClient.ViewModels;
+using NorroTo.Core.SmartClient.Xf.Views;
+using NorroTo.Core.SmartClient.Service;
+using NorroTo.Core.SmartClient.Xf.Libs;
+using Prism.Events;
+using NorroTo.Core.SmartClient.Event;
+using System.Threading.Tasks;
+using System.Collections.Generic;
+
+namespace NorroTo.App
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class App : PrismApplication
+    {
+        Settings settings;
+        NorroTo.Core.SmartClient.Services.IPlaySoundEffect playSoundEffect;
+        NorroTo.Core.SmartClient.Services.IPlayBackgroundMusic playBackgroundMusic;
+        IUnityContainer container;
+        public EventHandler OnStartPinTimer;
+        public EventHandler OnStopPinTimer;
+        public static int _ScreenHeight { get; set; }
+        public static int _ScreenWidth { get; set; }
+
+        public static bool isSettingPage { get; set; }
+        public static bool isMessageCenterPage { get; set; }
+
+
+        public App(IPlatformInitializer initializer = null) : base(initializer) { }
+
+        protected override void OnInitialized()
+        {
+            InitializeComponent();
+            InitialConfigurations();
+            NavigationPage.SetHasNavigationBar(this, false);
+        }
+        public void GoFirstPage()
+        {
+            this.NavigationService.NavigateAsync("/Login");
+        }
+        protected override void OnSleep()
+        {
+            if (Application.Current.MainPage.GetType() == typeof(MainPage))
+            {
+                var mainPage = Application.Current.MainPage as MainPage;
+
+                if (mainPage.Detail.GetType() == typeof(NavigationPage))
+                {
+                    var detailPage = mainPage.Detail as NavigationPage;
+                    if (typeof(DefaultPage).GetTypeInfo().IsAssignableFrom(detailPage.CurrentPage.GetType().GetTypeInfo()))
+                    {
+                        var defaultPage = detailPage.CurrentPage as DefaultPage;
+                        if (typeof(ViewModelBase).GetTypeInfo().IsAssignableFrom(defaultPage.BindingContext.GetType().GetTypeInfo()))
+                        {
+                            var curentViewModel = defaultPage.BindingContext as ViewModelBase;
+                            curentViewModel.StopBackgroundMusic();
+                        }
+                    }
+                }
+
+            }
+            else if (typeof(ContentPage).GetTypeInfo().IsAssignableFrom(Application.Current.MainPage.GetType().GetTypeInfo()))
+            {
+                var mainPage = Application.Current.MainPage as ContentPage;
+
+                if (typeof(ViewModelBase).GetTypeInfo().IsAssignableFrom(mainPage.BindingContext.GetType().GetTypeInfo()))
+                {
+                    var curentViewModel = mainPage.BindingContext as ViewModelBase;
+                    curentViewModel.StopBackgroundMusic();
+                }
+            }
+            base.OnSleep();
+        }
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+            if (Application.Current.MainPage.GetType() == typeof(MainPage))
+            {
+                var mainPage = Application.Current.MainPage as MainPage;
+
+                if (mainPage.Detail.GetType() == typeof(NavigationPage))
+                {
+                    var detailPage = mainPage.Detail as NavigationPage;
+                    if (typeof(DefaultPage).GetTypeInfo().IsAssignableFrom(detailPage.CurrentPage.GetType().GetTypeInfo()))
+                    {
+                        var defaultPage = detailPage.CurrentPage as DefaultPage;
+                        if (typeof(ViewModelBase).GetTypeInfo().IsAssignableFrom(defaultPage.BindingContext.GetType().GetTypeInfo()))
+                        {
+                            var curentViewModel = defaultPage.BindingContext as ViewModelBase;
+                            curentViewModel.ResumeBackgroundMusic();
+                        }
+                    }
+                }
+            }
+            else if (typeof(ContentPage).GetTypeInfo().IsAssignableFrom(Application.Current.MainPage.GetType().GetTypeInfo()))
+            {
+                var mainPage = Application.Current.MainPage as ContentPage;
+
+                if (typeof(ViewModelBase).GetTypeInfo().IsAssignableFrom(mainPage.BindingContext.GetType().GetTypeInfo()))
+                {
+                    var curentViewModel = mainPage.BindingContext as ViewModelBase;
+                    curentViewModel.ResumeBackgroundMusic();
+                }
+            }
+        }
+
+        public void ResumeMusic()
+        {
+            if (Application.Current.MainPage.GetType() == typeof(MainPage))
+            {
+                var mainPage = Application.Current.MainPage as MainPage;
+
+                if (mainPage.Detail.GetType() == typeof(NavigationPage))
+                {
+                    var detailPage = mainPage.Detail as NavigationPage;
+                    if (typeof(DefaultPage).GetTypeInfo().IsAssignableFrom(detailPage.CurrentPage.GetType().GetTypeInfo()))
+                    {
+                        var defaultPage = detailPage.CurrentPage as DefaultPage;
+                        if (typeof(ViewModelBase).GetTypeInfo().IsAssignableFrom(defaultPage.BindingContext.GetType().GetTypeInfo()))
+                        {
+                            var curentViewModel = defaultPage.BindingContext as ViewModelBase;
+                            curentViewModel.ResumeBackgroundMusic();
+                        }
+                    }
+                }
+            }
+            else if (typeof(ContentPage).GetTypeInfo().IsAssignableFrom(Application.Current.MainPage.GetType().GetTypeInfo()))
+            {
+                var mainPage = Application.Current.MainPage as ContentPage;
+
+                if (typeof(ViewModelBase).GetTypeInfo().IsAssignableFrom(mainPage.BindingContext.GetType().GetTypeInfo()))
+                {
+                    var curentViewModel = mainPage.BindingContext as ViewModelBase;
+                    curentViewModel.ResumeBackgroundMusic();
+                }
+            }
+        }
+        public void OnMenuPressed(object sender, EventArgs e)
+        {
+            if (Application.Current.MainPage.GetType() == typeof(MainPage))
+            {
+                var mainPage = Application.Current.MainPage as MainPage;
+                mainPage.IsPresented = true;
+
+            }
+        }
+
+        public void MessageReceive(string type)
+        {
+            NavigationParameters navPara = new NavigationParameters();
+            navPara.Add("notification", true);
+            navPara.Add("messageType", type);
+            this.NavigationService.NavigateAsync("/Login", navPara);
+        }
+
+        public void GotoMessageCenterFormNav()
+        {
+            OnMessageAlertPressed(null, EventArgs.Empty);
+        }
+        public void UpdateVM()
+        {
+            if (Application.Current != null && Application.Current.MainPage != null && Application.Current.MainPage.GetType() == typeof(MainPage))
+            {
+                var mainPage = Application.Current.MainPage as MainPage;
+                if (mainPage.Detail != null && mainPage.Detail.GetType() == typeof(NavigationPage))
+                {
+                    var detailPage = mainPage.Detail as NavigationPage;
+
+                    if (typeof(DefaultPage).GetTypeInfo().IsAssignableFrom(detailPage.CurrentPage.GetType().GetTypeInfo()))
+                    {
+                        var defaultPage = detailPage.CurrentPage as DefaultPage;
+
+                        if (typeof(ViewModelBase).GetTypeInfo().IsAssignableFrom(defaultPage.BindingContext.GetType().GetTypeInfo()))
+                        {
+                            var curentViewModel = defaultPage.BindingContext as ViewModelBase;
+                            if (curentViewModel != null)
+                            {
+                                curentViewModel.UpdateTotalCoins();
+                                curentViewModel.GetCount();
+                            }
+
+
+                        }
+
+                    }
+                }
+            }
+
+        }
+
+        public async void OnMessageAlertPressed(object sender, EventArgs e)
+        {
+            if (!isMessageCenterPage)
+            {
+                isMessageCenterPage = true;
+                if (Application.Current != null && Application.Current.MainPage != null && Application.Current.MainPage.GetType() == typeof(MainPage))
+                {
+                    var mainPage = Application.Current.MainPage as MainPage;
+
+                    if (mainPage.Detail.GetType() == typeof(NavigationPage))
+                    {
+                        var detailPage = mainPage.Detail as NavigationPage;
+                        if (typeof(DefaultPage).GetTypeInfo().IsAssignableFrom(detailPage.CurrentPage.GetType().GetTypeInfo()))
+                        {
+                            var defaultPage = detailPage.CurrentPage as DefaultPage;
+                            if (typeof(ViewModelBase).GetTypeInfo().IsAssignableFrom(defaultPage.BindingContext.GetType().GetTypeInfo()))
+                            {
+                                var curentViewModel = defaultPage.BindingContext as ViewModelBase;
+
+                                if (detailPage.CurrentPage.GetType() != typeof(MessageCenterPage) && isMessageCenterPage)
+                                {
+                                    curentViewModel.Navigate("MessageCenter");
+                                    await Task.Delay(500);
+
+
+                                }
+
+
+                                curentViewModel = null;
+                            }
+                            defaultPage = null;
+                        }
+                        detailPage = null;
+                    }
+                    mainPage = null;
+                }
+                isMessageCenterPage = false;
+
+            }
+        }
+
+        public async void OnSettingsPressed(object sender, EventArgs e)
+        {
+            if (!isSettingPage)
+            {
+                isSettingPage = true;
+                if (Application.Current != null && Application.Current.MainPage != null && Application.Current.MainPage.GetType() == typeof(MainPage))
+                {
+                    var mainPage = Application.Current.MainPage as MainPage;
+
+                    if (mainPage.Detail.GetType() == typeof(NavigationPage))
+                    {
+                        var detailPage = mainPage.Detail as NavigationPage;
+                        if (typeof(DefaultPage).GetTypeInfo().IsAssignableFrom(detailPage.CurrentPage.GetType().GetTypeInfo()))
+                        {
+                            var defaultPage = detailPage.CurrentPage as DefaultPage;
+                            if (typeof(ViewModelBase).GetTypeInfo().IsAssignableFrom(defaultPage.BindingContext.GetType().GetTypeInfo()))
+                            {
+                                var curentViewModel = defaultPage.BindingContext as ViewModelBase;
+
+                                if (detailPage.CurrentPage.GetType() != typeof(SettingPage) && isSettingPage)
+                                {
+                                    curentViewModel.Navigate("Setting");
+                                    await Task.Delay(500);
+
+
+                                }
+
+
+                                curentViewModel = null;
+                            }
+                            defaultPage = null;
+                        }
+                        detailPage = null;
+                    }
+                    mainPage = null;
+                }
+                isSettingPage = false;
+
+            }
+        }
+
+        public void displayPinPopup(object sender)
+        {
+            var _eventAggregator = this.Container.Resolve<IEventAggregator>();
+            _eventAggregator.GetEvent<InActiveEvent>().Publish(true);
+            DependencyService.Get<ISecurityPinService>().StopTimer();
+        }
+        void InitialConfigurations()
+        {
+            var config = container.Resolve<ISgConfigurationService>();
+
+            IList<SgConfigurationData> items;
+
+            items = config.GetAllConfiguration();
+
+            foreach (var item in items.Where(t => t.ConfigurationItemValue != null && t.ConfigurationItemCode != "BaseUrl"))
+            {
+                 container.RegisterInstance(typeof(string), item.ConfigurationItemCode, item.ConfigurationItemValue, new ContainerControlledLifetimeManager());
+
+            }
+            var mutiplier = Container.Resolve<string>("BetMultiplier");
+            var max = Container.Resolve<string>("MaximumBet");
+            var min = Container.Resolve<string>("MinimumBet");
+
+
+            double muti;
+            long maxBet;
+            long minBet;
+
+            double.TryParse(mutiplier, out muti);
+            long.TryParse(max, out maxBet);
+            long.TryParse(min, out minBet);
+
+            BetCalulator betCalulator = new BetCalulator(muti, minBet, maxBet);
+
+            container.RegisterInstance(typeof(BetCalulator), "BetCalulator", betCalulator, new ContainerControlledLifetimeManager());
+        }
+
+        protected override void OnAppLinkRequestReceived(Uri uri)
+        {
+            string unescaped = Uri.UnescapeDataString(uri.ToString());
+
+            base.OnAppLinkRequestReceived(uri);
+
+            if (!string.IsNullOrEmpty(unescaped))
+            {
+                var match = System.Text.RegularExpressions.Regex.Match(unescaped, @"(P?page=)([^&]+)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                if (match.Success)
+                {
+                    var page = match.Groups[2].Value;
+                    System.Console.WriteLine(page);
+                    var login = container.Resolve<IAuthenicationService>();
+                    if (login.Login())
+                    {
+                        this.NavigationService.NavigateAsync(page);
+                    }
+                    else
+                    {
+                        this.GoFirstPage();
+                    }
+
+                }
+            }
+        }
+
+
+
+        public static int TimeToLogScreen = 120000;
+
+
+    }
+
+
+}

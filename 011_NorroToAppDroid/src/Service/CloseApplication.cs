@@ -1,0 +1,14 @@
+using Android.App;
+using Android.OS;
+using NorroTo.Core.SmartClient.Service;
+
+namespace NorroTo.App.Droid.Service
+{
+    public class CloseApplication : ICloseApplication
+    {
+        public void Close()
+        {
+            Process.KillProcess(Process.MyPid());
+        }
+    }
+}

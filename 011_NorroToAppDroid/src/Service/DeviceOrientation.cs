@@ -1,0 +1,20 @@
+using Android.App;
+using Android.Content;
+using Android.Runtime;
+using Android.Views;
+using NorroTo.Core.SmartClient.Xf.Services;
+
+namespace NorroTo.App.Droid.Service
+{
+	public class DeviceOrientation : IDeviceOrientation
+	{
+		public DeviceOrientations GetOrientation()
+		{
+			var windowManager = Application.Context.GetSystemService(Context.WindowService).JavaCast<IWindowManager>();
+			var rotation = windowManager.DefaultDisplay.Rotation;
+			var isLandspace = rotation == SurfaceOrientation.Rotation90 || rotation == SurfaceOrientation.Rotation270;
+
+            return isLandspace ? DeviceOrientations.Landscape : DeviceOrientations.Portrait;
+		}
+	}
+}

@@ -1,0 +1,22 @@
+using System.Globalization;
+using System.Threading;
+using NorroTo.Core.SmartClient.Service;
+
+namespace NorroTo.App.Droid.Service
+{
+    public class LanguageService : ILanguageService
+    {
+        public CultureInfo GetCulture()
+		{
+            return Thread.CurrentThread.CurrentCulture;
+		}
+
+        public void SetCulture(CultureInfo ci)
+		{
+            CultureInfo.DefaultThreadCurrentCulture = ci;
+            CultureInfo.CurrentUICulture = ci;
+            Thread.CurrentThread.CurrentCulture = ci;
+            Thread.CurrentThread.CurrentUICulture = ci;
+        }
+	}
+}

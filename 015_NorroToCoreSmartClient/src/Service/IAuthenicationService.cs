@@ -1,0 +1,10 @@
+namespace NorroTo.Core.SmartClient.Service
+{
+	/// <summary>
+	/// Contract for the platform login; returns whether login succeeded.
+	/// </summary>
+	public interface IAuthenicationService
+	{
+		bool Login();
+	}
+}

@@ -1,0 +1,67 @@
+using System;
+using System.Threading.Tasks;
+using NorroTo.Core.SmartClient.Xf.Libs;
+using NorroTo.Core.SmartClient.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace NorroTo.Core.SmartClient.Xf.Views
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class MyCartPage : DefaultPage
+	{
+		public MyCartPage()
+		{
+			InitializeComponent();
+		}
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // A null or non-cart binding context gives null here, so no handlers are attached.
+            var viw = this.BindingContext as MyCartViewModel;
+
+            if (viw != null)
+            {
+                viw.TransitionOut += Vm_TransitionOut;
+                viw.TransitionIn += Vm_TransitionIn;
+            }
+        }
+
+        protected override void OnDisappearing()
+        {
+            // Detaching from the current view model stops its transition events reaching this page
+            // while hidden.
+            var viw = this.BindingContext as MyCartViewModel;
+
+            if (viw != null)
+            {
+                viw.TransitionOut -= Vm_TransitionOut;
+                viw.TransitionIn -= Vm_TransitionIn;
+            }
+
+            base.OnDisappearing();
+        }
+
+        public async Task Vm_TransitionOut(object sender, EventArgs e) { }
+
+        public async Task Vm_TransitionIn(object sender, EventArgs e) { }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            var viw = this.BindingContext as MyCartViewModel;
+
+            if (viw != null)
+            {
+                // Removing before adding leaves one subscription per event, and removing a handler
+                // that was never added does nothing.
+                viw.TransitionOut -= Vm_TransitionOut;
+                viw.TransitionOut += Vm_TransitionOut;
+
+                viw.TransitionIn -= Vm_TransitionIn;
+                viw.TransitionIn += Vm_TransitionIn;
+            }
+        }
+    }
+}
