@@ -3,10 +3,12 @@ using VeldeLin.So;
 namespace VeldeLin.SoTr
 {
     /// <summary>
-    /// Adds no members; exists so delivery code has its own order-line type.
+    /// An order line with the delivery price of one unit.
     /// </summary>
     public class SaleOrderItemDeliveryData : SaleOrderItemData
     {
+        public decimal DeliveryPrice { get; set; }
+
         public SaleOrderItemDeliveryData()
         {
         }

@@ -1,5 +1,4 @@
 using Alrato.Core.Data;
-using Alrato.Core.Validations;
 
 namespace Alrato.Core
 {

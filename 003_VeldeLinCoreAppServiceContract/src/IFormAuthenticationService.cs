@@ -1,5 +1,4 @@
 using System.ServiceModel;
-using Alrato.Core.Validation.Binding;
 
 namespace VeldeLin.Core.AppServiceContract
 {

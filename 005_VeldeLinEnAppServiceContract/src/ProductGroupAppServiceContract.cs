@@ -15,19 +15,4 @@ namespace VeldeLin.En.AppServiceContract
     }
 
 
-    /// <summary>
-    /// This type is declared here, yet no operation in IProductGroupService takes it as its
-    /// criteria.
-    /// </summary>
-    public class ProductGroupCriteria02
-    {
-        public string ProductCode { get; set; }
-
-        public string ProductGroupCode { get; set; }
-
-        public string ParentProductGroupCode { get; set; }
-
-        public bool? IsRootNode { get; set; }
-    }
-
 }

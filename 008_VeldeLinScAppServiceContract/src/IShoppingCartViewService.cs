@@ -25,7 +25,7 @@ namespace VeldeLin.Sc.AppServiceContract
 		[System.ServiceModel.FaultContract(typeof(Microsoft.Practices.EnterpriseLibrary.Validation.ValidationResults))]
 		[System.ServiceModel.FaultContract(typeof(Alrato.Core.DataValidationException))]
 		[System.ServiceModel.FaultContract(typeof(Alrato.Core.UserNotLoginException))]
-		System.Collections.Generic.IList<VeldeLin.Sc.AppServiceContract.ShoppingCartViewData> Find(VeldeLin.Sc.AppServiceContract.ShoppingCartViewCriteria searchCriteria, Alrato.Core.Data.SortingCriteria sortingCriteria, Alrato.Core.Data.PagingCriteria pagingCriteria);
+		System.Collections.Generic.IList<VeldeLin.Sc.AppServiceContract.ShoppingCartViewData> Find(VeldeLin.Sc.ShoppingCartViewCriteria searchCriteria, Alrato.Core.Data.SortingCriteria sortingCriteria, Alrato.Core.Data.PagingCriteria pagingCriteria);
 
 		/// <summary>
 		/// Takes only searchCriteria, with no sorting or paging, so the total covers every match.
@@ -36,6 +36,6 @@ namespace VeldeLin.Sc.AppServiceContract
 		[System.ServiceModel.FaultContract(typeof(Microsoft.Practices.EnterpriseLibrary.Validation.ValidationResults))]
 		[System.ServiceModel.FaultContract(typeof(Alrato.Core.DataValidationException))]
 		[System.ServiceModel.FaultContract(typeof(Alrato.Core.UserNotLoginException))]
-		int Count(VeldeLin.Sc.AppServiceContract.ShoppingCartViewCriteria searchCriteria);
+		int Count(VeldeLin.Sc.ShoppingCartViewCriteria searchCriteria);
 	}
 }

@@ -27,7 +27,7 @@ namespace VeldeLin.So
         public DateTime? SaleDate { get; set; }
 
         [LanguageDisplayAttribute(Key = "STATUS", Header = "STATUS")]
-        public Erp.So.SaleOrderStatus SaleOrderStatus { get; set; }
+        public VeldeLin.So.SaleOrderStatus SaleOrderStatus { get; set; }
 
         public Guid? AppliedTaxId { get; set; }
 
@@ -175,7 +175,7 @@ namespace VeldeLin.So
             CalculateMode = Fi.CalculateMode.Normal;
             SaleOrderItems = new List<T>();
             Coupons = new List<SoCouponData>();
-            SoTotalAppliedTaxItemData = new List<Erp.En.AppliedTaxItemData>();
+            SoTotalAppliedTaxItemData = new List<VeldeLin.En.AppliedTaxItemData>();
         }
 
         public CalculateMode CalculateMode { get; set; }

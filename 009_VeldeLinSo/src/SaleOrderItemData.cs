@@ -70,23 +70,23 @@ namespace VeldeLin.So
         /// Starts as an empty list from the constructor, so callers can add tax items without a
         /// null check.
         /// </summary>
-        public List<Erp.En.AppliedTaxItemData> SO006_3DataList { get; set; }
+        public List<VeldeLin.En.AppliedTaxItemData> SO006_3DataList { get; set; }
 
-        public Erp.En.ProductData01 SelectedProduct { get; set; }
-        public Erp.En.UnitData01 SelectedUnit {get;set;} 
+        public VeldeLin.En.ProductData01 SelectedProduct { get; set; }
+        public VeldeLin.En.UnitData01 SelectedUnit {get;set;} 
         public decimal TotalTax { get; set; }
         public long? BrandId { get; set; }
         public Guid? TaxSetId { get; set; }
         public String PictureUrl { get; set; }
-        public List<Erp.En.ProductParameterValueData> ProductParameterValues { get; set; }
+        public List<VeldeLin.En.ProductParameterValueData> ProductParameterValues { get; set; }
 
         /// <summary>
         /// Both lists start empty so a new item never exposes null collections.
         /// </summary>
         public SaleOrderItemData()
         {
-            SO006_3DataList = new List<Erp.En.AppliedTaxItemData>();
-            ProductParameterValues = new List<Erp.En.ProductParameterValueData>();
+            SO006_3DataList = new List<VeldeLin.En.AppliedTaxItemData>();
+            ProductParameterValues = new List<VeldeLin.En.ProductParameterValueData>();
         }
     }
 }

@@ -1,0 +1,12 @@
+namespace VeldeLin.Tr
+{
+    public enum DeliveryItemStatus
+    {
+        Completed
+    }
+
+    public enum DeliveryRoundType
+    {
+        Confirmed
+    }
+}
