@@ -10,6 +10,10 @@ namespace VeldeLin.Sc
         /// ShippingType defaults to EMS.
         /// </summary>
         EMS = 0,
-        KERRY = 1
+        KERRY = 1,
+        /// <summary>
+        /// A carrier whose tracking page takes the tracking number appended to its URL.
+        /// </summary>
+        ByTrackingNumber = 2
     }
 }

@@ -20,6 +20,16 @@ using Prism.Events;
 using NorroTo.Core.SmartClient.Event;
 using System.Threading.Tasks;
 using System.Collections.Generic;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+using Fs.SmartClient.Client;
+using NorroTo.Core.ServiceClient;
+using NorroTo.Core.SmartClient.Xf.Popup;
+using NorroTo.Lf.AppServiceContract;
+using NorroTo.Lf.ServiceClient;
+using VeldeLin.Core.AppServiceContract;
+using VeldeLin.En.AppServiceContract;
+using VeldeLin.Sc.AppServiceContract;
 
 namespace NorroTo.App
 {
@@ -40,6 +50,47 @@ namespace NorroTo.App
 
 
         public App(IPlatformInitializer initializer = null) : base(initializer) { }
+
+        /// <summary>
+        /// The server's address comes from the NORROTO_BASE_URL setting of the environment.
+        /// </summary>
+        protected override void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            container = containerRegistry.GetContainer();
+            var quotas = new System.Xml.XmlDictionaryReaderQuotas { MaxStringContentLength = int.MaxValue, MaxArrayLength = int.MaxValue };
+            container.RegisterInstance(typeof(string), "BaseUrl", Environment.GetEnvironmentVariable("NORROTO_BASE_URL"));
+            container.RegisterInstance(typeof(System.ServiceModel.Channels.Binding), "BaseBinding", new BasicHttpBinding { MaxReceivedMessageSize = 64 * 1024 * 1024, ReaderQuotas = quotas });
+            container.RegisterSingleton<MessageHeaderInserterBehavior>();
+            container.RegisterInstance(typeof(Settings), "Settings", DependencyService.Get<IManageSettingService>().Read());
+            container.RegisterInstance(typeof(int), "ScreenWidth", _ScreenWidth);
+            container.RegisterInstance(typeof(int), "ScreenHeight", _ScreenHeight);
+            container.RegisterInstance(typeof(bool), "IsEnablePin", false);
+            container.RegisterType<IAuthenicationService, AuthenicationService>();
+
+            container.RegisterType<ISgConfigurationService, SgConfigurationServiceClient>();
+            container.RegisterType<IFormAuthenticationService, FormAuthenticationServiceClient>();
+            container.RegisterType<IFacebookAuthenticationService, FacebookAuthenticationServiceClient>();
+            container.RegisterType<IUserProfileService, UserProfileServiceClient>();
+            container.RegisterType<IPromotionMessageService, PromotionMessageServiceClient>();
+            container.RegisterType<IMessageCenterService, MessageCenterServiceClient>();
+            container.RegisterType<IProductGroupService, ProductGroupServiceClient>();
+            container.RegisterType<IShoppingCartViewService, ShoppingCartViewServiceClient>();
+            container.RegisterType<IShoppingCartService, ShoppingCartServiceClient>();
+            container.RegisterType<IBusinessEntityAddressService, BusinessEntityAddressServiceClient>();
+            container.RegisterType<IScTransactionService, ScTransactionServiceClient>();
+            container.RegisterType<IDepositService, DepositServiceClient>();
+            container.RegisterType<IBankService, BankServiceClient>();
+            container.RegisterType<ICampaignService, CampaignServiceClient>();
+            container.RegisterType<IPlayService, PlayServiceClient>();
+            container.RegisterType<IPlayStatisticsService, PlayStatisticsServiceClient>();
+
+            containerRegistry.RegisterForNavigation<MainPage>("Main");
+            containerRegistry.RegisterForNavigation<NavigationPage>("Navigation");
+            containerRegistry.RegisterForNavigation<LoginPage, LoginViewModel>("Login");
+            containerRegistry.RegisterForNavigation<GameSelectPage, GameSelectViewModel>("GameSelect");
+            containerRegistry.RegisterForNavigation<SecuritySelectPage, SecuritySelectViewModel>("SecuritySelect");
+            containerRegistry.RegisterForNavigation<SgAlertPopup, SgAlertPopupViewModel>("SgAlertPopup");
+        }
 
         protected override void OnInitialized()
         {

@@ -8,6 +8,7 @@ using FFImageLoading.Forms.Droid;
 using Prism;
 using Prism.Ioc;
 using XLabs.Ioc;
+using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms.Platform.Android.AppLinks;
 using ME.Leolin.Shortcutbadger;
 
@@ -253,7 +254,7 @@ namespace NorroTo.App.Droid
         }
         // This sends a synchronous SMTP mail on port 587 with SSL. Any failure is only written to
         // the console.
-        private void SendErrorMail(string text)
+        internal void SendErrorMail(string text)
         {
             var fromAddress = "error-reporter@mail.example";
             var fromPassword = "<SMTP_PASSWORD>";

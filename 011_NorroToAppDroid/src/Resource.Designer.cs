@@ -5,7 +5,101 @@ namespace NorroTo.App.Droid {
     
     /// <summary>Resource designer</summary>
     public partial class Resource {
+        // Ids as aapt gives them for Resources/ (Properties/AndroidManifest.xml).
+        public partial class Color {
+            public const int ic_launcher = 2131034112;
+        }
+
+        public partial class Drawable {
+            public const int AppIcon = 2130837504;
+        }
+
+        public partial class Layout {
+            public const int Tabbar = 2130903040;
+            public const int Toolbar = 2130903041;
+        }
+
+        public partial class Raw {
+            public const int chalaland = 2130968576;
+            public const int correct = 2130968577;
+            public const int FunEnding = 2130968578;
+            public const int incorrect = 2130968579;
+        }
+
         public partial class Styleable {
+            public static int[] ActionBar;
+            public static int[] ActionBarLayout;
+            public static int[] ActionMenuItemView;
+            public static int[] ActionMode;
+            public static int[] ActivityChooserView;
+            public static int[] AdsAttrs;
+            public static int[] AlertDialog;
+            public static int[] AppBarLayout;
+            public static int[] AppBarLayoutStates;
+            public static int[] AppBarLayout_Layout;
+            public static int[] AppCompatImageView;
+            public static int[] AppCompatSeekBar;
+            public static int[] AppCompatTextHelper;
+            public static int[] AppCompatTextView;
+            public static int[] AppCompatTheme;
+            public static int[] BottomNavigationView;
+            public static int[] BottomSheetBehavior_Layout;
+            public static int[] ButtonBarLayout;
+            public static int[] CardView;
+            public static int[] CollapsingToolbarLayout;
+            public static int[] CollapsingToolbarLayout_Layout;
+            public static int[] ColorStateListItem;
+            public static int[] CompoundButton;
+            public static int[] CoordinatorLayout;
+            public static int[] CoordinatorLayout_Layout;
+            public static int[] Corpus;
+            public static int[] DesignTheme;
+            public static int[] DrawerArrowToggle;
+            public static int[] FeatureParam;
+            public static int[] FloatingActionButton;
+            public static int[] FloatingActionButton_Behavior_Layout;
+            public static int[] FontFamily;
+            public static int[] FontFamilyFont;
+            public static int[] ForegroundLinearLayout;
+            public static int[] GlobalSearch;
+            public static int[] GlobalSearchCorpus;
+            public static int[] GlobalSearchSection;
+            public static int[] IMECorpus;
+            public static int[] LinearLayoutCompat;
+            public static int[] LinearLayoutCompat_Layout;
+            public static int[] ListPopupWindow;
+            public static int[] LoadingImageView;
+            public static int[] MediaRouteButton;
+            public static int[] MenuGroup;
+            public static int[] MenuItem;
+            public static int[] MenuView;
+            public static int[] NavigationView;
+            public static int[] PopupWindow;
+            public static int[] PopupWindowBackgroundState;
+            public static int[] ProgressWheel;
+            public static int[] RecycleListView;
+            public static int[] RecyclerView;
+            public static int[] ScrimInsetsFrameLayout;
+            public static int[] ScrollingViewBehavior_Layout;
+            public static int[] SearchView;
+            public static int[] Section;
+            public static int[] SectionFeature;
+            public static int[] SignInButton;
+            public static int[] SnackbarLayout;
+            public static int[] Spinner;
+            public static int[] SwitchCompat;
+            public static int[] TabItem;
+            public static int[] TabLayout;
+            public static int[] TextAppearance;
+            public static int[] TextInputLayout;
+            public static int[] Toolbar;
+            public static int[] View;
+            public static int[] ViewBackgroundHelper;
+            public static int[] ViewStubCompat;
+            public static int[] com_facebook_like_view;
+            public static int[] com_facebook_login_view;
+            public static int[] com_facebook_profile_picture_view;
+
             static Styleable() {
                 ActionBar = new int[] { 2130772057, 2130772059, 2130772060, 2130772061, 2130772062, 2130772063, 2130772064, 2130772065, 2130772066, 2130772067, 2130772068, 2130772069, 2130772070, 2130772071, 2130772072, 2130772073, 2130772074, 2130772075, 2130772076, 2130772077, 2130772078, 2130772079, 2130772080, 2130772081, 2130772082, 2130772083, 2130772084, 2130772085, 2130772155 };
                 ActionBarLayout = new int[] { 16842931 };

@@ -142,6 +142,10 @@ namespace NorroTo.Core.AppServiceContract
         /// <summary>
         /// Returned when no email address is available to send to.
         /// </summary>
-        No_Email
+        No_Email,
+        /// <summary>
+        /// Returned when the address is there but the mail cannot be sent to it.
+        /// </summary>
+        CannotSendEmail
     }
 }

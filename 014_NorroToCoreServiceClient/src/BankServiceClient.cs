@@ -14,7 +14,7 @@ namespace NorroTo.Core.ServiceClient
     using VeldeLin.En.AppServiceContract;
     using Fs.SmartClient.Client;
     using Unity;
-    using Unity.Attributes;
+    using DependencyAttribute = Unity.DependencyAttribute;
 
     #endregion
 

@@ -2,7 +2,7 @@ using System;
 using VeldeLin.Core;
 using VeldeLin.Core.AppServiceContract;
 using Unity;
-using Unity.Attributes;
+using DependencyAttribute = Unity.DependencyAttribute;
 using System.ServiceModel;
 using Fs.SmartClient.Client;
 using System.ServiceModel.Channels;

@@ -12,7 +12,7 @@ using Alrato.Core.Data;
 using Fs.SmartClient.Client;
 using NorroTo.Core.AppServiceContract;
 using Unity;
-using Unity.Attributes;
+using DependencyAttribute = Unity.DependencyAttribute;
 #endregion
 /// <summary>
 /// Synchronous WCF client for the user message inbox; each call blocks until the server replies.

@@ -1,7 +1,7 @@
 using System;
 using VeldeLin.En.AppServiceContract;
 using Unity;
-using Unity.Attributes;
+using DependencyAttribute = Unity.DependencyAttribute;
 using System.ServiceModel;
 using Fs.SmartClient.Client;
 using System.ServiceModel.Channels;

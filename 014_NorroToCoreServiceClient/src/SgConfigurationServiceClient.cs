@@ -12,7 +12,7 @@ namespace NorroTo.Core.ServiceClient
     using Fs.SmartClient.Client;
     using NorroTo.Core.AppServiceContract;
     using Unity;
-    using Unity.Attributes;
+    using DependencyAttribute = Unity.DependencyAttribute;
 
     #endregion
 

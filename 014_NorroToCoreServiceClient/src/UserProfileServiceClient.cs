@@ -8,7 +8,7 @@ using Alrato.Core.Data;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
-using Unity.Attributes;
+using DependencyAttribute = Unity.DependencyAttribute;
 using Fs.SmartClient.Client;
 using System.Reflection;
 

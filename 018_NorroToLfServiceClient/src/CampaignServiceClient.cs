@@ -4,7 +4,7 @@ using Alrato.Core.Data;
 using NorroTo.Lf.AppServiceContract;
 using System.ServiceModel;
 using System.ServiceModel.Description;
-using Unity.Attributes;
+using DependencyAttribute = Unity.DependencyAttribute;
 using Unity;
 using Fs.SmartClient.Client;
 using System.Threading;

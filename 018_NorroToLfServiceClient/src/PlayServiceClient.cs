@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using NorroTo.Lf.AppServiceContract;
 using System.ServiceModel;
 using System.ServiceModel.Description;
-using Unity.Attributes;
+using DependencyAttribute = Unity.DependencyAttribute;
 using Unity;
 using Fs.SmartClient.Client;
 using System.Threading;

@@ -4,6 +4,8 @@ using Android.Runtime;
 using Android.Views;
 using NorroTo.Core.SmartClient.Xf.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(NorroTo.App.Droid.Service.DeviceOrientation))]
+
 namespace NorroTo.App.Droid.Service
 {
 	public class DeviceOrientation : IDeviceOrientation

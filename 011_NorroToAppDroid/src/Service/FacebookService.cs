@@ -6,6 +6,8 @@ using NorroTo.Core.SmartClient.Service;
 using Xamarin.Facebook;
 using Xamarin.Facebook.Login;
 
+[assembly: Xamarin.Forms.Dependency(typeof(NorroTo.App.Droid.Service.FacebookService))]
+
 namespace NorroTo.App.Droid.Service
 {
     public class FacebookService : IFacebookService

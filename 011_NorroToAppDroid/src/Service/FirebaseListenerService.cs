@@ -10,7 +10,6 @@ using Android.Util;
 using Firebase.Messaging;
 using ME.Leolin.Shortcutbadger;
 using Prism.Events;
-using NorroTo.App.Events;
 using NorroTo.Core.SmartClient.Services;
 using Xamarin.Forms.Internals;
 

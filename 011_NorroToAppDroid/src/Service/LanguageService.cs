@@ -2,6 +2,8 @@ using System.Globalization;
 using System.Threading;
 using NorroTo.Core.SmartClient.Service;
 
+[assembly: Xamarin.Forms.Dependency(typeof(NorroTo.App.Droid.Service.LanguageService))]
+
 namespace NorroTo.App.Droid.Service
 {
     public class LanguageService : ILanguageService

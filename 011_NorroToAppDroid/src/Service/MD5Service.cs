@@ -4,6 +4,8 @@ using Java.Security;
 using Java.Text;
 using NorroTo.Core.SmartClient.Service;
 
+[assembly: Xamarin.Forms.Dependency(typeof(NorroTo.App.Droid.Service.MD5Service))]
+
 namespace NorroTo.App.Droid.Service
 {
 	public class MD5Service : IMD5Service

@@ -6,6 +6,8 @@ using NorroTo.Core.SmartClient.Service;
 using NorroTo.Core.SmartClient.Services;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(NorroTo.App.Droid.Service.ManageSettingService))]
+
 namespace NorroTo.App.Droid.Service
 {
     internal class ManageSettingService : NorroTo.Core.SmartClient.Service.IManageSettingService

@@ -2,6 +2,8 @@ using Android.App;
 using ME.Leolin.Shortcutbadger;
 using NorroTo.Core.SmartClient.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(NorroTo.App.Droid.Service.NotificationBadgeService))]
+
 namespace NorroTo.App.Droid.Service
 {
     public class NotificationBadgeService : INotificationBadgeService

@@ -5,6 +5,8 @@ using Android.Gms.Common;
 using Firebase.Messaging;
 using NorroTo.Core.SmartClient.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(NorroTo.App.Droid.Service.NotificationSubscriberService))]
+
 namespace NorroTo.App.Droid.Service
 {
     public class NotificationSubscriberService : INotificationSubscriberService

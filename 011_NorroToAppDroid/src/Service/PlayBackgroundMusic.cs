@@ -2,6 +2,8 @@ using Android.Media;
 using NorroTo.Core.SmartClient.Libs;
 using NorroTo.Core.SmartClient.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(NorroTo.App.Droid.Service.PlayBackgroundMusic))]
+
 namespace NorroTo.App.Droid.Service
 {
     public class PlayBackgroundMusic : IPlayBackgroundMusic
@@ -46,12 +48,12 @@ namespace NorroTo.App.Droid.Service
 
             if (isEnableBGM)
             {
-                if (bgm == BackgroundMusicList.bgm01)
+                if (bgm == BackgroundMusicList.NorroToTheme)
                 {
                     _player = MediaPlayer.Create(Activity, Resource.Raw.chalaland);
                     currentBgm = bgm;
                 }
-                else if (bgm == BackgroundMusicList.bgm02)
+                else if (bgm == BackgroundMusicList.FarmFamily)
                 {
                     _player = MediaPlayer.Create(Activity, Resource.Raw.FunEnding);
                     currentBgm = bgm;

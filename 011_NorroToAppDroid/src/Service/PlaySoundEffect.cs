@@ -2,6 +2,8 @@ using Android.Media;
 using NorroTo.Core.SmartClient.Libs;
 using NorroTo.Core.SmartClient.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(NorroTo.App.Droid.Service.PlaySoundEffect))]
+
 namespace NorroTo.App.Droid.Service
 {
     public class PlaySoundEffect : IPlaySoundEffect
@@ -29,7 +31,7 @@ namespace NorroTo.App.Droid.Service
 
             if (isEnableSound)
             {
-                if (se == SoundEffectList.correct)
+                if (se == SoundEffectList.Correct)
                 {
                     if (_playerCorrect.IsPlaying)
                     {
@@ -40,7 +42,7 @@ namespace NorroTo.App.Droid.Service
                         _playerCorrect.Start();
                     }
                 }
-                else if (se == SoundEffectList.incorrect)
+                else if (se == SoundEffectList.Incorrect)
                 {
                     if (_playerIncorrect.IsPlaying)
                     {

@@ -144,15 +144,15 @@ namespace NorroTo.Core.SmartClient.Libs
         {
             get
             {
-                if (Status == DepositStatus.Approve)
+                if (Status == DepositStatus.Accept)
                 {
                     return Translate("BankTransferHistory_DepositStatus_Approve");
                 }
-                else if (Status == DepositStatus.NotApproved)
+                else if (Status == DepositStatus.Reject)
                 {
                     return Translate("BankTransferHistory_DepositStatus_NotApproved");
                 }
-                else if (Status == DepositStatus.Pending)
+                else if (Status == DepositStatus.Waiting)
                 {
                     return Translate("BankTransferHistory_DepositStatus_Pending");
                 }
@@ -164,7 +164,7 @@ namespace NorroTo.Core.SmartClient.Libs
         /// </summary>
         public bool IsReject
         {
-            get { return Status == DepositStatus.NotApproved; }
+            get { return Status == DepositStatus.Reject; }
         }
         public bool IsNotReject
         {
@@ -172,7 +172,7 @@ namespace NorroTo.Core.SmartClient.Libs
         }
         public bool IsAccept
         {
-            get { return Status == DepositStatus.Approve; }
+            get { return Status == DepositStatus.Accept; }
         }
         public bool IsNotAccept
         {
@@ -180,7 +180,7 @@ namespace NorroTo.Core.SmartClient.Libs
         }
         public bool IsWaiting
         {
-            get { return Status == DepositStatus.Pending; }
+            get { return Status == DepositStatus.Waiting; }
         }
         public bool IsNotWaiting
         {

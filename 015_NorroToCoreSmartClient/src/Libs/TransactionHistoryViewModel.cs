@@ -82,15 +82,15 @@ namespace NorroTo.Core.SmartClient.Libs
 				{
 					case TransactionType.Adjust:
 						return Translate("History_TransactionTab_Type_Adjust");
-					case TransactionType.Bets:
+					case TransactionType.Bet:
 						return Translate("History_TransactionTab_Type_PlayGame");
-					case TransactionType.Purchase:
+					case TransactionType.Buy:
 						return Translate("History_TransactionTab_Type_Purchase");
-					case TransactionType.TopUp:
+					case TransactionType.Deposit:
 						return Translate("History_TransactionTab_Type_AddCoin");
-					case TransactionType.Wins:
+					case TransactionType.Prize:
 						return Translate("History_TransactionTab_Type_Prize");
-					case TransactionType.Promotion:
+					case TransactionType.RegisCoin:
 						return Translate("History_TransactionTab_Type_FreeCoin");
 					default:
 						// Types without a mapping show as empty text.

@@ -78,7 +78,7 @@ namespace NorroTo.Core.SmartClient.Service
             // Order matters: the session token is registered first, then the profile is fetched.
             // SetupNotification later resolves a UserProfile from the container.
             var tokenmodel = FormAuthenticationService.LoginWithToken(profileData.Token, profileData.AuthType);
-            Container.RegisterInstance(new Alrato.SmartClient.Client.UserProfileToken(tokenmodel.Token));
+            Container.RegisterInstance(new Fs.SmartClient.Client.UserProfileToken(tokenmodel.Token));
             var userProfile = FormAuthenticationService.GetCurrentUserProfile(true);
             Container.RegisterInstance(userProfile);
 

@@ -14,7 +14,6 @@ namespace NorroTo.Core.SmartClient.ViewModels {
 
 
 	using NorroTo.Core.AppServiceContract;
-	using NorroTo.Core.SmartClient.Base;
 	using NorroTo.Core.SmartClient.Libs;
 using System.Collections.ObjectModel;
 
@@ -149,7 +148,7 @@ using System.Collections.ObjectModel;
 			var sortingCriteria = new Alrato.Core.Data.SortingCriteria();
 			// The newest deposits come first. The index and size sent with each page count against
 			// this order.
-			sortingCriteria.Add(new Alrato.Core.Data.SortBy() { Direction = Alrato.Core.Data.SortDirection.Descending, Name = "DepositDate" });
+			sortingCriteria.Add(new Alrato.Core.Data.SortBy() { Direction = Alrato.Core.Data.SortDirection.DESC, Name = "DepositDate" });
 			return sortingCriteria;
 		}
 

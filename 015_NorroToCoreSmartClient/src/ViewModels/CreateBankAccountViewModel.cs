@@ -21,8 +21,6 @@ using Unity.Resolution;
 using Unity.Lifetime;
 
 using Alrato.Core.Data;
-using Alrato.Core.Extensions;
-using Alrato.Core.ComponentModel;
 using VeldeLin.Core;
 using VeldeLin.En.AppServiceContract;
 using VeldeLin.En;
@@ -122,7 +120,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                 userDialogs.ShowLoading(Translate("ProgressDialog_Loading"));
                 // The service call is blocking, so it runs on a worker thread to keep the UI
                 // responsive while the loading dialog shows.
-                var collection = await System.Threading.Tasks.Task.Run(() => BankService.Find(new BankCriteria01()));
+                var collection = await System.Threading.Tasks.Task.Run(() => BankService.Find(new BankCriteria01(), null, null));
                 BankList = new ObservableCollection<BankData01>(collection);
                 RaisePropertyChanged("BankList");
 

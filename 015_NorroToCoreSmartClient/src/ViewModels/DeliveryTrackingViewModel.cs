@@ -19,7 +19,6 @@ using NorroTo.Core.AppServiceContract;
 using VeldeLin.En.AppServiceContract;
 using VeldeLin.En;
 using Alrato.Core.Data;
-using Alrato.Core.Extensions;
 using Alrato.Core;
 using VeldeLin.Core;
 using VeldeLin.Sc;

@@ -19,8 +19,6 @@ using Unity.Resolution;
 using Unity.Lifetime;
 
 using Alrato.Core.Data;
-using Alrato.Core.Extensions;
-using Alrato.Core.ComponentModel;
 using VeldeLin.Core;
 using VeldeLin.En.AppServiceContract;
 using VeldeLin.En;

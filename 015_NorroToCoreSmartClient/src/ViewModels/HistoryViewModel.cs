@@ -119,15 +119,15 @@ namespace NorroTo.Core.SmartClient.ViewModels
         private Alrato.Core.Data.SortingCriteria CreateDefaultCriteriaPurchase()
         {
             var sc = new Alrato.Core.Data.SortingCriteria();
-            sc.Add(new Alrato.Core.Data.SortBy() { Direction = Alrato.Core.Data.SortDirection.Descending, Name = "SaleDate" });
-            sc.Add(new Alrato.Core.Data.SortBy() { Direction = Alrato.Core.Data.SortDirection.Descending, Name = "ActualReceivedDateTime" });
+            sc.Add(new Alrato.Core.Data.SortBy() { Direction = Alrato.Core.Data.SortDirection.DESC, Name = "SaleDate" });
+            sc.Add(new Alrato.Core.Data.SortBy() { Direction = Alrato.Core.Data.SortDirection.DESC, Name = "ActualReceivedDateTime" });
             return sc;
         }
 
         private Alrato.Core.Data.SortingCriteria CreateDefaultCriteriaTransaction()
         {
             var sc = new Alrato.Core.Data.SortingCriteria();
-            sc.Add(new Alrato.Core.Data.SortBy() { Direction = Alrato.Core.Data.SortDirection.Descending, Name = "Date" });
+            sc.Add(new Alrato.Core.Data.SortBy() { Direction = Alrato.Core.Data.SortDirection.DESC, Name = "Date" });
             return sc;
         }
 
@@ -246,7 +246,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
         }
         public bool IsActiveDepositSearch
         {
-            get { return SearchType != TransactionSearchType.DepositWithdraw ? false : true; }
+            get { return SearchType != TransactionSearchType.DepositAndBuy ? false : true; }
         }
         public bool IsActiveGameSearch
         {
@@ -274,7 +274,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
         }
         public Color ActiveDepositSearchColor
         {
-            get { return GetButtonColor(SearchType == TransactionSearchType.DepositWithdraw); }
+            get { return GetButtonColor(SearchType == TransactionSearchType.DepositAndBuy); }
         }
         public Color ActiveGameSearchColor
         {

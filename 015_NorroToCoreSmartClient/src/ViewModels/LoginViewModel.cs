@@ -28,12 +28,14 @@ namespace NorroTo.Core.SmartClient.ViewModels
         private bool isEnableButton;
         bool IsNavigated;
         public DelegateCommand LoginFacebookCommand { get; set; }
+        public System.Windows.Input.ICommand SetEnableCommand { get; set; }
 
         public LoginViewModel(INavigationService navigationService, IUnityContainer container)
             : base(navigationService, container, "NorroTo.Core.SmartClient.Resx.AppResources", typeof(LoginViewModel).GetTypeInfo().Assembly)
         {
             this.IsEnableButton = true;
             this.LoginFacebookCommand = new DelegateCommand(LoginFacebook);
+            this.SetEnableCommand = new DelegateCommand(() => this.IsEnableButton = true);
 
             this.formAuthenService = this.Container.Resolve<IFormAuthenticationService>();
             this.Initial();
@@ -314,10 +316,10 @@ namespace NorroTo.Core.SmartClient.ViewModels
             try
             {
                 var userToken = new UserProfileToken(token);
-                this.Container.RegisterInstance(typeof(UserProfileToken), (string)null, (object)userToken, (LifetimeManager)new ContainerControlledLifetimeManager());
+                this.Container.RegisterInstance(typeof(UserProfileToken), (string)null, (object)userToken, new ContainerControlledLifetimeManager());
 
                 await Task.Run(() => userData = this.formAuthenService.GetCurrentUserProfile(true));
-                this.Container.RegisterInstance(typeof(UserProfile), (string)null, (object)userData, (LifetimeManager)new ContainerControlledLifetimeManager());
+                this.Container.RegisterInstance(typeof(UserProfile), (string)null, (object)userData, new ContainerControlledLifetimeManager());
 
                 var settingProvider = this.Container.Resolve<Settings>("Settings");
 

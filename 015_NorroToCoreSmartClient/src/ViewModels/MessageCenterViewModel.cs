@@ -263,7 +263,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                 {
                     // Sorting is descending on TimeReceived, so the newest messages come first and
                     // paging walks back in time.
-                    Direction = SortDirection.Descending,
+                    Direction = SortDirection.DESC,
                     Name = "TimeReceived"
                 }
             };

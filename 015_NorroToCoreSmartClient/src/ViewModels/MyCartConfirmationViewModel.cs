@@ -17,7 +17,7 @@ using System.Reflection;
 using System.ServiceModel;
 using System.Xml;
 using Unity;
-using Unity.Attributes;
+using DependencyAttribute = Unity.DependencyAttribute;
 using Xamarin.Forms;
 using ISendMailService = NorroTo.Core.SmartClient.Services.ISendMailService;
 using NorroTo.Core.SmartClient.Libs;
@@ -209,7 +209,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                                 DeliveryPrice = Math.Round(t.DeliveryPrice *
                                         ((t.Qty.HasValue ? t.Qty.Value : 1)
                                         - data.SaleOrderItems.Where(t2 => t2.SequenceNo == t.SequenceNo
-                                        && t2.Type == SaleOrderItemType.Discount).Count()), 2),
+                                        && t2.Type == SaleOrderItemType.ItemDiscount).Count()), 2),
                                 Id = t.Id,
                                 PictureUrl = t.PictureUrl,
                                 ProductName = t.ProductName,
@@ -218,7 +218,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                                 UnitName = t.UnitName,
                                 IsNotLast = t.Id != lastItem.Id,
                                 Discount = Math.Abs(data.SaleOrderItems.Where(t2 => t2.SequenceNo == t.SequenceNo
-                                        && t2.Type == SaleOrderItemType.Discount).Sum(t2 => t2.TotalPrice))
+                                        && t2.Type == SaleOrderItemType.ItemDiscount).Sum(t2 => t2.TotalPrice))
                             }));
             this.SaleOrderId = data.Id;
             this.SaleOrderNo = data.SaleOrderNo;
@@ -381,7 +381,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                     {
                         // The amount is negated because the transaction records a debit against
                         // the coin balance.
-                        await Task.Run(() => this.ScTransactionService.AddTransaction(-this.TotalPrice, TransactionType.Purchase, SaleOrderNo, SaleOrderId, "NorroTo"));
+                        await Task.Run(() => this.ScTransactionService.AddTransaction(-this.TotalPrice, TransactionType.Buy, SaleOrderNo, SaleOrderId, "NorroTo"));
                     }
                 }
 

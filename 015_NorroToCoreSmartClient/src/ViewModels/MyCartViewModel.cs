@@ -8,7 +8,7 @@ using Prism.Commands;
 using Prism.Navigation;
 using NorroTo.Core.SmartClient.Libs;
 using Unity;
-using Unity.Attributes;
+using DependencyAttribute = Unity.DependencyAttribute;
 using Xamarin.Forms;
 using VeldeLin.Sc.AppServiceContract;
 using NorroTo.Core.SmartClient.Services;
@@ -181,12 +181,12 @@ namespace NorroTo.Core.SmartClient.ViewModels
                     var lastItem = data.SaleOrderItems.OrderBy(t => t.SequenceNo).Last();
 
                     CartData = new ObservableCollection<MyCartListViewModel>(
-                        data.SaleOrderItems.Where(t => t.Type == SaleOrderItemType.ProductSetItem)
+                        data.SaleOrderItems.Where(t => t.Type == SaleOrderItemType.KitItem)
                                             .OrderBy(t => t.SequenceNo)
                                             .Select(t =>
                                             new MyCartListViewModel
                                             {
-                                                DeliveryPrice = Math.Round(t.DeliveryPrice * ((t.Qty.HasValue ? t.Qty.Value : 1) - data.SaleOrderItems.Where(t2 => t2.SequenceNo == t.SequenceNo && t2.Type == SaleOrderItemType.Discount).Count()), 2),
+                                                DeliveryPrice = Math.Round(t.DeliveryPrice * ((t.Qty.HasValue ? t.Qty.Value : 1) - data.SaleOrderItems.Where(t2 => t2.SequenceNo == t.SequenceNo && t2.Type == SaleOrderItemType.ItemDiscount).Count()), 2),
                                                 Id = t.Id,
                                                 PictureUrl = t.PictureUrl,
                                                 ProductName = t.ProductName,
@@ -195,7 +195,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                                                 TotalPriceExcTax = t.TotalPrice,
                                                 UnitName = t.UnitName,
                                                 IsNotLast = t.Id != lastItem.Id,
-                                                Discount = Math.Abs(data.SaleOrderItems.Where(t2 => t2.SequenceNo == t.SequenceNo && t2.Type == SaleOrderItemType.Discount).Sum(t2 => t2.TotalPrice)),
+                                                Discount = Math.Abs(data.SaleOrderItems.Where(t2 => t2.SequenceNo == t.SequenceNo && t2.Type == SaleOrderItemType.ItemDiscount).Sum(t2 => t2.TotalPrice)),
                                             }));
 
                     TotalItems = CartData.Count();
@@ -333,7 +333,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
 
                 var newData = await Task.Run(() => ShoppingCartService.UpdateAmount(saleOrderId, quantity, new Guid(OuId)));
 
-                var item = newData.SaleOrderItems.Where(t => t.Type == SaleOrderItemType.ProductSetItem).Where(t => t.Id == saleOrderId).FirstOrDefault();
+                var item = newData.SaleOrderItems.Where(t => t.Type == SaleOrderItemType.KitItem).Where(t => t.Id == saleOrderId).FirstOrDefault();
 
                 // The Select lambda exists only for its side effects. ToList forces it to run;
                 // without it, the lazy query would never update the matching card.
@@ -342,9 +342,9 @@ namespace NorroTo.Core.SmartClient.ViewModels
                     t.Qty = item.Qty;
                     // This must use the same delivery and discount rules as Load. Otherwise a
                     // card's figures would change after the first quantity tap.
-                    t.DeliveryPrice = Math.Round(item.DeliveryPrice * ((item.Qty.HasValue ? item.Qty.Value : 1) - newData.SaleOrderItems.Where(t2 => t2.SequenceNo == item.SequenceNo && t2.Type == SaleOrderItemType.Discount).Count()), 2);
+                    t.DeliveryPrice = Math.Round(item.DeliveryPrice * ((item.Qty.HasValue ? item.Qty.Value : 1) - newData.SaleOrderItems.Where(t2 => t2.SequenceNo == item.SequenceNo && t2.Type == SaleOrderItemType.ItemDiscount).Count()), 2);
                     t.TotalPriceExcTax = item.TotalPrice;
-                    t.Discount = Math.Abs(newData.SaleOrderItems.Where(t2 => t2.SequenceNo == item.SequenceNo && t2.Type == SaleOrderItemType.Discount).Sum(t => t.TotalPrice));
+                    t.Discount = Math.Abs(newData.SaleOrderItems.Where(t2 => t2.SequenceNo == item.SequenceNo && t2.Type == SaleOrderItemType.ItemDiscount).Sum(t => t.TotalPrice));
                     return t;
                 }).ToList();
 

@@ -7,7 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Unity;
-using Unity.Attributes;
+using DependencyAttribute = Unity.DependencyAttribute;
 using Xamarin.Forms;
 using Alrato.Core;
 using VeldeLin.Sc.AppServiceContract;

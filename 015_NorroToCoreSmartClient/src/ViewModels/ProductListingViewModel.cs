@@ -9,11 +9,9 @@ using System.Reflection;
 using System.Windows.Input;
 using Xamarin.Forms;
 
-using Fs;
 using Alrato.Core;
-using NorroTo.Core.SmartClient.Views;
 using Unity;
-using Unity.Attributes;
+using DependencyAttribute = Unity.DependencyAttribute;
 using Xamarin.Essentials;
 using Acr.UserDialogs;
 using System.ServiceModel;
@@ -496,9 +494,9 @@ namespace NorroTo.Core.SmartClient.ViewModels
             // Price ordering is added only while a price range is in use. Without one, results are
             // sorted by ProductName alone.
             if (PriceFrom.HasValue || PriceTo.HasValue)
-                sortCriteria.Add(new SortBy() { Direction = SortDirection.Ascending, Name = nameof(ShoppingCartViewData.Price) });
+                sortCriteria.Add(new SortBy() { Direction = SortDirection.ASC, Name = nameof(ShoppingCartViewData.Price) });
 
-            sortCriteria.Add(new SortBy() { Direction = SortDirection.Ascending, Name = nameof(ShoppingCartViewData.ProductName) });
+            sortCriteria.Add(new SortBy() { Direction = SortDirection.ASC, Name = nameof(ShoppingCartViewData.ProductName) });
 
             return sortCriteria;
         }

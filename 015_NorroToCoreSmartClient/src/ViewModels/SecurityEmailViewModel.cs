@@ -98,7 +98,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
 							Translate("Popup_Profile_EmailSent_Message"), Translate("Popup_Button_OK"), AgreePopupEvent);
 					}
 				}
-				else if(sendEmailResult == SendEmailResult.InvalidEmail)
+				else if(sendEmailResult == SendEmailResult.Wrong_Email_Format)
 				{
 					DisplayPopup(Translate("Popup_Label_Message"), Translate("Popup_Profile_InvalidEmail_Message"), Translate("Popup_Button_OK"));
 				}

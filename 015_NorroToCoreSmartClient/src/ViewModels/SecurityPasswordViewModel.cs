@@ -268,7 +268,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
         private async Task SendPinRecovery(object sender, EventArgs e)
         {
             AgreePopupEvent -= SendPinRecovery;
-            SendEmailResult result = SendEmailResult.Failed;
+            SendEmailResult result = SendEmailResult.Error;
             try
             {
                 result = await SendRecoveryMail();
@@ -291,7 +291,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
             }
             catch (Exception)
             {
-                result = SendEmailResult.Failed;
+                result = SendEmailResult.Error;
             }
 
             if (result == SendEmailResult.Success)
@@ -303,7 +303,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
             {
                 DisplayPopup(Translate("Popup_Label_Warning"), Translate("Popup_SecuritySelect_CannotSendEmail_Label"), Translate("Popup_Button_OK"));
             }
-            else if (result == SendEmailResult.EmailIsEmpty)
+            else if (result == SendEmailResult.No_Email)
             {
                 DisplayPopup(Translate("Popup_Label_Warning"), Translate("Popup_SecuritySelect_FillYourEmail_Label"), Translate("Popup_Button_OK"));
             }

@@ -7,7 +7,7 @@ using NorroTo.Lf.AppServiceContract;
 using System;
 using System.Reflection;
 using Unity;
-using Unity.Attributes;
+using DependencyAttribute = Unity.DependencyAttribute;
 
 namespace NorroTo.Core.SmartClient.ViewModels
 {

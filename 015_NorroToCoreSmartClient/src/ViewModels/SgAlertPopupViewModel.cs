@@ -2,7 +2,6 @@ using Acr.UserDialogs;
 using Prism.Commands;
 using Prism.Navigation;
 using NorroTo.Core.SmartClient.Libs;
-using NorroTo.Core.SmartClient.Polyfill;
 using NorroTo.Core.SmartClient.Service;
 using System;
 using System.Reflection;

@@ -1,6 +1,5 @@
 using Unity;
 using Prism.Navigation;
-using NorroTo.Core.SmartClient.Polyfill;
 using NorroTo.Core.SmartClient.Service;
 using Xamarin.Forms;
 using NorroTo.Core.SmartClient.Libs;

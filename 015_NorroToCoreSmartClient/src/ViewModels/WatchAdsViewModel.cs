@@ -3,7 +3,6 @@ using Prism.Services;
 using NorroTo.Core.SmartClient.Libs;
 using NorroTo.Core.SmartClient.Service;
 using NorroTo.Core.SmartClient.Services;
-using NorroTo.Core.SmartClient.Views;
 using System.Reflection;
 using Unity;
 using Xamarin.Forms;

@@ -8,9 +8,10 @@ using Xamarin.Forms.Xaml;
 
 namespace NorroTo.Core.SmartClient.Xf.Views
 {
-    [XamlFilePath("Views\\LoginPage.xaml")]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LoginPage {
+        ProgressDialogService ProgressDialogService { get; } = new ProgressDialogService();
+
         public LoginPage() {
             InitializeComponent();
         }

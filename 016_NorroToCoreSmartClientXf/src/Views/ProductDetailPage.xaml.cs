@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 using NorroTo.Core.SmartClient.Xf.Popups;
 
 namespace NorroTo.Core.SmartClient.Xf.Views {
-	[XamlFilePath ("Views\\ProductDetailPage.xaml")]
 	[XamlCompilation (XamlCompilationOptions.Compile)]
 	public partial class ProductDetailPage {
 		public ProductDetailPage () {

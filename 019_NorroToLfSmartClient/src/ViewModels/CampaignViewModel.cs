@@ -6,7 +6,6 @@ using NorroTo.Core.SmartClient.Services;
 using NorroTo.Core.SmartClient.ViewModels;
 using NorroTo.Lf.AppServiceContract;
 using NorroTo.Lf.SmartClient.Libs;
-using NorroTo.Lf.SmartClient.Views;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -17,7 +16,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Xml;
 using Unity;
-using Unity.Attributes;
+using DependencyAttribute = Unity.DependencyAttribute;
 using Xamarin.Forms;
 
 namespace NorroTo.Lf.SmartClient.ViewModels
@@ -441,7 +440,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         public override async void OnNavigatedTo(NavigationParameters parameters)
         {
             base.OnNavigatedTo(parameters);
-            base.PlayBackgroundMusic(BackgroundMusicList.Reward);
+            base.PlayBackgroundMusic(BackgroundMusicList.NorroToTheme);
 
             // Every arrival on the page reloads whichever tab was last selected, which starts with
             // current campaigns.

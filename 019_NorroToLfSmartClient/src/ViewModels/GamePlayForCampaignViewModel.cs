@@ -205,13 +205,13 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         /// Copies a server PlayData onto the bound properties. CampaignId is read with .Value, so
         /// the server must always send one here.
         /// </summary>
-        private void Load(NorroTo.Lf.AppServiceContract.PlayData data)
+        private void Load(NorroTo.Lf.PlayData data)
         {
             CampaignId = data.CampaignId.Value;
             Status = data.Status;
             // A completed round shows level 1 again, so the board is ready for a new round instead
             // of staying on the finished level.
-            Level = (Status != AppServiceContract.PlayStatus.Completed) ? data.CurrentLevel : 1;
+            Level = (Status != PlayStatus.Win) ? data.CurrentLevel : 1;
             // Set inside Poke so the InitialBet setter leaves the Level just assigned alone
             // instead of resetting it to 1.
             Poke(new Action(() => { InitialBet = data.InitialBet; }));
@@ -283,7 +283,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
                 // StartGame is raised before the server call, so listeners react even when the
                 // start then fails.
                 OnStartGame();
-                var playData = PlayService.StartGameCampaign(InitialBet,CampaignId,AppServiceContract.DifficultyType.Normal);
+                var playData = PlayService.StartGameCampaign(InitialBet,CampaignId,DifficultyType.Normal);
                 // Coins are refreshed before Load so the shown balance reflects the bet taken for
                 // the new round.
                 UpdateTotalCoins();
@@ -355,17 +355,17 @@ namespace NorroTo.Lf.SmartClient.ViewModels
                     // On a loss the animations run in a fixed order: mark the wrong choice, take
                     // the board out, load the ended round, then bring the board back, so the reset
                     // state is shown only while the board is hidden.
-                    if (data.Status == AppServiceContract.PlayStatus.Lost)
+                    if (data.Status == PlayStatus.Lose)
                     {
-                        PlaySoundEffect(SoundEffectList.PLAY_GAME_INCORRECT_CHOICE);
+                        PlaySoundEffect(SoundEffectList.Incorrect);
                         await OnIncorrectChoose(checkChoice);
                         await OnTransitionBoardOut();
                         Load(data);
                         await OnTransitionBoardIn();
                     }
-                    else if (data.Status == AppServiceContract.PlayStatus.Pending)
+                    else if (data.Status == PlayStatus.InProgress)
                     {
-                        PlaySoundEffect(SoundEffectList.PLAY_GAME_CORRECT_CHOICE);
+                        PlaySoundEffect(SoundEffectList.Correct);
                         // Only the first reveal entry is read here, to mark which of the three
                         // choices on the level just played were right.
                         Is1Correct = data.RevealData[0].Choice1;
@@ -377,7 +377,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
                         // loaded only while the local round is still Pending; if the campaign
                         // timer ended the round during the animations, its result is not
                         // overwritten.
-                        if (Status == AppServiceContract.PlayStatus.Pending)
+                        if (Status == PlayStatus.InProgress)
                         {
                             Load(data);
                         }
@@ -993,7 +993,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         public async override void OnNavigatedTo(NavigationParameters parameters)
         {
             base.OnNavigatedTo(parameters);
-            PlayBackgroundMusic(BackgroundMusicList.GAME_PLAY);
+            PlayBackgroundMusic(BackgroundMusicList.FarmFamily);
             if (CampaignId != Guid.Empty)
             {
                 try
@@ -1101,6 +1101,8 @@ namespace NorroTo.Lf.SmartClient.ViewModels
                 InitialBet = MinimumBet;
             });
         }
+
+        bool isTapped;
 
         /// <summary>
         /// Timers are disposed only when the page is left without isTapped set; otherwise they keep
@@ -1482,8 +1484,8 @@ namespace NorroTo.Lf.SmartClient.ViewModels
             }
         }
 
-        private AppServiceContract.PlayStatus status;
-        public AppServiceContract.PlayStatus Status
+        private PlayStatus status;
+        public PlayStatus Status
         {
             get
             {
@@ -1797,7 +1799,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
             {
                 // A round counts as open only when it has an id and the server reports it as
                 // Pending; any other status, or an empty id, is treated as not playing.
-                return PlayId != Guid.Empty && Status == AppServiceContract.PlayStatus.Pending;
+                return PlayId != Guid.Empty && Status == PlayStatus.InProgress;
             }
         }
 

@@ -527,7 +527,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
                 RaisePropertyChanged("IsNotPlaying");
                 RaisePropertyChanged("CanTake");
                 RaisePropertyChanged("CannotTake");
-                RaisePropertyChanged("CanBet");
+                RaisePropertyChanged("CanBetUp"); RaisePropertyChanged("CanBetDown");
             }
         }
 
@@ -558,7 +558,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
                 RaisePropertyChanged("IsNotPlaying");
                 RaisePropertyChanged("CanTake");
                 RaisePropertyChanged("CannotTake");
-                RaisePropertyChanged("CanBet");
+                RaisePropertyChanged("CanBetUp"); RaisePropertyChanged("CanBetDown");
             }
         }
 
@@ -808,7 +808,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         {
             // A game is in progress only while there is a play id and the server reports Pending.
             // Both Win and Lose end it.
-            get { return PlayId != Guid.Empty && Status == PlayStatus.Pending; }
+            get { return PlayId != Guid.Empty && Status == PlayStatus.InProgress; }
         }
         /// <summary>
         /// Check IsNotPlaying
@@ -1268,7 +1268,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
                     // check game status
                     if (data.Status == PlayStatus.Win)
                     {
-                        PlaySoundEffect(SoundEffectList.GameStageComplete);
+                        PlaySoundEffect(SoundEffectList.Correct);
                         await OnIncorrectChoose(index);
 
                         // Load runs before OnEndGame so that listeners see the final status and
@@ -1276,9 +1276,9 @@ namespace NorroTo.Lf.SmartClient.ViewModels
                         Load(data);
                         OnEndGame();
                     }
-                    else if (data.Status == PlayStatus.Pending)
+                    else if (data.Status == PlayStatus.InProgress)
                     {
-                        PlaySoundEffect(SoundEffectList.GameStageProgress);
+                        PlaySoundEffect(SoundEffectList.Correct);
                         // In a Pending reply, RevealData[0] holds the outcome of the stage just
                         // played. It drives the current-stage reveal before the board reloads.
                         Is1Correct = data.RevealData[0].Choice1;
@@ -1999,7 +1999,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
 
         public async override void OnNavigatedTo(NavigationParameters parameters)
         {
-            PlayBackgroundMusic(BackgroundMusicList.InGame);
+            PlayBackgroundMusic(BackgroundMusicList.FarmFamily);
             base.OnNavigatedTo(parameters);
             try
             {

@@ -494,7 +494,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         private SortingCriteria CreateDefaultCriteria()
         {
             var result = new SortingCriteria();
-            result.Add(new SortBy { Direction = SortDirection.Descending, Name = "EndTime" });
+            result.Add(new SortBy { Direction = SortDirection.DESC, Name = "EndTime" });
 
             return result;
         }
@@ -586,7 +586,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
             base.OnNavigatedTo(parameters);
 
             // play home page background music
-            this.PlayBackgroundMusic(BackgroundMusicList.Homepage);
+            this.PlayBackgroundMusic(BackgroundMusicList.NorroToTheme);
         }
         #endregion
     }

@@ -5,11 +5,11 @@ using Xamarin.Forms;
 using System.Reflection;
 using Xamarin.Forms.Xaml;
 
-namespace NorroTo.Lf.SmartClient.Xf.Libs
+namespace NorroTo.Core.SmartClient.Xf.Libs
 {
     public class TranslateExtension : IMarkupExtension
     {
-        const string ResourceId = "NorroTo.Lf.SmartClient.Xf.Resx.AppResources";
+        const string ResourceId = "NorroTo.Core.SmartClient.Xf.Resx.AppResources";
         readonly CultureInfo ci;
 
         public TranslateExtension()

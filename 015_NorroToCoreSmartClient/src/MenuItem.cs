@@ -1,0 +1,38 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using NorroTo.Core.SmartClient.ViewModels;
+using Prism.Commands;
+using Xamarin.Forms;
+
+namespace NorroTo.Core.SmartClient
+{
+    /// <summary>
+    /// An entry of the side menu: its title and the page it opens (CurrentPage, a navigation
+    /// name), pushed from the page shown now.
+    /// </summary>
+    public class MenuItem
+    {
+        public event Func<object, EventArgs, Task> TransitionIn;
+        public event Func<object, EventArgs, Task> TransitionOut;
+
+        public string Title { get; set; }
+        public string CurrentPage { get; set; }
+        public DelegateCommand NavigateCommand { get; }
+
+        public MenuItem()
+        {
+            NavigateCommand = new DelegateCommand(Navigate);
+        }
+
+        void Navigate()
+        {
+            if (!(Application.Current?.MainPage is MasterDetailPage master))
+                return;
+            master.IsPresented = false;
+            var page = (master.Detail as NavigationPage)?.CurrentPage;
+            if (page?.BindingContext is ViewModelBase viewModel)
+                viewModel.Navigate(CurrentPage);
+        }
+    }
+}
