@@ -2,10 +2,10 @@
 // marked [Activity(MainLauncher = true)] with an Intent built from its arguments, runs it on one main
 // thread, and acts on the screen as a user's touches and keys would. Tests use it in-process; the
 // command line (Program) is a loop over it. After each action it waits until the main thread is
-// quiet: nothing queued or running for 200 ms (recurring timers aside) and no worker thread busy.
+// quiet: nothing queued or running for 200 ms (recurring timers aside), there or on a thread that
+// its work started.
 using System;
 using System.Collections.Generic;
-using Stopwatch = System.Diagnostics.Stopwatch;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -21,6 +21,7 @@ using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Application = Xamarin.Forms.Application;
 using Intent = Android.Content.Intent;
+using Stopwatch = System.Diagnostics.Stopwatch;
 
 namespace AndroidLauncher
 {
@@ -30,13 +31,8 @@ namespace AndroidLauncher
         static Type _launcherActivity;
 
         readonly MainThread _main;
-        int _idleWorkers;
 
-        Driver(MainThread main, int idleWorkers)
-        {
-            _main = main;
-            _idleWorkers = idleWorkers;
-        }
+        Driver(MainThread main) => _main = main;
 
         // Arguments: [--extra key=value ...] [--data URI] [--home DIR]. An extra "true" or "false"
         // is a boolean. A data URI is a link opened in the browser: Action VIEW, and the browser's
@@ -69,7 +65,7 @@ namespace AndroidLauncher
             Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Personal));
             AndroidSystem.Reset();
             UserDialogs.Reset();
-            var driver = _running = new Driver(new MainThread(), Workers());
+            var driver = _running = new Driver(new MainThread());
             MainThread.Current = driver._main;
             try
             {
@@ -104,10 +100,14 @@ namespace AndroidLauncher
                     var name = AssemblyName.GetAssemblyName(file);
                     if (loaded.All(a => a.GetName().Name != name.Name)) loaded.Add(Assembly.LoadFrom(file));
                 }
-                catch (BadImageFormatException) { }
+                catch (Exception e) when (e is BadImageFormatException || e is FileLoadException) { }
             }
-            var types = loaded.Where(a => a.GetReferencedAssemblies().Any(r => r.Name == "Mono.Android"))
-                .SelectMany(a => a.GetTypes())
+            var types = loaded.Where(a => !a.IsDynamic && a.GetReferencedAssemblies().Any(r => r.Name == "Mono.Android"))
+                .SelectMany(a =>
+                {
+                    try { return a.GetTypes(); }
+                    catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); }
+                })
                 .Where(t => typeof(Activity).IsAssignableFrom(t) && t.GetCustomAttributes(typeof(ActivityAttribute), false).Cast<ActivityAttribute>().Any(a => a.MainLauncher));
             return _launcherActivity = types.FirstOrDefault() ?? throw new InvalidOperationException("No activity marked [Activity(MainLauncher = true)] in " + dir);
         }
@@ -139,30 +139,17 @@ namespace AndroidLauncher
         [DllImport("libc", SetLastError = true)] static extern int unlink(string path);
         [DllImport("libc", SetLastError = true)] static extern int readlink(string path, byte[] buf, int size);
 
-        static int Workers()
-        {
-            ThreadPool.GetMaxThreads(out var max, out _);
-            ThreadPool.GetAvailableThreads(out var available, out _);
-            return max - available;
-        }
-
-        // Waits until the main thread has been quiet for 200 ms (at most 20 s). Worker threads busy
-        // for 10 s while the main thread is quiet serve something else (a server, say): they no
-        // longer count.
+        // Waits until the main thread has been quiet for 200 ms (at most 20 s): no work waiting or
+        // running on it, nor on a thread that work started.
         void WaitIdle()
         {
             var clock = Stopwatch.StartNew();
-            long quietSince = 0, workersSince = 0;
+            long quietSince = 0;
             var executed = -1;
             while (clock.ElapsedMilliseconds < 20000 && !_main.Stopped)
             {
                 var now = _main.Executed;
-                var workers = Workers();
-                var busy = _main.Busy || now != executed;
-                if (busy || workers <= _idleWorkers) workersSince = clock.ElapsedMilliseconds;
-                else if (clock.ElapsedMilliseconds - workersSince > 10000) _idleWorkers = workers;
-                _idleWorkers = Math.Min(_idleWorkers, workers);
-                if (busy || workers > _idleWorkers)
+                if (_main.Busy || _main.Workers > 0 || now != executed)
                 {
                     quietSince = clock.ElapsedMilliseconds;
                     executed = now;
@@ -185,11 +172,7 @@ namespace AndroidLauncher
         void Run(Action action)
         {
             if (_main.Stopped) throw new InvalidOperationException("The app's process has ended.");
-            _main.Invoke(() =>
-            {
-                action();
-                return 0;
-            });
+            _main.Invoke(action);
             Settle();
         }
 

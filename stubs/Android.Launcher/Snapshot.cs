@@ -1,6 +1,6 @@
 // The launcher's screen: what a user of the app sees, as text, with a number before each thing
-// that can be acted on. Popups come first (the top one first), then the application's page; only
-// the top one can be acted on. A list shows 10 rows at a time; rows coming into view raise the
+// that can be acted on. The loading indicator and popups come first (the top one first), then the
+// application's page; only what is on top can be acted on. A list shows 10 rows at a time; rows coming into view raise the
 // list's ItemAppearing.
 using System;
 using System.Collections.Generic;
@@ -60,7 +60,12 @@ namespace AndroidLauncher
                 screen.Line("(no activity: the app has quit)");
                 return screen;
             }
-            if (UserDialogs.LoadingTitle is string loading) screen.Line("loading" + (loading == "" ? "" : ": " + loading));
+            // The loading indicator's mask takes the touches while it shows.
+            if (UserDialogs.LoadingTitle is string loading)
+            {
+                screen.Line("loading" + (loading == "" ? "" : ": " + loading));
+                screen._covered = true;
+            }
             foreach (var popup in PopupNavigation.Instance.PopupStack.Reverse())
             {
                 screen.Page(popup, "popup");
@@ -85,8 +90,15 @@ namespace AndroidLauncher
                 case null:
                     return;
                 case FlyoutPage fp:
-                    if (fp.IsPresented) Page(fp.Flyout, "menu");
+                    // An open menu drawer covers the detail.
+                    var covered = _covered;
+                    if (fp.IsPresented)
+                    {
+                        Page(fp.Flyout, "menu");
+                        _covered = true;
+                    }
                     Page(fp.Detail, mark);
+                    _covered = covered;
                     return;
                 case IPageContainer<Page> container when container.CurrentPage != null:
                     Page(container.CurrentPage, mark);
@@ -131,14 +143,14 @@ namespace AndroidLauncher
                     Act(Gesture.Tap, ib, "button", Name(ib.Source));
                     return;
                 case Entry e:
-                    Act(Gesture.Type, e, "entry (" + e.Placeholder + ")", e.IsPassword ? new string('*', e.Text?.Length ?? 0) : e.Text);
+                    Act(Gesture.Type, e, "entry" + Hint(e.Placeholder), e.IsPassword ? new string('*', e.Text?.Length ?? 0) : e.Text);
                     return;
                 case Editor ed:
-                    Act(Gesture.Type, ed, "editor (" + ed.Placeholder + ")", ed.Text);
+                    Act(Gesture.Type, ed, "editor" + Hint(ed.Placeholder), ed.Text);
                     return;
                 case Picker p:
                     var selected = p.SelectedIndex >= 0 && p.SelectedIndex < p.Items.Count ? p.Items[p.SelectedIndex] : "";
-                    Act(Gesture.Pick, p, "picker (" + p.Title + ")", selected + " {" + string.Join(" | ", p.Items) + "}");
+                    Act(Gesture.Pick, p, "picker" + Hint(p.Title), selected + " {" + string.Join(" | ", p.Items) + "}");
                     return;
                 case DatePicker d:
                     Act(Gesture.Type, d, "date", d.Date.ToString(d.Format));
@@ -197,6 +209,8 @@ namespace AndroidLauncher
         }
 
         string Number() => _covered ? "" : "[" + Targets.Count + "] ";
+
+        static string Hint(string text) => string.IsNullOrEmpty(text) ? "" : " (" + text + ")";
 
         static string Disabled(Element element) => element is VisualElement ve && !ve.IsEnabled ? " (disabled)" : "";
 

@@ -208,7 +208,6 @@ namespace Android.App
             PackageName = intent.Component.Namespace.ToLowerInvariant();
             Activity = activity;
             activity.Create();
-            if (activity.Finished) return;
             activity.Start(false);
             activity.Resume();
         }
@@ -225,7 +224,7 @@ namespace Android.App
             }
             if (!activity.Started) activity.Start(true);
             activity.NewIntent(intent);
-            if (!activity.Resumed) activity.Resume();
+            Wake(activity);
         });
 
         internal static void Sleep(Activity activity)
@@ -251,7 +250,7 @@ namespace Android.App
         // The service named by the intent's class, or by an intent filter for its action; made once.
         internal static Service StartService(Intent intent)
         {
-            var type = intent.Component ?? AppDomain.CurrentDomain.GetAssemblies()
+            var type = intent.Component ?? AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
                 .SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
                 .FirstOrDefault(t => typeof(Service).IsAssignableFrom(t) && t.GetCustomAttributes(typeof(IntentFilterAttribute), false)
                     .Cast<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action)));
@@ -283,8 +282,9 @@ namespace Android.App
             lock (Notifications) Notifications.Clear();
             lock (Services) Services.Clear();
             ME.Leolin.Shortcutbadger.ShortcutBadger.Count = 0;
-            Firebase.Messaging.FirebaseMessaging.Instance.Topics.Clear();
-            Android.Media.MediaPlayer.Players.Clear();
+            lock (Firebase.Messaging.FirebaseMessaging.Instance.Topics) Firebase.Messaging.FirebaseMessaging.Instance.Topics.Clear();
+            lock (Android.Media.MediaPlayer.Players) Android.Media.MediaPlayer.Players.Clear();
+            Xamarin.Forms.Platform.Android.PlatformServices.OpenedUri = null;
         }
     }
 }

@@ -34,7 +34,22 @@ namespace Android.OS
         readonly Stopwatch _clock = Stopwatch.StartNew();
         readonly Thread _thread;
         Item _running;
-        long _seq, _tickerSince = -1;
+        long _seq, _tickerSince;
+
+        // The main thread that work descends from: it flows to the work it starts (tasks, timer and
+        // I/O callbacks); pool threads are counted while they run such work. (Dedicated threads,
+        // such as the runtime's timer thread, keep the value they started with: not counted.)
+        static readonly AsyncLocal<MainThread> Origin = new AsyncLocal<MainThread>(e =>
+        {
+            if (!e.ThreadContextChanged || !Thread.CurrentThread.IsThreadPoolThread) return;
+            if (e.PreviousValue != null) Interlocked.Decrement(ref e.PreviousValue._workers);
+            if (e.CurrentValue != null) Interlocked.Increment(ref e.CurrentValue._workers);
+        });
+
+        int _workers;
+
+        // Pool threads now running work that started from this thread.
+        internal int Workers => Volatile.Read(ref _workers);
 
         // Pieces of work run so far (recurring timers and long animations not counted).
         internal int Executed;
@@ -51,7 +66,7 @@ namespace Android.OS
         long Now => _clock.ElapsedMilliseconds;
 
         public override void Post(SendOrPostCallback d, object state) => Post(() => d(state));
-        public override void Send(SendOrPostCallback d, object state) => Invoke(() => { d(state); return 0; });
+        public override void Send(SendOrPostCallback d, object state) => Invoke(() => d(state));
         public override SynchronizationContext CreateCopy() => this;
 
         internal void Post(Action action) => Add(new Item { Run = () => { action(); return false; }, Kind = Kind.Work });
@@ -73,7 +88,6 @@ namespace Android.OS
                 var item = (Item)timer;
                 item.Canceled = true;
                 _items.Remove(item);
-                if (item.Kind == Kind.Ticker) _tickerSince = -1;
             }
         }
 
@@ -105,13 +119,14 @@ namespace Android.OS
             }
         }
 
-        bool Counts(Item item, bool waiting) =>
+        bool Counts(Item item, bool waiting) => !item.Canceled && (
             item.Kind == Kind.Work || item.Kind == Kind.Timer && (!waiting || item.Due - Now <= 1000) ||
-            item.Kind == Kind.Ticker && Now - _tickerSince < 5000;
+            item.Kind == Kind.Ticker && Now - _tickerSince < 5000);
 
         void Loop()
         {
             SetSynchronizationContext(this);
+            Origin.Value = this;
             while (true)
             {
                 Item next = null;
@@ -171,7 +186,7 @@ namespace Android.OS
                     finally { done.Set(); }
                 });
                 while (!done.Wait(100))
-                    if (Stopped) throw new InvalidOperationException("The app's main thread has stopped.");
+                    if (!_thread.IsAlive) throw new InvalidOperationException("The app's main thread has stopped.");
             }
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
             return result;

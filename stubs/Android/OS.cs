@@ -183,7 +183,8 @@ namespace Android.Media
         public bool Looping { get; set; }
         internal int Position;
 
-        public void Start() => IsPlaying = true;
+        // A player with nothing to play does not start.
+        public void Start() => IsPlaying = ResourceId != 0;
         public void Pause() => IsPlaying = false;
         public void SeekTo(int msec) => Position = msec;
 

@@ -93,9 +93,11 @@ namespace Firebase.Iid
             get { lock (this) return _token = _token ?? Guid.NewGuid().ToString("N"); }
         }
 
+        // The app's instance id service hears of the new token, as Firebase tells it.
         public void DeleteInstanceId()
         {
             lock (this) _token = null;
+            (AndroidSystem.StartService(new Intent("com.google.firebase.INSTANCE_ID_EVENT")) as FirebaseInstanceIdService)?.OnTokenRefresh();
         }
     }
 
