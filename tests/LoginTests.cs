@@ -51,6 +51,7 @@ namespace NorroTo.Tests
 
         [Theory]
         [InlineData("fail")]
+        [InlineData("cancel")]
         public void FailedFacebookLoginShowsTheErrorAndStaysOnLogin(string result)
         {
             using (var session = new AppSession("2000", result))
