@@ -32,7 +32,9 @@ namespace NorroTo.Core.SmartClient.ViewModels
         readonly bool isPopup;
         protected bool popupOnOpen;
 
-        // Shared by every view model: one PIN popup and one not-logged-in popup at a time.
+        // Shared by the view models of one running app: one PIN popup and one not-logged-in popup
+        // at a time.
+        static Application owner;
         static SubscriptionToken inActiveToken;
         static bool isOpenedPinPopup;
         static bool isUserNotLogin;
@@ -57,6 +59,13 @@ namespace NorroTo.Core.SmartClient.ViewModels
 
         public ViewModelBase(INavigationService navigationService, IUnityContainer container, string resourceBaseName, Assembly assembly, bool isPopup = false)
         {
+            if (owner != Application.Current)
+            {
+                owner = Application.Current;
+                inActiveToken = null;
+                isOpenedPinPopup = false;
+                isUserNotLogin = false;
+            }
             _navigationService = navigationService;
             Container = container;
             this.isPopup = isPopup;
