@@ -90,6 +90,11 @@ namespace NorroTo.App
             containerRegistry.RegisterForNavigation<GameSelectPage, GameSelectViewModel>("GameSelect");
             containerRegistry.RegisterForNavigation<SecuritySelectPage, SecuritySelectViewModel>("SecuritySelect");
             containerRegistry.RegisterForNavigation<SgAlertPopup, SgAlertPopupViewModel>("SgAlertPopup");
+            containerRegistry.RegisterForNavigation<DepositPage, DepositViewModel>("Deposit");
+            containerRegistry.RegisterForNavigation<CreateBankAccountPage, CreateBankAccountViewModel>("CreateBankAccount");
+            containerRegistry.RegisterForNavigation<BankTransferDetailPage, BankTransferDetailViewModel>("BankTransferDetail");
+            containerRegistry.RegisterForNavigation<BankTransferHistoryPage, BankTransferHistoryViewModel>("BankTransferHistory");
+            containerRegistry.RegisterForNavigation<BankTransferConfirmationPage, BankTransferConfirmationViewModel>("BankTransferConfirmation");
         }
 
         protected override void OnInitialized()

@@ -356,6 +356,8 @@ namespace AndroidLauncher
         {
             get { lock (Android.Media.MediaPlayer.Players) return Android.Media.MediaPlayer.Players.Where(p => p.IsPlaying).Select(p => p.ResourceId).ToList(); }
         }
+        // The text on the system's clipboard.
+        public string Clipboard => Android.Content.ClipboardManager.Instance.PrimaryClip?.Text;
         // The last URI the app asked the system to open (Device.OpenUri).
         public Uri OpenedUri => Xamarin.Forms.Platform.Android.PlatformServices.OpenedUri;
         // Exceptions nothing caught on the main thread.
@@ -389,6 +391,9 @@ namespace AndroidLauncher
                 MainThread.Current = null;
                 AndroidSystem.Reset();
                 UserDialogs.Reset();
+                // As in a new process, DependencyService makes its services anew (a service keeps
+                // the handlers the ended app's view models attached to it).
+                ((System.Collections.IDictionary)typeof(DependencyService).GetField("DependencyImplementations", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
                 _running = null;
             }
         }

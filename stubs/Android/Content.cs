@@ -1,5 +1,5 @@
 // Stand-in for Mono.Android's Android.Content (with .PM and .Res): contexts, intents, broadcast
-// receivers, resources and assets, as part 011 uses them. The screen is a landscape phone of
+// receivers, resources and assets, the clipboard, as part 011 uses them. The screen is a landscape phone of
 // 1920x1080 pixels at density 3; assets are the files of the Assets folder beside the running program.
 using System;
 using System.Collections.Generic;
@@ -15,6 +15,7 @@ namespace Android.Content
     {
         public const string ActivityService = "activity";
         public const string WindowService = "window";
+        public const string ClipboardService = "clipboard";
 
         public Context ApplicationContext => Application.Context;
         public string PackageName => AndroidSystem.PackageName;
@@ -22,7 +23,8 @@ namespace Android.Content
         public AssetManager Assets => AssetManager.Instance;
 
         public Java.Lang.Object GetSystemService(string name) =>
-            name == ActivityService ? new ActivityManager() : name == WindowService ? new Android.Views.WindowManager() : (Java.Lang.Object)null;
+            name == ActivityService ? new ActivityManager() : name == WindowService ? new Android.Views.WindowManager()
+            : name == ClipboardService ? ClipboardManager.Instance : (Java.Lang.Object)null;
 
         public void StartActivity(Intent intent) => AndroidSystem.StartActivity(intent);
         public void StartService(Intent intent) => AndroidSystem.StartService(intent);
@@ -48,6 +50,19 @@ namespace Android.Content
 
         public string PackageName { get; }
         public string ClassName { get; }
+    }
+
+    // The system's clipboard, shared by every app: it keeps the last clip put on it.
+    public class ClipboardManager : Java.Lang.Object
+    {
+        internal static readonly ClipboardManager Instance = new ClipboardManager();
+        public ClipData PrimaryClip { get; set; }
+    }
+
+    public class ClipData : Java.Lang.Object
+    {
+        internal string Text;
+        public static ClipData NewPlainText(string label, string text) => new ClipData { Text = text };
     }
 
     [Flags]

@@ -38,6 +38,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
         public void Initial()
         {            
             DepositService = Container.Resolve<IDepositService>();
+            CopyToClipboardCommand = new DelegateCommand<string>(accountNo => DependencyService.Get<Services.IClipboardService>()?.SetText(accountNo));
             this.LoadOuBank();
         }
         #endregion
@@ -57,6 +58,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
         #endregion 
 
         #region <<< Commands >>>     
+        public DelegateCommand<string> CopyToClipboardCommand { get; set; }
         #endregion 
 
         #region <<< Handler Commands >>>

@@ -3,11 +3,8 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using XLabs.Forms.Controls;
 
-using NorroTo.Core.SmartClient.Xf.Views.Modal;
 using NorroTo.Core.SmartClient.Xf.Libs;
-using NorroTo.Core.SmartClient.Models;
 using NorroTo.Core.SmartClient.ViewModels;
 
 namespace NorroTo.Core.SmartClient.Xf.Views
