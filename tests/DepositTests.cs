@@ -19,13 +19,13 @@ namespace NorroTo.Tests
 
         static void AddBankAccount() => Deposits.AddUserBankAccount(new BusinessEntityBankAccountUpdateRequest { IsActive = true, AccountName = "Malee Rakdee", AccountNo = "1112223334", BankCode = "SCB" });
 
-        // From the side menu (its 4th entry) to Deposit, then the bank transfer button.
+        // From the side menu to Deposit, then the bank transfer button.
         static Driver OpenDeposit(AppSession session, bool withAccount, string page)
         {
             var app = session.LogIn("# page GameSelectPage");
             if (withAccount) AddBankAccount();
-            app.Tap(1);
-            app.Tap(4);
+            app.Tap("menu.png");
+            app.Tap("Deposit");
             app.Tap("BANK TRANSFER");
             Assert.True(app.WaitFor(page), app.Screen());
             return app;
