@@ -90,6 +90,11 @@ namespace NorroTo.App
             containerRegistry.RegisterForNavigation<GameSelectPage, GameSelectViewModel>("GameSelect");
             containerRegistry.RegisterForNavigation<SecuritySelectPage, SecuritySelectViewModel>("SecuritySelect");
             containerRegistry.RegisterForNavigation<SgAlertPopup, SgAlertPopupViewModel>("SgAlertPopup");
+            containerRegistry.RegisterForNavigation<MessageCenterPage, MessageCenterViewModel>("MessageCenter");
+            containerRegistry.RegisterForNavigation<MessageDetailPopup, MessageCenterListViewModel>("MessageDetail");
+            containerRegistry.RegisterForNavigation<SettingPage, SettingViewModel>("Setting");
+            containerRegistry.RegisterForNavigation<TermsAndConditionsPage, TermsAndConditionsViewModel>("TermsAndConditions");
+            containerRegistry.RegisterForNavigation<WatchAdsPage, WatchAdsViewModel>("WatchAds");
         }
 
         protected override void OnInitialized()

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using NorroTo.Core.SmartClient.ViewModels;
 using Prism.Commands;
+using Prism.Mvvm;
 using Xamarin.Forms;
 
 namespace NorroTo.Core.SmartClient
@@ -11,12 +12,14 @@ namespace NorroTo.Core.SmartClient
     /// An entry of the side menu: its title and the page it opens (CurrentPage, a navigation
     /// name), pushed from the page shown now.
     /// </summary>
-    public class MenuItem
+    public class MenuItem : BindableBase
     {
         public event Func<object, EventArgs, Task> TransitionIn;
         public event Func<object, EventArgs, Task> TransitionOut;
 
-        public string Title { get; set; }
+        // XAML sets it after the menu entry has bound to it.
+        string title;
+        public string Title { get => title; set => SetProperty(ref title, value); }
         public string CurrentPage { get; set; }
         public DelegateCommand NavigateCommand { get; }
 

@@ -283,7 +283,13 @@ namespace Android.App
             lock (Services) Services.Clear();
             ME.Leolin.Shortcutbadger.ShortcutBadger.Count = 0;
             lock (Firebase.Messaging.FirebaseMessaging.Instance.Topics) Firebase.Messaging.FirebaseMessaging.Instance.Topics.Clear();
-            lock (Android.Media.MediaPlayer.Players) Android.Media.MediaPlayer.Players.Clear();
+            // The ended process's players stop, and DependencyService makes its services anew.
+            lock (Android.Media.MediaPlayer.Players)
+            {
+                Android.Media.MediaPlayer.Players.ForEach(p => p.Stop());
+                Android.Media.MediaPlayer.Players.Clear();
+            }
+            ((System.Collections.IDictionary)typeof(Xamarin.Forms.DependencyService).GetField("DependencyImplementations", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
             Xamarin.Forms.Platform.Android.PlatformServices.OpenedUri = null;
         }
     }
