@@ -95,6 +95,11 @@ namespace NorroTo.App
             containerRegistry.RegisterForNavigation<BankTransferDetailPage, BankTransferDetailViewModel>("BankTransferDetail");
             containerRegistry.RegisterForNavigation<BankTransferHistoryPage, BankTransferHistoryViewModel>("BankTransferHistory");
             containerRegistry.RegisterForNavigation<BankTransferConfirmationPage, BankTransferConfirmationViewModel>("BankTransferConfirmation");
+            containerRegistry.RegisterForNavigation<MessageCenterPage, MessageCenterViewModel>("MessageCenter");
+            containerRegistry.RegisterForNavigation<MessageDetailPopup, MessageCenterListViewModel>("MessageDetail");
+            containerRegistry.RegisterForNavigation<SettingPage, SettingViewModel>("Setting");
+            containerRegistry.RegisterForNavigation<TermsAndConditionsPage, TermsAndConditionsViewModel>("TermsAndConditions");
+            containerRegistry.RegisterForNavigation<WatchAdsPage, WatchAdsViewModel>("WatchAds");
         }
 
         protected override void OnInitialized()
