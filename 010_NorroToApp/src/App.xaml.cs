@@ -90,6 +90,10 @@ namespace NorroTo.App
             containerRegistry.RegisterForNavigation<GameSelectPage, GameSelectViewModel>("GameSelect");
             containerRegistry.RegisterForNavigation<SecuritySelectPage, SecuritySelectViewModel>("SecuritySelect");
             containerRegistry.RegisterForNavigation<SgAlertPopup, SgAlertPopupViewModel>("SgAlertPopup");
+            containerRegistry.RegisterForNavigation<EmailPopup, SecurityEmailViewModel>("EmailPopup");
+            containerRegistry.RegisterForNavigation<PasswordPopup, SecurityPasswordViewModel>("PasswordPopup");
+            containerRegistry.RegisterForNavigation<PasswordPopup_2, SecurityPasswordViewModel>("PasswordPopup_2");
+            containerRegistry.RegisterForNavigation<ProfilePage, ProfileViewModel>("Profile");
         }
 
         protected override void OnInitialized()

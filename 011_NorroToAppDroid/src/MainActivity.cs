@@ -286,6 +286,8 @@ namespace NorroTo.App.Droid
 
         void StartTimer(object sender, EventArgs e)
         {
+            // A timer made before would be left running, out of reach of Reset and Stop.
+            StopTimer(sender, e);
             if (app != null)
             {
                 // The timer is created without a due time, so it stays idle until ResetPopupTimer
@@ -385,6 +387,11 @@ namespace NorroTo.App.Droid
         protected override void OnDestroy()
         {
             System.Console.WriteLine("MainActivity OnDestroy");
+            // The static events outlive this activity: a later one's timer must not reach this one's app.
+            OnStartTime -= StartTimer;
+            OnStopTime -= StopTimer;
+            OnResetTime -= ResetTimer;
+            StopTimer(this, EventArgs.Empty);
             base.OnDestroy();
         }
 

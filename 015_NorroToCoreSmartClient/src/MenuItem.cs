@@ -9,14 +9,16 @@ namespace NorroTo.Core.SmartClient
 {
     /// <summary>
     /// An entry of the side menu: its title and the page it opens (CurrentPage, a navigation
-    /// name), pushed from the page shown now.
+    /// name), pushed from the page shown now. XAML sets Title after the item reaches its view, so
+    /// it notifies.
     /// </summary>
-    public class MenuItem
+    public class MenuItem : Prism.Mvvm.BindableBase
     {
+        string title;
         public event Func<object, EventArgs, Task> TransitionIn;
         public event Func<object, EventArgs, Task> TransitionOut;
 
-        public string Title { get; set; }
+        public string Title { get => title; set => SetProperty(ref title, value); }
         public string CurrentPage { get; set; }
         public DelegateCommand NavigateCommand { get; }
 

@@ -389,8 +389,17 @@ namespace AndroidLauncher
                 MainThread.Current = null;
                 AndroidSystem.Reset();
                 UserDialogs.Reset();
+                ForgetDependencies();
                 _running = null;
             }
+        }
+
+        // The app's process ends: the next one makes its own DependencyService instances.
+        static void ForgetDependencies()
+        {
+            var all = (System.Collections.IDictionary)typeof(DependencyService).GetField("DependencyImplementations", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            foreach (var data in all.Values)
+                data?.GetType().GetProperty("GlobalInstance").SetValue(data, null);
         }
     }
 }

@@ -114,6 +114,8 @@ namespace NorroTo.Server
             if (pin == null || pin.Length != 6 || !pin.All(char.IsDigit))
                 throw State.Invalid("The PIN must be 6 digits.");
             u.Pin = pin;
+            // A new PIN turns the auto PIN lock on (the first-login setup and the profile expect it).
+            u.IsEnablePin = true;
         });
 
         public void UpdatePlayerName(string playerName) => Do(u =>
@@ -142,6 +144,9 @@ namespace NorroTo.Server
                 return SendEmailResult.No_Email;
             if (u.Pin == null)
                 return SendEmailResult.Error;
+            // Mail to a domain under the reserved ".invalid" top-level domain cannot be delivered.
+            if (u.Profile.Email.Trim().EndsWith(".invalid", StringComparison.OrdinalIgnoreCase))
+                return SendEmailResult.CannotSendEmail;
             Console.WriteLine($"mail to {u.Profile.Email}: your PIN is {u.Pin}.");
             return SendEmailResult.Success;
         });

@@ -168,7 +168,7 @@ namespace NorroTo.Server
             {
                 var user = new User
                 {
-                    Code = A(e, "code"), FacebookId = A(e, "facebookId"),
+                    Code = A(e, "code"), FacebookId = A(e, "facebookId"), Pin = A(e, "pin"), IsEnablePin = A(e, "pin") != null,
                     Profile = new UserProfileData
                     {
                         UserId = A(e, "facebookId"), FirstName = A(e, "first"), LastName = A(e, "last"), Email = A(e, "email"),

@@ -417,7 +417,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
         {
             base.OnNavigatedTo(parameters);
 
-            if (parameters.TryGetValue("EnablePinButton", out bool enablePinButton))
+            if (parameters.TryGetValue("EnabledPinButton", out bool enablePinButton))
             {
                 EnablePinButtom = enablePinButton;
             }

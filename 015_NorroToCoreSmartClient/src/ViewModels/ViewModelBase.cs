@@ -32,10 +32,14 @@ namespace NorroTo.Core.SmartClient.ViewModels
         readonly bool isPopup;
         protected bool popupOnOpen;
 
-        // Shared by every view model: one PIN popup and one not-logged-in popup at a time.
-        static SubscriptionToken inActiveToken;
-        static bool isOpenedPinPopup;
-        static bool isUserNotLogin;
+        // Shared by every view model of the app (one per container): one PIN popup and one
+        // not-logged-in popup at a time.
+        sealed class Shared
+        {
+            public SubscriptionToken InActiveToken;
+            public bool IsOpenedPinPopup, IsUserNotLogin;
+        }
+        readonly Shared shared;
         static BackgroundMusicList currentMusic = BackgroundMusicList.NorroToTheme;
 
         public event Func<object, EventArgs, Task> TransitionIn;
@@ -62,6 +66,9 @@ namespace NorroTo.Core.SmartClient.ViewModels
             this.isPopup = isPopup;
             resourceManager = new ResourceManager(resourceBaseName, assembly);
             UserProfileService = container.Resolve<IUserProfileService>();
+            if (!container.IsRegistered<Shared>())
+                container.RegisterInstance(new Shared());
+            shared = container.Resolve<Shared>();
 
             NavigateCommand = new DelegateCommand<string>(Navigate);
             NavigateToBackPageCommand = new DelegateCommand(NavigateToBackPage);
@@ -122,14 +129,14 @@ namespace NorroTo.Core.SmartClient.ViewModels
 
         public bool IsOpenedPinPopup
         {
-            get { return isOpenedPinPopup; }
-            set { isOpenedPinPopup = value; }
+            get { return shared.IsOpenedPinPopup; }
+            set { shared.IsOpenedPinPopup = value; }
         }
 
         public bool IsUserNotLogin
         {
-            get { return isUserNotLogin; }
-            set { isUserNotLogin = value; }
+            get { return shared.IsUserNotLogin; }
+            set { shared.IsUserNotLogin = value; }
         }
 
         public bool IsPoked { get; private set; }
@@ -361,15 +368,18 @@ namespace NorroTo.Core.SmartClient.ViewModels
         #region Security PIN
 
         /// <summary>
-        /// Reads the user's PIN (as stored, MD5) and whether the auto PIN lock is on.
+        /// Reads the user's PIN (as stored, MD5) and whether the auto PIN lock is on. Both are read
+        /// by the time it returns (the login reads them right after calling it without awaiting);
+        /// an awaiting caller resumes later (the PIN pad closes before "saved" shows).
         /// </summary>
         public async Task LoadPin()
         {
             var userCode = Container.Resolve<UserProfile>().UserCode;
-            var pin = await Task.Run(() => UserProfileService.GetPin());
-            var user = await Task.Run(() => UserProfileService.GetUser(userCode));
+            var pin = UserProfileService.GetPin();
+            var user = UserProfileService.GetUser(userCode);
             Container.RegisterInstance(typeof(string), "Pin", pin ?? string.Empty);
             Container.RegisterInstance(typeof(bool), "IsEnablePin", user != null && user.IsEnablePin);
+            await Task.Yield();
         }
 
         /// <summary>
@@ -389,16 +399,16 @@ namespace NorroTo.Core.SmartClient.ViewModels
 
         public void RegisterPopupEvent()
         {
-            if (inActiveToken == null)
-                inActiveToken = Container.Resolve<IEventAggregator>().GetEvent<InActiveEvent>()
+            if (shared.InActiveToken == null)
+                shared.InActiveToken = Container.Resolve<IEventAggregator>().GetEvent<InActiveEvent>()
                     .Subscribe(OnInActive, ThreadOption.UIThread, keepSubscriberReferenceAlive: true);
         }
 
         public void UnRegisterPopupEvent()
         {
-            if (inActiveToken != null)
-                Container.Resolve<IEventAggregator>().GetEvent<InActiveEvent>().Unsubscribe(inActiveToken);
-            inActiveToken = null;
+            if (shared.InActiveToken != null)
+                Container.Resolve<IEventAggregator>().GetEvent<InActiveEvent>().Unsubscribe(shared.InActiveToken);
+            shared.InActiveToken = null;
         }
 
         async void OnInActive(bool inActive)
