@@ -80,9 +80,9 @@ namespace NorroTo.Tests
                     Assert.True(app.WaitFor("# page GameSelectPage"), app.Screen());
                     Assert.Equal("th-TH", CultureInfo.DefaultThreadCurrentCulture.Name);
 
-                    // SettingViewModel writes a Settings without IsAutoLogin, so the next start shows Login.
                     app.Stop();
-                    app = session.LogIn("# page GameSelectPage");
+                    app = session.Start();
+                    Assert.True(app.WaitFor("# page GameSelectPage"), app.Screen());
                     Assert.Empty(app.Playing);
                     Assert.Empty(app.Topics);
                     app.Tap("settings.png");

@@ -100,6 +100,10 @@ namespace NorroTo.App
             containerRegistry.RegisterForNavigation<SettingPage, SettingViewModel>("Setting");
             containerRegistry.RegisterForNavigation<TermsAndConditionsPage, TermsAndConditionsViewModel>("TermsAndConditions");
             containerRegistry.RegisterForNavigation<WatchAdsPage, WatchAdsViewModel>("WatchAds");
+            containerRegistry.RegisterForNavigation<EmailPopup, SecurityEmailViewModel>("EmailPopup");
+            containerRegistry.RegisterForNavigation<PasswordPopup, SecurityPasswordViewModel>("PasswordPopup");
+            containerRegistry.RegisterForNavigation<PasswordPopup_2, SecurityPasswordViewModel>("PasswordPopup_2");
+            containerRegistry.RegisterForNavigation<ProfilePage, ProfileViewModel>("Profile");
         }
 
         protected override void OnInitialized()

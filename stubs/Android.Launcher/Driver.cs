@@ -391,9 +391,6 @@ namespace AndroidLauncher
                 MainThread.Current = null;
                 AndroidSystem.Reset();
                 UserDialogs.Reset();
-                // As in a new process, DependencyService makes its services anew (a service keeps
-                // the handlers the ended app's view models attached to it).
-                ((System.Collections.IDictionary)typeof(DependencyService).GetField("DependencyImplementations", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
                 _running = null;
             }
         }

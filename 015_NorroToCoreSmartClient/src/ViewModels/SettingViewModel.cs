@@ -279,7 +279,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
         }
 
         /// <summary>
-        /// Saves a fresh Settings copy, replaces the container's "Settings" singleton so later
+        /// Saves a fresh Settings copy (keeping the auto-login flag), replaces the container's "Settings" singleton so later
         /// resolves see it, and applies the culture.
         /// </summary>
         private void write()
@@ -292,6 +292,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                     BGMSetting = this.BGMSetting,
                     SFXSetting = this.SFXSetting,
                     NotiSetting = this.NotiSetting,
+                    IsAutoLogin = ManageSettingService.Read().IsAutoLogin,
                 };
                 ManageSettingService.Write(newSetting);
 
