@@ -90,6 +90,11 @@ namespace NorroTo.App
             containerRegistry.RegisterForNavigation<GameSelectPage, GameSelectViewModel>("GameSelect");
             containerRegistry.RegisterForNavigation<SecuritySelectPage, SecuritySelectViewModel>("SecuritySelect");
             containerRegistry.RegisterForNavigation<SgAlertPopup, SgAlertPopupViewModel>("SgAlertPopup");
+            containerRegistry.RegisterForNavigation<NorroTo.Lf.SmartClient.Xf.Views.GamePlayPage, NorroTo.Lf.SmartClient.ViewModels.GamePlayViewModel>("GamePlay");
+            containerRegistry.RegisterForNavigation<NorroTo.Lf.SmartClient.Xf.Views.GamePlayForCampaignPage, NorroTo.Lf.SmartClient.ViewModels.GamePlayForCampaignViewModel>("GamePlayForCampaign");
+            containerRegistry.RegisterForNavigation<NorroTo.Lf.SmartClient.Xf.Views.CampaignPage, NorroTo.Lf.SmartClient.ViewModels.CampaignViewModel>("Campaign");
+            containerRegistry.RegisterForNavigation<NorroTo.Lf.SmartClient.Xf.Views.StatisticsPage, NorroTo.Lf.SmartClient.ViewModels.StatisticsViewModel>("Statistics");
+            containerRegistry.RegisterForNavigation<ProductDetailPage, ProductDetailViewModel>("ProductDetail");
         }
 
         protected override void OnInitialized()

@@ -3,6 +3,7 @@
 // AndroidSystem plays the system's side: it runs activity lifecycles, starts services and keeps
 // posted notifications, on the app's main thread.
 using System;
+using System.Reflection;
 using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
@@ -285,6 +286,12 @@ namespace Android.App
             lock (Firebase.Messaging.FirebaseMessaging.Instance.Topics) Firebase.Messaging.FirebaseMessaging.Instance.Topics.Clear();
             lock (Android.Media.MediaPlayer.Players) Android.Media.MediaPlayer.Players.Clear();
             Xamarin.Forms.Platform.Android.PlatformServices.OpenedUri = null;
+            // A new process makes its DependencyService services anew (the old app's view models
+            // stay subscribed to the old ones).
+            var dependencies = typeof(Xamarin.Forms.DependencyService);
+            var made = (System.Collections.IDictionary)dependencies.GetField("DependencyImplementations", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            lock (made) made.Clear();
+            dependencies.GetField("s_initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         }
     }
 }

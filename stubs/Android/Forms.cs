@@ -1,13 +1,14 @@
 // Stand-in for Xamarin.Forms.Platform.Android (FormsAppCompatActivity, Forms.Init, AppLinks): a
 // headless Xamarin.Forms platform for Mono. Forms.Init installs platform services that run work and
 // timers on the app's main thread, a ticker for animations, a 640x360 landscape phone screen, and
-// sends Appearing/Disappearing as pages come and go, as renderers do.
+// lays pages out on it and sends Appearing/Disappearing as they come and go, as renderers do.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -168,6 +169,32 @@ namespace Xamarin.Forms.Platform.Android
     {
         object _timer;
 
+        // The main thread counts each animation while it runs (a marquee that runs on does not
+        // hide the ones that start after it). One longer than the 5 s the main thread waits for
+        // at most (Xamarin.Forms' internal Tweener says how long) is not counted at all.
+        public override int Insert(Func<long, bool> timeout)
+        {
+            var tweener = timeout.Target;
+            if (tweener?.GetType().GetProperty("Length")?.GetValue(tweener) is uint length && length > 5000)
+                return base.Insert(timeout);
+            var main = MainThread.Current;
+            var handle = 0;
+            handle = base.Insert(step =>
+            {
+                var more = timeout(step);
+                if (!more) main?.AnimationEnded(handle);
+                return more;
+            });
+            main?.AnimationStarted(handle);
+            return handle;
+        }
+
+        public override void Remove(int handle)
+        {
+            MainThread.Current?.AnimationEnded(handle);
+            base.Remove(handle);
+        }
+
         protected override void EnableTimer() => _timer = MainThread.Current?.StartTimer(TimeSpan.FromMilliseconds(16), () => { SendSignals(); return true; }, ticker: true);
 
         protected override void DisableTimer()
@@ -204,7 +231,27 @@ namespace Xamarin.Forms.Platform.Android
             var come = now.Except(_shown).ToList();
             _shown = now;
             foreach (var page in gone) page.SendDisappearing();
+            // A page that comes gets renderers (its elements, and those added later, are platform
+            // enabled) and is laid out on the screen.
+            foreach (var page in come)
+            {
+                if (!Rendered.TryGetValue(page, out _))
+                {
+                    Rendered.Add(page, null);
+                    page.DescendantAdded += (sender, e) => Render(e.Element);
+                }
+                Render(page);
+                page.Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize));
+            }
             foreach (var page in come) page.SendAppearing();
+        }
+
+        static readonly ConditionalWeakTable<Page, object> Rendered = new ConditionalWeakTable<Page, object>();
+
+        static void Render(Element element)
+        {
+            if (element is VisualElement visual) visual.IsPlatformEnabled = true;
+            foreach (var child in ((IElementController)element).LogicalChildren.ToList()) Render(child);
         }
 
         static void Collect(Page page, List<Page> pages)

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Threading;
@@ -34,7 +35,9 @@ namespace Android.OS
         readonly Stopwatch _clock = Stopwatch.StartNew();
         readonly Thread _thread;
         Item _running;
-        long _seq, _tickerSince;
+        long _seq;
+        // The animations running, by ticker handle, with when each started.
+        readonly Dictionary<int, long> _animations = new Dictionary<int, long>();
 
         // The main thread that work descends from: it flows to the work it starts (tasks, timer and
         // I/O callbacks); pool threads are counted while they run such work. (Dedicated threads,
@@ -76,9 +79,18 @@ namespace Android.OS
         {
             var ms = Math.Max(0, (long)interval.TotalMilliseconds);
             var item = new Item { Run = callback, Interval = ms, Kind = ticker ? Kind.Ticker : Kind.Timer, Due = Now + ms };
-            lock (_gate) if (ticker) _tickerSince = Now;
             Add(item);
             return item;
+        }
+
+        internal void AnimationStarted(int handle)
+        {
+            lock (_gate) _animations[handle] = Now;
+        }
+
+        internal void AnimationEnded(int handle)
+        {
+            lock (_gate) _animations.Remove(handle);
         }
 
         internal void Cancel(object timer)
@@ -121,7 +133,7 @@ namespace Android.OS
 
         bool Counts(Item item, bool waiting) => !item.Canceled && (
             item.Kind == Kind.Work || item.Kind == Kind.Timer && (!waiting || item.Due - Now <= 1000) ||
-            item.Kind == Kind.Ticker && Now - _tickerSince < 5000);
+            item.Kind == Kind.Ticker && _animations.Values.Any(start => Now - start < 5000));
 
         void Loop()
         {

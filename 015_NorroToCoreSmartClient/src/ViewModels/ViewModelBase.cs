@@ -162,9 +162,10 @@ namespace NorroTo.Core.SmartClient.ViewModels
         {
             try
             {
-                var coins = await Task.Run(() => UserProfileService.GetTotalCoins());
-                var profile = await Task.Run(() => UserProfileService.GetCurrentProfile());
+                // Read at once: the bet bounds (CanBetUp, ChangeInputInitialBet) use it right after.
+                var coins = UserProfileService.GetTotalCoins();
                 DestinationAmount = coins;
+                var profile = await Task.Run(() => UserProfileService.GetCurrentProfile());
                 TotalCoins = coins;
                 UserName = profile.PlayerName;
             }

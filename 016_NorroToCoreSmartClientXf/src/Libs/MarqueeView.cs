@@ -160,7 +160,7 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
                     // The repeat callback returns false, so each run plays once. The finish
                     // callback moves the content back to the start edge, then chains the next
                     // item.
-                    animation.Commit(this, "Marquee", 0, max, Easing.Linear, (t, IsCancelled) =>
+                    animation.Commit(this, "Marquee", 16, max, Easing.Linear, (t, IsCancelled) =>
                     {
                         switch (this.Direction)
                         {

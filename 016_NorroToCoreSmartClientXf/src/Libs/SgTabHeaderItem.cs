@@ -105,6 +105,13 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
                 /// Only changes this item's background; showing the matching panel is done by
                 /// SgTab.
                 /// </summary>
+                public SgTabHeaderItem()
+                {
+                        var tap = new TapGestureRecognizer();
+                        tap.Tapped += TapGestureRecognizer_Tapped;
+                        GestureRecognizers.Add(tap);
+                }
+
                 public void UpDateTabHeaderSelection(bool isSelected)
                 {
                         // 選択背景色設定

@@ -1266,9 +1266,9 @@ namespace NorroTo.Lf.SmartClient.ViewModels
 
                         data = PlayService.Choose(index, PlayItemId);
                     // check game status
-                    if (data.Status == PlayStatus.Win)
+                    if (data.Status == PlayStatus.Win || data.Status == PlayStatus.Lose)
                     {
-                        PlaySoundEffect(SoundEffectList.Correct);
+                        PlaySoundEffect(data.Status == PlayStatus.Win ? SoundEffectList.Correct : SoundEffectList.Incorrect);
                         await OnIncorrectChoose(index);
 
                         // Load runs before OnEndGame so that listeners see the final status and
@@ -2171,12 +2171,12 @@ namespace NorroTo.Lf.SmartClient.ViewModels
             betCalulator = Container.Resolve<BetCalulator>("BetCalulator");
             // Runs after the services and lists are created, because LoadStatistics uses both.
             // Poke makes the counters jump straight to their values on the first load.
+            // LoadStatistics starts the timer (StatisticsTimer is still null here).
             Poke(() =>
             {
                 LoadStatistics(null);
             });
            
-            StartTimer();
             ChangeScrollList();
         }
 

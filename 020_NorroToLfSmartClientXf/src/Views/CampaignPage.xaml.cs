@@ -4,7 +4,6 @@ using NorroTo.Lf.SmartClient.ViewModels;
 using NorroTo.Core.SmartClient.ViewModels;
 using NorroTo.Core.SmartClient.Xf.Libs;
 using FFImageLoading.Work;
-using NorroTo.Core.SmartClient.Localization;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -13,6 +12,8 @@ namespace NorroTo.Lf.SmartClient.Xf.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CampaignPage : DefaultPage
     {
+        bool _firstAppear = true;
+
         public CampaignPage()
         {
             InitializeComponent();

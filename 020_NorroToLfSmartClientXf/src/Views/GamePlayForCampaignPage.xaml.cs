@@ -1,20 +1,81 @@
-using NorroTo.Lf.SmartClient.AppService.Contract.Ref;
-using NorroTo.Lf.SmartClient.AppService.Contract.Transactions;
+using System;
+using System.Threading.Tasks;
 using NorroTo.Core.SmartClient.Xf.Libs;
-using NorroTo.Lf.SmartClient.Xf.ViewCells;
-using NorroTo.Lf.SmartClient.Xf.ViewModels;
+using NorroTo.Lf.SmartClient.ViewModels;
 using Xamarin.CustomControls;
 using Xamarin.Forms;
-using NorroTo.Core.SmartClient.Xf.Utils;
-using NorroTo.Lf.SmartClient.Xf.Helpers;
-using NorroTo.Lf.SmartClient.AppService.Contract.ClientReq;
-using NorroTo.Lf.SmartClient.AppService.Contract.Ref.Enums;
 using NorroTo.Core.SmartClient.Xf;
 
 namespace NorroTo.Lf.SmartClient.Xf.Views
 {
+    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class GamePlayForCampaignPage : DefaultPage
     {
+        public GamePlayForCampaignPage()
+        {
+            InitializeComponent();
+            Ranking.ItemTemplate = new DataTemplate(LoadDataTemplate);
+            Prizes.ItemTemplate = new DataTemplate(new p().LoadDataTemplate);
+        }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            Subscribe(false);
+            Subscribe(true);
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            Subscribe(false);
+            Subscribe(true);
+        }
+
+        protected override void OnDisappearing()
+        {
+            Subscribe(false);
+            base.OnDisappearing();
+        }
+
+        // The view model's events, as GamePlayPage takes them: a pick shows its plant, a new round
+        // or level shows fresh plants.
+        void Subscribe(bool add)
+        {
+            if (!(BindingContext is GamePlayForCampaignViewModel vm))
+                return;
+            if (add)
+            {
+                vm.CorrectChoose += Vm_CorrectChoose;
+                vm.IncorrectChoose += Vm_IncorrectChoose;
+                vm.TransitionLevelIn += Vm_TransitionIn;
+                vm.TransitionBoardIn += Vm_TransitionIn;
+                vm.StartGame += Vm_StartGame;
+            }
+            else
+            {
+                vm.CorrectChoose -= Vm_CorrectChoose;
+                vm.IncorrectChoose -= Vm_IncorrectChoose;
+                vm.TransitionLevelIn -= Vm_TransitionIn;
+                vm.TransitionBoardIn -= Vm_TransitionIn;
+                vm.StartGame -= Vm_StartGame;
+            }
+        }
+
+        async Task Vm_CorrectChoose(object sender, EventArgs e) => Reveal((int)sender, "mediumcorrectstage1.png");
+
+        async Task Vm_IncorrectChoose(object sender, EventArgs e) => Reveal((int)sender, "mediumincorrectstage1.png");
+
+        void Reveal(int choice, string image) => (choice == 1 ? PlantChoice1 : PlantChoice2).Source = image;
+
+        async Task Vm_TransitionIn(object sender, EventArgs e) => Vm_StartGame(sender, e);
+
+        void Vm_StartGame(object sender, EventArgs e)
+        {
+            PlantChoice1.Source = "treestage1.png";
+            PlantChoice2.Source = "treestage1.png";
+        }
+
 		/// <summary>
 		/// Builds the leaderboard row template as one ViewCell: a data grid followed by a thin
 		/// divider grid, stacked with no spacing. Bindings resolve against each row item, which

@@ -1,10 +1,8 @@
-using NorroTo.Core.SmartClient.Xf.Resx;
-using NorroTo.Core.SmartClient.Xf.ViewServices;
 using NorroTo.Core.SmartClient.Xf.Libs;
 using System;
 using System.Resources;
-using NorroTo.Lf.SmartClient.Helpers;
 using System.Threading.Tasks;
+using Xamarin.Forms;
 
 namespace NorroTo.Lf.SmartClient.Xf.Views
 {

@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NorroTo.Lf.SmartClient.Xf.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GamePlayPage : DefaultPage
     {
         /// <summary>

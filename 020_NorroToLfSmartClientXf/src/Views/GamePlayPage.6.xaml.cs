@@ -4,8 +4,6 @@ using Xamarin.Forms.Xaml;
 using NorroTo.Core.SmartClient;
 using FFImageLoading.Forms;
 using FFImageLoading;
-using NorroTo.Lf.SmartClient.Xf.Converters;
-using Xamarin.CustomControls.RepeaterView;
 using XLabs;
 using NorroTo.Lf.SmartClient;
 

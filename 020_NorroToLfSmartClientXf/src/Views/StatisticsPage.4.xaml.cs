@@ -5,7 +5,6 @@ using NorroTo.Core.SmartClient.Xf.Libs;
 
 namespace NorroTo.Lf.SmartClient.Xf.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StatisticsPage : DefaultPage
     {
         private sealed class StatisticsRowTemplate

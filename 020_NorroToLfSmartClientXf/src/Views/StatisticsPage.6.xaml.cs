@@ -1,15 +1,11 @@
 using FFImageLoading.Forms;
 using NorroTo.Core.SmartClient.Xf.Libs;
 using NorroTo.Lf.SmartClient.Xf.Libs;
-using NorroTo.Lf.SmartClient.Xf.Libs.XfProvider;
-using NorroTo.Lf.SmartClient.Xf.Libs.XfProvider.Infrastructure.Command;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xtc;
 
 namespace NorroTo.Lf.SmartClient.Xf.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StatisticsPage : DefaultPage
     {
         /// <summary>

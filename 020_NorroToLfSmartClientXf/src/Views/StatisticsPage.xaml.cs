@@ -4,8 +4,6 @@ using NorroTo.Core.SmartClient.Xf.Libs;
 using NorroTo.Lf.SmartClient.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using FontSizes = NorroTo.Core.SmartClient.Xf.Libs.Constants.FontSizes;
-using Spacings = NorroTo.Core.SmartClient.Xf.Libs.Constants.Spacings;
 
 namespace NorroTo.Lf.SmartClient.Xf.Views
 {
@@ -16,6 +14,10 @@ namespace NorroTo.Lf.SmartClient.Xf.Views
         public StatisticsPage()
         {
             InitializeComponent();
+            // The row templates of StatisticsPage.4, .6 and .8.
+            UserList.ItemTemplate = new DataTemplate(new StatisticsRowTemplate().LoadDataTemplate);
+            JackpotList.ItemTemplate = CreateStatisticsItemTemplate();
+            CampaignList.ItemTemplate = new DataTemplate(new af().LoadDataTemplate);
         }
 
         protected override void OnBindingContextChanged()
