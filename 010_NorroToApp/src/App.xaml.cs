@@ -104,6 +104,11 @@ namespace NorroTo.App
             containerRegistry.RegisterForNavigation<PasswordPopup, SecurityPasswordViewModel>("PasswordPopup");
             containerRegistry.RegisterForNavigation<PasswordPopup_2, SecurityPasswordViewModel>("PasswordPopup_2");
             containerRegistry.RegisterForNavigation<ProfilePage, ProfileViewModel>("Profile");
+            containerRegistry.RegisterForNavigation<NorroTo.Lf.SmartClient.Xf.Views.GamePlayPage, NorroTo.Lf.SmartClient.ViewModels.GamePlayViewModel>("GamePlay");
+            containerRegistry.RegisterForNavigation<NorroTo.Lf.SmartClient.Xf.Views.GamePlayForCampaignPage, NorroTo.Lf.SmartClient.ViewModels.GamePlayForCampaignViewModel>("GamePlayForCampaign");
+            containerRegistry.RegisterForNavigation<NorroTo.Lf.SmartClient.Xf.Views.CampaignPage, NorroTo.Lf.SmartClient.ViewModels.CampaignViewModel>("Campaign");
+            containerRegistry.RegisterForNavigation<NorroTo.Lf.SmartClient.Xf.Views.StatisticsPage, NorroTo.Lf.SmartClient.ViewModels.StatisticsViewModel>("Statistics");
+            containerRegistry.RegisterForNavigation<ProductDetailPage, ProductDetailViewModel>("ProductDetail");
         }
 
         protected override void OnInitialized()

@@ -3,6 +3,7 @@
 // AndroidSystem plays the system's side: it runs activity lifecycles, starts services and keeps
 // posted notifications, on the app's main thread.
 using System;
+using System.Reflection;
 using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
@@ -283,14 +284,19 @@ namespace Android.App
             lock (Services) Services.Clear();
             ME.Leolin.Shortcutbadger.ShortcutBadger.Count = 0;
             lock (Firebase.Messaging.FirebaseMessaging.Instance.Topics) Firebase.Messaging.FirebaseMessaging.Instance.Topics.Clear();
-            // The ended process's players stop, and DependencyService makes its services anew.
+            // The ended process's players stop.
             lock (Android.Media.MediaPlayer.Players)
             {
                 Android.Media.MediaPlayer.Players.ForEach(p => p.Stop());
                 Android.Media.MediaPlayer.Players.Clear();
             }
-            ((System.Collections.IDictionary)typeof(Xamarin.Forms.DependencyService).GetField("DependencyImplementations", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
             Xamarin.Forms.Platform.Android.PlatformServices.OpenedUri = null;
+            // A new process makes its DependencyService services anew (the old app's view models
+            // stay subscribed to the old ones).
+            var dependencies = typeof(Xamarin.Forms.DependencyService);
+            var made = (System.Collections.IDictionary)dependencies.GetField("DependencyImplementations", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            lock (made) made.Clear();
+            dependencies.GetField("s_initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         }
     }
 }
