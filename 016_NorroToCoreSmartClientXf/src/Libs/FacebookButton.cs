@@ -1,6 +1,7 @@
 namespace NorroTo.Core.SmartClient.Xf.Libs
 {
         using System;
+        using NorroTo.Core.SmartClient.Service;
         using Xamarin.Forms;
 
         /// <summary>
@@ -23,25 +24,5 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
                                 this.OnLogin(sender, args);
                         }
                 }
-        }
-
-        /// <summary>
-        /// Facebook event arguments.
-        /// </summary>
-        public class FacebookEventArgs : EventArgs
-        {
-                public string UserId { get; set; }
-
-                public string AccessToken { get; set; }
-
-                public DateTime TokenExpiration { get; set; }
-
-                public string FirstName { get; set; }
-
-                public string MiddleName { get; set; }
-
-                public string LastName { get; set; }
-
-                public string AppId { get; set; }
         }
 }
