@@ -90,6 +90,13 @@ namespace NorroTo.App
             containerRegistry.RegisterForNavigation<GameSelectPage, GameSelectViewModel>("GameSelect");
             containerRegistry.RegisterForNavigation<SecuritySelectPage, SecuritySelectViewModel>("SecuritySelect");
             containerRegistry.RegisterForNavigation<SgAlertPopup, SgAlertPopupViewModel>("SgAlertPopup");
+            containerRegistry.RegisterForNavigation<ProductListingPage, ProductListingViewModel>("ProductListing");
+            containerRegistry.RegisterForNavigation<ProductDetailPage, ProductDetailViewModel>("ProductDetail");
+            containerRegistry.RegisterForNavigation<MyCartPage, MyCartViewModel>("MyCart");
+            containerRegistry.RegisterForNavigation<MyCartConfirmationPage, MyCartConfirmationViewModel>("MyCartConfirmation");
+            containerRegistry.RegisterForNavigation<ProfileAddressPage, ProfileAddressViewModel>("ProfileAddress");
+            containerRegistry.RegisterForNavigation<DeliveryTrackingPage, DeliveryTrackingViewModel>("DeliveryTracking");
+            containerRegistry.RegisterForNavigation<HistoryPage, HistoryViewModel>("History");
         }
 
         protected override void OnInitialized()

@@ -3,6 +3,7 @@
 // AndroidSystem plays the system's side: it runs activity lifecycles, starts services and keeps
 // posted notifications, on the app's main thread.
 using System;
+using System.Reflection;
 using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
@@ -285,6 +286,10 @@ namespace Android.App
             lock (Firebase.Messaging.FirebaseMessaging.Instance.Topics) Firebase.Messaging.FirebaseMessaging.Instance.Topics.Clear();
             lock (Android.Media.MediaPlayer.Players) Android.Media.MediaPlayer.Players.Clear();
             Xamarin.Forms.Platform.Android.PlatformServices.OpenedUri = null;
+            // A new process makes the app's platform services (DependencyService) anew.
+            var services = (System.Collections.IDictionary)typeof(Xamarin.Forms.DependencyService)
+                .GetField("DependencyImplementations", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            foreach (var data in services.Values) data?.GetType().GetProperty("GlobalInstance").SetValue(data, null);
         }
     }
 }

@@ -143,8 +143,9 @@ namespace NorroTo.Server
                 .OrderByDescending(o => o.Data.SaleDate)
                 .SelectMany(o => o.Data.SaleOrderItems.Select(l => new PurchaseHistoryData
                 {
-                    ProductName = l.ProductName, ProductPicPath = l.PictureUrl, ShippingType = ShippingType.EMS,
-                    ToDeliveryDay = new DateTimeOffset(o.Data.SaleDate.Value.AddDays(7)),
+                    ProductName = l.ProductName, ProductPicPath = l.PictureUrl, ShippingType = o.Shipped?.ShippingType ?? ShippingType.EMS,
+                    ToDeliveryDay = new DateTimeOffset(o.Data.SaleDate.Value.AddDays(7)), DeliveryItemStatus = o.Shipped?.DeliveryItemStatus,
+                    TrackingURL = o.Shipped?.TrackingURL, TrackingNo = o.Shipped?.TrackingNo,
                 }));
 
         public IList<PurchaseHistoryData> GetPurchaseHistory(SortingCriteria sortingCriteria, PagingCriteria pagingCriteria) =>

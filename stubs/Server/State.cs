@@ -59,6 +59,8 @@ namespace NorroTo.Server
         public string UserCode;
         public bool Paid;
         public SO006Data<SaleOrderItemDeliveryData> Data;
+        /// <summary>The courier's delivery once the operator has shipped the order; null before.</summary>
+        public VeldeLin.Sc.PurchaseHistoryData Shipped;
     }
 
     public class Message
@@ -181,6 +183,19 @@ namespace NorroTo.Server
                     var type = (TransactionType)Enum.Parse(typeof(TransactionType), A(c, "type"));
                     AddCoins(user, D(c, "amount"), type, type == TransactionType.Deposit ? TransactionSearchType.DepositAndBuy : TransactionSearchType.Reward, type.ToString(), null, Day(c));
                 }
+            }
+            foreach (var e in root.Elements("order"))
+            {
+                var order = Cart(Users.First(u => u.Code == A(e, "user")));
+                AddCartLine(order, Product(G(e, "product")), 1, 0, "Reward");
+                Total(order).SaleOrderStatus = SaleOrderStatus.Completed;
+                order.Data.SaleDate = Day(e).DateTime;
+                order.Paid = true;
+                order.Shipped = new VeldeLin.Sc.PurchaseHistoryData
+                {
+                    DeliveryItemStatus = VeldeLin.Tr.DeliveryItemStatus.Completed, ShippingType = VeldeLin.Sc.ShippingType.ByTrackingNumber,
+                    TrackingURL = A(e, "url"), TrackingNo = A(e, "tracking"),
+                };
             }
             foreach (var e in root.Elements("message"))
                 Messages.Add(new Message

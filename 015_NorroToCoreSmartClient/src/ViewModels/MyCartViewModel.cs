@@ -181,7 +181,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                     var lastItem = data.SaleOrderItems.OrderBy(t => t.SequenceNo).Last();
 
                     CartData = new ObservableCollection<MyCartListViewModel>(
-                        data.SaleOrderItems.Where(t => t.Type == SaleOrderItemType.KitItem)
+                        data.SaleOrderItems.Where(t => t.Type == SaleOrderItemType.Product)
                                             .OrderBy(t => t.SequenceNo)
                                             .Select(t =>
                                             new MyCartListViewModel
@@ -333,7 +333,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
 
                 var newData = await Task.Run(() => ShoppingCartService.UpdateAmount(saleOrderId, quantity, new Guid(OuId)));
 
-                var item = newData.SaleOrderItems.Where(t => t.Type == SaleOrderItemType.KitItem).Where(t => t.Id == saleOrderId).FirstOrDefault();
+                var item = newData.SaleOrderItems.Where(t => t.Type == SaleOrderItemType.Product).Where(t => t.Id == saleOrderId).FirstOrDefault();
 
                 // The Select lambda exists only for its side effects. ToList forces it to run;
                 // without it, the lazy query would never update the matching card.

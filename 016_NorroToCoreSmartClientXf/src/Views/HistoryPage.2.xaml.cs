@@ -1,21 +1,13 @@
 using System;
 using System.Resources;
 using Rg.Plugins.Popup.Pages;
-using NorroTo.Core.Extensions;
-using NorroTo.Core.SmartClient.Code;
-using NorroTo.Core.SmartClient.Code.Sys;
 using NorroTo.Core.SmartClient.Xf.Libs;
-using NorroTo.Core.SmartClient.Xf.Properties;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using NorroTo.Core.Enums;
 using System.Threading.Tasks;
-using NorroTo.Core.SmartClient.Xf.Views.Controls;
-using static NorroTo.Core.SmartClient.Xf.Views.Controls.IncomingGoodListView;
 
 namespace NorroTo.Core.SmartClient.Xf.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 
     public partial class HistoryPage : DefaultPage
     {

@@ -13,6 +13,9 @@ namespace NorroTo.Core.SmartClient.Xf.Views
         public HistoryPage()
         {
             InitializeComponent();
+            // The rows are built in code (HistoryPage.3 and .4).
+            PurchaseList.ItemTemplate = new DataTemplate(LoadDataTemplate);
+            TransactionList.ItemTemplate = new DataTemplate(new HistoryItemTemplate().LoadDataTemplate);
         }
 
         protected override void OnBindingContextChanged()

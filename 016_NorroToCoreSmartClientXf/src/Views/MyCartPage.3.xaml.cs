@@ -6,7 +6,6 @@ using NorroTo.Core.SmartClient.Xf.Libs;
 
 namespace NorroTo.Core.SmartClient.Xf.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MyCartPage : DefaultPage
     {
         async Task AsyncPushPage()

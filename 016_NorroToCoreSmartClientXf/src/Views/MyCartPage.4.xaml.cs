@@ -1,13 +1,9 @@
-using NorroTo.Core.SmartClient.ApiTransmit;
-using NorroTo.Core.SmartClient.ApiTransmit.CartService;
 using NorroTo.Core.SmartClient.Xf.Libs;
-using NorroTo.Core.SmartClient.Xf.Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace NorroTo.Core.SmartClient.Xf.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MyCartPage : DefaultPage
     {
         // Builds one cart row: product info, quantity stepper, delivery fee, remove button and divider.

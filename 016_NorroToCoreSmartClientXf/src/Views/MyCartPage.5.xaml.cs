@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NorroTo.Core.SmartClient.Xf.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class MyCartPage : NorroTo.Core.SmartClient.Xf.Libs.DefaultPage
 	{
 		/// <summary>

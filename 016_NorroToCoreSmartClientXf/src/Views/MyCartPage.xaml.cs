@@ -13,6 +13,9 @@ namespace NorroTo.Core.SmartClient.Xf.Views
 		public MyCartPage()
 		{
 			InitializeComponent();
+			// The rows are built in code (MyCartPage.4 and .5).
+			CartList.ItemTemplate = new DataTemplate(LoadDataTemplate);
+			AddressList.ItemTemplate = new DataTemplate(CreateAddressCell);
 		}
 
         protected override void OnAppearing()
