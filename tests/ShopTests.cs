@@ -117,14 +117,15 @@ namespace NorroTo.Tests
                 Assert.Contains("Farm tractor model", app.Screen());
                 Assert.DoesNotContain("Durian chips", app.Screen());
 
-                app.Type(5, "rice");
+                var name = app.Find("entry:");
+                app.Type(name, "rice");
                 app.Tap("tap: SEARCH");
                 Assert.Contains("rows 1-1 of 1", app.Screen());
                 Assert.Contains("Jasmine rice 5 kg", app.Screen());
 
-                app.Type(5, "");
-                app.Type(6, "100");
-                app.Type(7, "300");
+                app.Type(name, "");
+                app.Type(name + 1, "100");
+                app.Type(name + 2, "300");
                 app.Tap("tap: SEARCH");
                 Assert.Contains("Durian chips", app.Screen());
                 Assert.Contains("Jasmine rice 5 kg", app.Screen());
@@ -347,7 +348,7 @@ namespace NorroTo.Tests
                 app.Tap("tap: Deposit and buy");
                 Assert.True(app.WaitFor("rows 1-10 of 20"), app.Screen());
 
-                app.Tap("tap: : From");
+                app.Tap("tap: By date");
                 app.Type(app.Find("date:"), DateTime.Today.AddDays(-25).ToString("yyyy-MM-dd"));
                 Assert.True(app.WaitFor("rows 1-1 of 1"), app.Screen());
                 Assert.Contains("TopUp | +5,000", app.Screen());
@@ -379,10 +380,30 @@ namespace NorroTo.Tests
                 foreach (var (fill, missing) in steps)
                 {
                     fill();
-                    app.Wait(0.5);
                     app.Tap("button: CONFIRM");
                     ClosePopup(app, missing);
                 }
+            }
+        }
+
+        [Fact]
+        public void EditingAnAddressFillsTheFormFromItAndUpdatesIt()
+        {
+            using (var session = new AppSession("2000"))
+            {
+                var player = Player(session);
+                AddAddress(player, "Home");
+                var addresses = player.Resolve<IBusinessEntityAddressService>();
+                var form = new ProfileAddressViewModel(new Navigation(), player);
+                form.Initial(new NavigationParameters { { "Address", addresses.FindBusinessEntityDeliveryAddresses()[0] } });
+                Assert.Equal("Malee", form.ReceiverName);
+                Assert.Equal("Bang Rak", form.District.Name);
+                Assert.Equal("Silom", form.SubDistrict.Name);
+
+                form.PlaceName = "Office";
+                form.SubmitCommand.Execute();
+                Assert.True(SpinWait.SpinUntil(() => addresses.GetActiveBusinessEntityDeliveryAddress().Name == "Office", 5000));
+                Assert.Single(addresses.FindBusinessEntityDeliveryAddresses());
             }
         }
 

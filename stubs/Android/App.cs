@@ -3,7 +3,6 @@
 // AndroidSystem plays the system's side: it runs activity lifecycles, starts services and keeps
 // posted notifications, on the app's main thread.
 using System;
-using System.Reflection;
 using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
@@ -284,12 +283,14 @@ namespace Android.App
             lock (Services) Services.Clear();
             ME.Leolin.Shortcutbadger.ShortcutBadger.Count = 0;
             lock (Firebase.Messaging.FirebaseMessaging.Instance.Topics) Firebase.Messaging.FirebaseMessaging.Instance.Topics.Clear();
-            lock (Android.Media.MediaPlayer.Players) Android.Media.MediaPlayer.Players.Clear();
+            // The ended process's players stop, and DependencyService makes its services anew.
+            lock (Android.Media.MediaPlayer.Players)
+            {
+                Android.Media.MediaPlayer.Players.ForEach(p => p.Stop());
+                Android.Media.MediaPlayer.Players.Clear();
+            }
+            ((System.Collections.IDictionary)typeof(Xamarin.Forms.DependencyService).GetField("DependencyImplementations", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
             Xamarin.Forms.Platform.Android.PlatformServices.OpenedUri = null;
-            // A new process makes the app's platform services (DependencyService) anew.
-            var services = (System.Collections.IDictionary)typeof(Xamarin.Forms.DependencyService)
-                .GetField("DependencyImplementations", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            foreach (var data in services.Values) data?.GetType().GetProperty("GlobalInstance").SetValue(data, null);
         }
     }
 }

@@ -7,6 +7,7 @@ using Xamarin.Forms.Xaml;
 
 namespace NorroTo.Core.SmartClient.Xf.Libs
 {
+    [ContentProperty("Text")]
     public class TranslateExtension : IMarkupExtension
     {
         const string ResourceId = "NorroTo.Core.SmartClient.Xf.Resx.AppResources";
