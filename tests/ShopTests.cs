@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
-using System.Threading;
-using Acr.UserDialogs;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
+using System.Threading;
 using System.Threading.Tasks;
+using Acr.UserDialogs;
 using AndroidLauncher;
 using Fs.SmartClient.Client;
 using NorroTo.Core;
@@ -77,7 +77,6 @@ namespace NorroTo.Tests
             c.RegisterType<IShoppingCartService, ShoppingCartServiceClient>();
             c.RegisterType<IBusinessEntityAddressService, BusinessEntityAddressServiceClient>();
             c.RegisterType<IScTransactionService, ScTransactionServiceClient>();
-            c.RegisterInstance("OuId", Ou.ToString());
             return c;
         }
 

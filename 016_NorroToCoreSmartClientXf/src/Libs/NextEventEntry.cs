@@ -4,7 +4,7 @@ using Xamarin.Forms;
 namespace NorroTo.Core.SmartClient.Xf.Libs
 {
     /// <summary>
-    /// An entry whose return key (Completed) asks for the next field through OnNextTab.
+    /// Entry whose keyboard's next (return) key raises OnNextTab, so the page can move the focus on.
     /// </summary>
     public class NextEventEntry : Entry
     {
