@@ -109,6 +109,12 @@ namespace NorroTo.App
             containerRegistry.RegisterForNavigation<NorroTo.Lf.SmartClient.Xf.Views.CampaignPage, NorroTo.Lf.SmartClient.ViewModels.CampaignViewModel>("Campaign");
             containerRegistry.RegisterForNavigation<NorroTo.Lf.SmartClient.Xf.Views.StatisticsPage, NorroTo.Lf.SmartClient.ViewModels.StatisticsViewModel>("Statistics");
             containerRegistry.RegisterForNavigation<ProductDetailPage, ProductDetailViewModel>("ProductDetail");
+            containerRegistry.RegisterForNavigation<ProductListingPage, ProductListingViewModel>("ProductListing");
+            containerRegistry.RegisterForNavigation<MyCartPage, MyCartViewModel>("MyCart");
+            containerRegistry.RegisterForNavigation<MyCartConfirmationPage, MyCartConfirmationViewModel>("MyCartConfirmation");
+            containerRegistry.RegisterForNavigation<ProfileAddressPage, ProfileAddressViewModel>("ProfileAddress");
+            containerRegistry.RegisterForNavigation<DeliveryTrackingPage, DeliveryTrackingViewModel>("DeliveryTracking");
+            containerRegistry.RegisterForNavigation<HistoryPage, HistoryViewModel>("History");
         }
 
         protected override void OnInitialized()

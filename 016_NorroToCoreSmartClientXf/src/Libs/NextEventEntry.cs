@@ -10,6 +10,8 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
     {
         public event EventHandler OnNextTab;
 
+        public bool IsCodeGenerated { get; set; }
+
         public NextEventEntry()
         {
             Completed += (sender, e) => OnNextTab?.Invoke(this, e);
