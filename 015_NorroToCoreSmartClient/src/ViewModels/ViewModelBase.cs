@@ -263,6 +263,9 @@ namespace NorroTo.Core.SmartClient.ViewModels
         /// </summary>
         public async Task OpenMessagePopup(string name, NavigationParameters parameters)
         {
+            // A view model of an application that has ended (its timers may still run) shows nothing.
+            if (!(Application.Current is Prism.Unity.PrismApplication app) || Prism.Unity.PrismIocExtensions.GetContainer(app.Container) != Container)
+                return;
             var page = (PopupPage)Container.Resolve<object>(name);
             ViewModelLocator.SetAutowireViewModel(page, true);
             (page.BindingContext as INavigatingAware)?.OnNavigatingTo(parameters);
