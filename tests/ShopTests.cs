@@ -247,6 +247,29 @@ namespace NorroTo.Tests
             }
         }
 
+        [Fact]
+        public void AddressEditedAndDeletedFromTheProfile()
+        {
+            using (var session = new AppSession("2000"))
+            {
+                AddAddress(Player(session), "Home");
+                var app = session.LogIn("# page GameSelectPage");
+                app.Tap("menu.png");
+                app.Tap("button: Profile");
+                Assert.True(app.WaitFor("1 Silom Road"), app.Screen());
+                app.Tap("button: Edit");
+                Assert.True(app.WaitFor("# page ProfileAddressPage"), app.Screen());
+                app.Type(app.Find("entry (เลือ"), "Office");
+                app.Tap("button: CONFIRM");
+                ClosePopup(app, "Record shipping address successfully");
+                Assert.True(app.WaitFor("# page ProfilePage") && app.WaitFor("Office"), app.Screen());
+                app.Tap("button: Delete");
+                app.Tap("tap: OK");
+                Assert.True(SpinWait.SpinUntil(() => !app.Screen().Contains("1 Silom Road"), 10000), app.Screen());
+                Assert.Empty(Player(session).Resolve<IBusinessEntityAddressService>().FindBusinessEntityDeliveryAddresses());
+            }
+        }
+
         static void FillAddress(Driver app, string name, string postcode)
         {
             app.Type(app.Find("entry (เลือ"), name);
