@@ -13,7 +13,7 @@ namespace NorroTo.Tests
     {
         public readonly string BaseUrl;
         public readonly string Home = Path.Combine(Path.GetTempPath(), "norroto-test-" + Guid.NewGuid().ToString("N"));
-        readonly ServerHost server;
+        public readonly ServerHost Server;
         public Driver App { get; private set; }
 
         public AppSession(string facebookUserId = "1000", string facebookLogin = "success")
@@ -22,7 +22,7 @@ namespace NorroTo.Tests
             listener.Start();
             BaseUrl = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            server = ServerHost.Start(BaseUrl, 1);
+            Server = ServerHost.Start(BaseUrl, 1);
             Environment.SetEnvironmentVariable("NORROTO_BASE_URL", BaseUrl);
             Environment.SetEnvironmentVariable("FB_USER_ID", facebookUserId);
             Environment.SetEnvironmentVariable("FB_LOGIN", facebookLogin);
@@ -50,7 +50,7 @@ namespace NorroTo.Tests
         public void Dispose()
         {
             App?.Stop();
-            server.Dispose();
+            Server.Dispose();
         }
     }
 }

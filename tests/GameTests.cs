@@ -173,8 +173,17 @@ namespace NorroTo.Tests
         {
             using (var session = new AppSession("2000"))
             {
-                var app = Open(session, "Statistics", "StatisticsPage");
-                Assert.True(app.WaitFor("rows 1-3 of 3"), app.Screen()); // my 3 finished plays
+                var app = session.LogIn("# page GameSelectPage");
+                var plays = (NorroTo.Lf.AppServiceContract.IPlayService)((Prism.Unity.PrismApplication)Xamarin.Forms.Application.Current).Container.Resolve(typeof(NorroTo.Lf.AppServiceContract.IPlayService));
+                for (var i = 0; i < 57; i++) // with my 3 finished plays, 60: a page of 50 and one of 10
+                    plays.ForceEnd(plays.StartGame(10, NorroTo.Lf.DifficultyType.Easy).PlayId);
+                app.Tap("menu.png");
+                app.Tap(6);
+                Assert.True(app.WaitFor("rows 1-10 of 50"), app.Screen());
+                var list = app.Find("list: ");
+                for (var i = 0; i < 5; i++)
+                    app.Scroll(list);
+                Assert.True(app.WaitFor("rows 51-60 of 60"), app.Screen());
                 app.Tap("Jackpots");
                 Assert.True(app.WaitFor("Somsak"), app.Screen());
                 app.Tap("Campaign winners");

@@ -43,6 +43,25 @@ namespace NorroTo.Tests
         }
 
         [Fact]
+        public void MessagesComeTwentyAPage()
+        {
+            using (var session = new AppSession("2000"))
+            {
+                var state = session.Server.State;
+                for (var i = 1; i <= 24; i++)
+                    state.Send(state.Users.First(u => u.Code == "NT00001"), "News " + i, "Message " + i);
+                var app = session.LogIn("# page GameSelectPage");
+                app.Tap("envelopeunread.png");
+                Assert.True(app.WaitFor("rows 1-10 of 20"), app.Screen());
+                var list = app.Find("list: ");
+                app.Scroll(list);
+                app.Scroll(list);
+                Assert.True(app.WaitFor("rows 21-25 of 25"), app.Screen());
+                Assert.Contains("Harvest Moon Cup results", app.Screen());
+            }
+        }
+
+        [Fact]
         public void DeletingAMessageAsksThenRemovesIt()
         {
             using (var session = new AppSession("2000"))

@@ -19,6 +19,7 @@ namespace NorroTo.Server
     public sealed class ServerHost : IDisposable
     {
         private readonly List<ServiceHost> hosts = new List<ServiceHost>();
+        public State State { get; private set; }
 
         /// <summary>Starts every service under baseUrl (e.g. http://127.0.0.1:8080) from the seed data.</summary>
         public static ServerHost Start(string baseUrl, int? seed = null)
@@ -27,7 +28,7 @@ namespace NorroTo.Server
             // seed.xml ships beside this assembly (CodeBase stays there when a test runner shadow-copies it).
             var folder = Path.GetDirectoryName(new Uri(typeof(ServerHost).Assembly.CodeBase).LocalPath);
             var state = new State(Path.Combine(folder, "seed.xml"), seed);
-            var server = new ServerHost();
+            var server = new ServerHost { State = state };
             try
             {
                 server.Host(baseUrl, "/Modules/Rennotia.AppService/SgConfigurationService.svc", typeof(ISgConfigurationService), new SgConfigurationService(state));

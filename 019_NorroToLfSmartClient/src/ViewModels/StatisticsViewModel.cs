@@ -172,10 +172,10 @@ namespace NorroTo.Lf.SmartClient.ViewModels
                     this.CampaignWinnerList2.Clear();
 
                 // Stop paging once the pages already fetched cover the server's total. Example:
-                // with a count of 120 and PageSize 50, 120 / 50 is 2 by integer division, so a
-                // request for PageIndex 2 returns here without calling the service. When Count()
-                // fails it returns 0, so every page after the first stops here.
-                if ((PageIndex > 0) && (this.Count() / PageSize <= PageIndex))
+                // with a count of 120 and PageSize 50, pages 0-2 are fetched and a request for
+                // PageIndex 3 returns here without calling the service. When Count() fails it
+                // returns 0, so every page after the first stops here.
+                if ((PageIndex > 0) && (PageIndex * PageSize >= this.Count()))
                     return;
 
                 // assign loading message
