@@ -1,6 +1,8 @@
 using System;
 using AndroidLauncher;
 using NorroTo.Core.SmartClient.Libs;
+using NorroTo.Lf;
+using NorroTo.Server;
 using Xunit;
 
 namespace NorroTo.Tests
@@ -173,12 +175,9 @@ namespace NorroTo.Tests
         {
             using (var session = new AppSession("2000"))
             {
-                var app = session.LogIn("# page GameSelectPage");
-                var plays = (NorroTo.Lf.AppServiceContract.IPlayService)((Prism.Unity.PrismApplication)Xamarin.Forms.Application.Current).Container.Resolve(typeof(NorroTo.Lf.AppServiceContract.IPlayService));
                 for (var i = 0; i < 57; i++) // with my 3 finished plays, 60: a page of 50 and one of 10
-                    plays.ForceEnd(plays.StartGame(10, NorroTo.Lf.DifficultyType.Easy).PlayId);
-                app.Tap("menu.png");
-                app.Tap(6);
+                    session.Server.State.Plays.Add(new Play { UserCode = "NT00001", Difficulty = DifficultyType.Easy, Bet = 10, Status = PlayStatus.Lose, End = DateTimeOffset.Now });
+                var app = Open(session, "Statistics", "StatisticsPage");
                 Assert.True(app.WaitFor("rows 1-10 of 50"), app.Screen());
                 var list = app.Find("list: ");
                 for (var i = 0; i < 5; i++)

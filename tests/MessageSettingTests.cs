@@ -48,8 +48,9 @@ namespace NorroTo.Tests
             using (var session = new AppSession("2000"))
             {
                 var state = session.Server.State;
+                var player = state.Users.First(u => u.Code == "NT00001");
                 for (var i = 1; i <= 24; i++)
-                    state.Send(state.Users.First(u => u.Code == "NT00001"), "News " + i, "Message " + i);
+                    state.Send(player, "News " + i, "Message " + i);
                 var app = session.LogIn("# page GameSelectPage");
                 app.Tap("envelopeunread.png");
                 Assert.True(app.WaitFor("rows 1-10 of 20"), app.Screen());
