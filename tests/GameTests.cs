@@ -84,6 +84,20 @@ namespace NorroTo.Tests
         }
 
         [Fact]
+        public void WinningTheLastStagePaysThePrizeIntoTheHeader()
+        {
+            using (var session = new AppSession("2000"))
+            {
+                var app = Open(session, null, "GamePlayPage");
+                app.Tap("tap: Play");
+                foreach (var pick in "22111")
+                    app.Tap("treestage1.png | " + pick);
+                Assert.True(app.WaitFor("11,579"), app.Screen()); // 11,535 - 10 + 54
+                Leave(app);
+            }
+        }
+
+        [Fact]
         public void AWrongPickEndsTheGameAndTooFewCoinsGetTheMinimumBetPopup()
         {
             using (var session = new AppSession("1000"))
@@ -141,6 +155,7 @@ namespace NorroTo.Tests
                 app.Tap("treestage1.png");
                 Assert.Contains("Level\n2", app.Screen());
                 app.Tap("tap: Take the prize");
+                Assert.True(app.WaitFor("11,895"), app.Screen()); // 11,135 + 760
                 app.Tap("tap: Start");
                 Assert.Contains("11,495", app.Screen()); // + 760 - 400
                 Assert.True(app.WaitFor(TimeUp, 40), app.Screen());

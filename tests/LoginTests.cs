@@ -50,15 +50,15 @@ namespace NorroTo.Tests
         }
 
         [Theory]
-        [InlineData("fail")]
-        [InlineData("cancel")]
-        public void FailedFacebookLoginShowsTheErrorAndStaysOnLogin(string result)
+        [InlineData("fail", true)]
+        [InlineData("cancel", false)]
+        public void FailedFacebookLoginShowsTheErrorAndStaysOnLogin(string result, bool error)
         {
             using (var session = new AppSession("2000", result))
             {
                 var app = session.Start();
                 app.Tap("Login with Facebook");
-                Assert.True(app.WaitFor("Facebook Login Error"), app.Screen());
+                Assert.Equal(error, app.WaitFor("Facebook Login Error", error ? 15 : 2));
                 Assert.Contains("# page LoginPage", app.Screen());
             }
         }

@@ -67,14 +67,18 @@ namespace NorroTo.Tests
         {
             using (var session = new AppSession("2000"))
             {
+                var state = session.Server.State;
+                state.Send(state.Users.First(u => u.Code == "NT00001"), "Rice festival", "Come to the rice festival.");
                 var app = session.LogIn("# page GameSelectPage");
                 app.Tap("envelopeunread.png");
                 Assert.True(app.WaitFor("Harvest Moon Cup results"), app.Screen());
-                app.Tap("remove.png");
+                app.Tap(ShopTests.After(app, "Rice festival", "remove.png"));
                 Assert.Contains("# popup SgAlertPopup", app.Screen());
+                app.Tap("CANCEL");
+                app.Tap(ShopTests.After(app, "Harvest Moon Cup results", "remove.png"));
                 app.Tap("OK");
-                Assert.Contains("list: empty", app.Screen());
-                Assert.DoesNotContain("msgmark.png", app.Screen());
+                Assert.Contains("list: rows 1-1 of 1", app.Screen());
+                Assert.Contains("Rice festival", app.Screen());
             }
         }
 
@@ -101,8 +105,10 @@ namespace NorroTo.Tests
                     Assert.Equal("th-TH", CultureInfo.DefaultThreadCurrentCulture.Name);
 
                     app.Stop();
+                    CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = culture; // a new process
                     app = session.Start();
                     Assert.True(app.WaitFor("# page GameSelectPage"), app.Screen());
+                    Assert.Equal("th-TH", CultureInfo.DefaultThreadCurrentCulture.Name);
                     Assert.Empty(app.Playing);
                     Assert.Empty(app.Topics);
                     app.Tap("settings.png");

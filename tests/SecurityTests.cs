@@ -132,8 +132,12 @@ namespace NorroTo.Tests
                 var app = session.LogIn("# page GameSelectPage");
                 Assert.True(app.WaitFor("# popup PasswordPopup_2", 30), app.Screen());
                 app.Tap("tap: FORGOT PIN");
+                app.Tap("tap: CANCEL");
+                app.Tap("tap: FORGOT PIN");
                 app.Tap("tap: CONFIRM");
                 See(app, T(answer));
+                app.Tap("tap: OK");
+                Assert.False(app.WaitFor(T(answer), 2), app.Screen());
             }
         }
 

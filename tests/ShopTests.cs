@@ -50,7 +50,7 @@ namespace NorroTo.Tests
         }
 
         // The number of the first thing to act on showing text below the line showing after (in a list row).
-        static int After(Driver app, string after, string text)
+        internal static int After(Driver app, string after, string text)
         {
             var lines = app.Screen().Split('\n');
             var line = lines.Skip(Array.FindIndex(lines, l => l.Contains(after))).First(l => l.Contains(text));
@@ -121,14 +121,15 @@ namespace NorroTo.Tests
                 app.Tap("tap: SEARCH");
                 Assert.Contains("rows 1-1 of 1", app.Screen());
                 Assert.Contains("Jasmine rice 5 kg", app.Screen());
-
-                app.Type(name, "");
-                app.Type(name + 1, "100");
-                app.Type(name + 2, "300");
-                app.Tap("tap: SEARCH");
+                app.Tap("tap: Food");
                 Assert.Contains("Durian chips", app.Screen());
-                Assert.Contains("Jasmine rice 5 kg", app.Screen());
-                Assert.DoesNotContain("Teddy bear", app.Screen());
+                Assert.DoesNotContain("Bluetooth speaker", app.Screen());
+
+                app.Type(name + 1, "500");
+                app.Type(name + 2, "1000");
+                app.Tap("tap: SEARCH");
+                Assert.True(app.Find("Teddy bear") < app.Find("Power bank"), app.Screen()); // by price
+                Assert.DoesNotContain("Durian chips", app.Screen());
             }
         }
 
@@ -167,6 +168,9 @@ namespace NorroTo.Tests
                 Assert.True(app.WaitFor("The product is in your cart."), app.Screen());
                 app.Tap("CONTINUE SHOPPING");
                 Assert.Contains("# page ProductListingPage", app.Screen());
+                BuyToCart(app, "Bluetooth speaker"); // the cart opens once
+                app.Tap("BACK");
+                Assert.True(app.WaitFor("# page ProductListingPage"), app.Screen());
 
                 app.Tap("Durian chips");
                 app.Tap("tap: icons8Plus.png");
@@ -177,7 +181,7 @@ namespace NorroTo.Tests
 
                 app.Tap("MY CART");
                 Assert.True(app.WaitFor("Total 2 item(s)"), app.Screen());
-                Assert.Contains("Bluetooth speaker | 1,500", app.Screen());
+                Assert.Contains("Bluetooth speaker | 3,000", app.Screen());
                 Assert.Contains("Durian chips | 360", app.Screen());
                 Assert.DoesNotContain("Farm tractor", app.Screen());
             }
@@ -259,13 +263,17 @@ namespace NorroTo.Tests
                 Assert.True(app.WaitFor("1 Silom Road"), app.Screen());
                 app.Tap("button: Edit");
                 Assert.True(app.WaitFor("# page ProfileAddressPage"), app.Screen());
+                Assert.True(app.WaitFor("picker (อำเภอ): Bang Rak {") && app.WaitFor("picker (ตำบล): Silom {"), app.Screen());
                 app.Type(app.Find("entry (เลือ"), "Office");
                 app.Tap("button: CONFIRM");
                 ClosePopup(app, "Record shipping address successfully");
                 Assert.True(app.WaitFor("# page ProfilePage") && app.WaitFor("Office"), app.Screen());
                 app.Tap("button: Delete");
+                app.Tap("tap: CANCEL");
+                app.Tap("button: Delete");
                 app.Tap("tap: OK");
                 Assert.True(SpinWait.SpinUntil(() => !app.Screen().Contains("1 Silom Road"), 10000), app.Screen());
+                Assert.False(app.WaitFor("# popup", 2), app.Screen());
                 Assert.Empty(Player(session).Resolve<IBusinessEntityAddressService>().FindBusinessEntityDeliveryAddresses());
             }
         }
@@ -367,10 +375,11 @@ namespace NorroTo.Tests
                 app.Tap("tap: Reward");
                 Assert.True(app.WaitFor("rows 1-1 of 1"), app.Screen());
                 Assert.Contains("Gift coin | +1,000", app.Screen());
+                app.Tap("tap: By date"); // today's
+                Assert.False(app.WaitFor("Gift coin", 3), app.Screen());
                 app.Tap("tap: Deposit and buy");
                 Assert.True(app.WaitFor("rows 1-10 of 20"), app.Screen());
 
-                app.Tap("tap: By date");
                 app.Type(app.Find("date:"), DateTime.Today.AddDays(-25).ToString("yyyy-MM-dd"));
                 Assert.True(app.WaitFor("rows 1-1 of 1"), app.Screen());
                 Assert.Contains("TopUp | +5,000", app.Screen());

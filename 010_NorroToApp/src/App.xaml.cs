@@ -61,7 +61,8 @@ namespace NorroTo.App
             container.RegisterInstance(typeof(string), "BaseUrl", Environment.GetEnvironmentVariable("NORROTO_BASE_URL"));
             container.RegisterInstance(typeof(System.ServiceModel.Channels.Binding), "BaseBinding", new BasicHttpBinding { MaxReceivedMessageSize = 64 * 1024 * 1024, ReaderQuotas = quotas });
             container.RegisterSingleton<MessageHeaderInserterBehavior>();
-            container.RegisterInstance(typeof(Settings), "Settings", DependencyService.Get<IManageSettingService>().Read());
+            container.RegisterInstance(typeof(Settings), "Settings", settings = DependencyService.Get<IManageSettingService>().Read());
+            DependencyService.Get<ILanguageService>()?.SetCulture(settings.LangSetting);
             container.RegisterInstance(typeof(int), "ScreenWidth", _ScreenWidth);
             container.RegisterInstance(typeof(int), "ScreenHeight", _ScreenHeight);
             container.RegisterInstance(typeof(bool), "IsEnablePin", false);

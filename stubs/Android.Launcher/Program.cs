@@ -12,7 +12,7 @@ namespace AndroidLauncher
 {
     static class Program
     {
-        const string Commands = "tap N, type N TEXT, pick N ITEM, toggle N, scroll N, back, wait SECONDS, sleep, resume, push TITLE|BODY|MESSAGETYPE|BADGECOUNT, notifications, open-notification N, link URI, quit";
+        const string Commands = "tap N, type N TEXT, pick N ITEM, toggle N, scroll N, back, wait SECONDS, sleep, resume, push TITLE|BODY|MESSAGETYPE|BADGECOUNT, notifications, open-notification N, link URI, clipboard, quit";
 
         static int Main(string[] args)
         {
@@ -84,6 +84,9 @@ namespace AndroidLauncher
                 case "notifications":
                     var list = driver.Notifications();
                     Console.WriteLine(list.Count == 0 ? "(no notifications)" : string.Join("\n", list.Select((text, i) => (i + 1) + ". " + text)));
+                    return false;
+                case "clipboard":
+                    Console.WriteLine(driver.Clipboard ?? "(the clipboard is empty)");
                     return false;
                 default:
                     Console.WriteLine("Commands: " + Commands);

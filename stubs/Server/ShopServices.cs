@@ -49,7 +49,19 @@ namespace NorroTo.Server
         public ShoppingCartViewData Get(Guid id) => Do(u => S.Product(id));
 
         public IList<ShoppingCartViewData> Find(ShoppingCartViewCriteria searchCriteria, SortingCriteria sortingCriteria, PagingCriteria pagingCriteria) =>
-            Do(u => State.Page(Search(searchCriteria).OrderBy(p => p.ProductGroupCode).ThenBy(p => p.ProductName), pagingCriteria).ToList());
+            Do(u => State.Page(Sort(Search(searchCriteria), sortingCriteria).ThenBy(p => p.ProductGroupCode).ThenBy(p => p.ProductName), pagingCriteria).ToList());
+
+        /// <summary>In the order the app sends (each SortBy names a property of ShoppingCartViewData).</summary>
+        static IOrderedEnumerable<ShoppingCartViewData> Sort(IEnumerable<ShoppingCartViewData> products, SortingCriteria sorting)
+        {
+            var sorted = products.OrderBy(p => 0);
+            foreach (var by in sorting ?? new SortingCriteria())
+            {
+                var property = typeof(ShoppingCartViewData).GetProperty(by.Name);
+                sorted = by.Direction == SortDirection.DESC ? sorted.ThenByDescending(p => property.GetValue(p)) : sorted.ThenBy(p => property.GetValue(p));
+            }
+            return sorted;
+        }
 
         public int Count(ShoppingCartViewCriteria searchCriteria) => Do(u => Search(searchCriteria).Count());
     }

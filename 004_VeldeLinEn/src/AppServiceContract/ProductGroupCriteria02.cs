@@ -9,6 +9,7 @@ namespace VeldeLin.En.AppServiceContract
         /// ProductId is non-nullable, so an unset value is Guid.Empty.
         /// </summary>
         public System.Guid ProductId { get; set; }
+        public string ProductCode { get; set; }
         public string ProductGroupCode { get; set; }
         public string ParentProductGroupCode { get; set; }
         public System.Nullable<bool> IsRootNode { get; set; }

@@ -45,7 +45,7 @@ namespace NorroTo.App.Droid.Service
                 },
                 HandleCancel = () =>
                 {
-                    LoginFailed?.Invoke(null, EventArgs.Empty);
+
                 },
                 HandleError = loginError => {
                     LoginFailed?.Invoke(null, EventArgs.Empty);

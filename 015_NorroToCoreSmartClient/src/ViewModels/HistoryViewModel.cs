@@ -187,8 +187,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
             }
         }
         /// <summary>
-        /// Reads as now while no date has been picked. The search itself passes the backing field,
-        /// so it can still send null.
+        /// Reads as now while no date has been picked; the search sends what it reads.
         /// </summary>
         public DateTime? SearchDate
         {
@@ -484,7 +483,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                     {
                         // The date is sent only while the date filter is on. Otherwise null means
                         // no date restriction.
-                        list = PlayStatisticsService.GetGameHistory(searchType, EnableSearchDate ? searchDate : (DateTime?)null, CreateDefaultCriteriaTransaction(), new Alrato.Core.Data.PagingCriteria()
+                        list = PlayStatisticsService.GetGameHistory(searchType, EnableSearchDate ? SearchDate : (DateTime?)null, CreateDefaultCriteriaTransaction(), new Alrato.Core.Data.PagingCriteria()
                         {
                             PageIndex = this.PageIndexTransaction,
                             PageSize = this.PageSizeTransaction
@@ -492,7 +491,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                     }
                     else
                     {
-                        list = TransactionService.GetAllScTransactionSpec(searchType, EnableSearchDate? searchDate: (DateTime?)null, CreateDefaultCriteriaTransaction(), new Alrato.Core.Data.PagingCriteria()
+                        list = TransactionService.GetAllScTransactionSpec(searchType, EnableSearchDate? SearchDate: (DateTime?)null, CreateDefaultCriteriaTransaction(), new Alrato.Core.Data.PagingCriteria()
                         {
                             PageIndex = this.PageIndexTransaction,
                             PageSize = this.PageSizeTransaction

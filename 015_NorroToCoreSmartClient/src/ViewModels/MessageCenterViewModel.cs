@@ -222,6 +222,8 @@ namespace NorroTo.Core.SmartClient.ViewModels
             }
         }
 
+        Func<object, EventArgs, Task> removeHandler;
+
         public void Remove(Guid? messageId)
         {
             if (IsPopupOpen) { return; }
@@ -231,7 +233,9 @@ namespace NorroTo.Core.SmartClient.ViewModels
             if (messageId != null)
             {
                 /// Confirm dialog
-                AgreePopupEvent += (object sender, EventArgs e) => RemoveInternal(messageId);
+                if (removeHandler != null) AgreePopupEvent -= removeHandler;
+                removeHandler = (object sender, EventArgs e) => RemoveInternal(messageId);
+                AgreePopupEvent += removeHandler;
 
                 DisplayPopup(Translate("Popup_Label_Message"), Translate("Popup_MessageCenter_DeleteMessage_Label")
                         , Translate("Popup_Button_OK"), Translate("Popup_Button_Cancel"), AgreePopupEvent);
@@ -278,7 +282,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                 /// Validate user profile
                 var userProfile = Container.Resolve<UserProfile>();
 
-                this.AgreePopupEvent -= (object sender, EventArgs e) => RemoveInternal(messageId);
+                this.AgreePopupEvent -= removeHandler;
 
                 /// Remove messages
                 if (messageId != null)

@@ -155,6 +155,8 @@ namespace NorroTo.Core.SmartClient.ViewModels
             get { return productName; }
             set
             {
+                // The entry writing back the empty value it was given clears no criterion.
+                if (string.IsNullOrWhiteSpace(value) && string.IsNullOrWhiteSpace(productName)) return;
                 productName = value;
 
                 //進行搜尋條件的清空，且防卡死
@@ -182,6 +184,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
             get { return priceFrom; }
             set
             {
+                if (value == null && priceFrom == null) return;
                 priceFrom = value;
 
                 //進行搜尋條件的清空，且防卡死
@@ -210,6 +213,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
             get { return priceTo; }
             set
             {
+                if (value == null && priceTo == null) return;
                 priceTo = value;
 
                 //進行搜尋條件的清空，且防卡死
@@ -530,8 +534,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                 await Task.Run(() => ShoppingCartService.AddItem(product.ProductId, Decimal.One, new Guid(OuId)));  // Quantity
                 //顯示popup
                 UserDialog.HideLoading();
-                // GoToMyCart is subscribed on every successful Buy, so AgreePopupEvent can end up
-                // with more than one subscription.
+                AgreePopupEvent -= GoToMyCart;
                 AgreePopupEvent += GoToMyCart;
                 DisplayPopup(Translate("Popup_Label_Message"),
                              Translate("Popup_ProductList_Label_Message"),

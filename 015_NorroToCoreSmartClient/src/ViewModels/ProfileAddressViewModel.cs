@@ -147,6 +147,8 @@ namespace NorroTo.Core.SmartClient.ViewModels
             get { return district; }
             set
             {
+                // The picker writes back the district it was given; only a change reloads.
+                if (value == district) return;
                 district = value;
                 RaisePropertyChanged("District");
                 LoadSubDistricts();
@@ -202,6 +204,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
             get { return city; }
             set
             {
+                if (value == city) return;
                 city = value;
                 RaisePropertyChanged("City");
                 LoadDistricts();

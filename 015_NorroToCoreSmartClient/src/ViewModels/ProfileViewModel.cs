@@ -261,9 +261,8 @@ namespace NorroTo.Core.SmartClient.ViewModels
 
         private void DeleteAddress(BusinessEntityDeliveryAddressUpdateRequest beDeliveryAddressData)
         {
-            // A handler is added on every delete request. It removes itself when the user agrees,
-            // so a cancelled popup leaves it attached, and the next agree runs it again with that
-            // popup's parameters.
+            // The handler is removed before it is added, so a cancelled popup leaves no second copy.
+            AgreePopupEvent -= new Func<object, EventArgs, Task>(toDeleteAddress);
             AgreePopupEvent += new Func<object, EventArgs, Task>(toDeleteAddress);
             // The address goes along as the popup's parameters and comes back through sender in
             // toDeleteAddress. This is how the handler knows which address to remove.

@@ -261,6 +261,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
 
         private void RecoveryPin()
         {
+            AgreePopupEvent -= SendPinRecovery;
             AgreePopupEvent += SendPinRecovery;
             DisplayPopup(Translate("Popup_Label_Warning"), Translate("Popup_SecuritySelect_AreYouSure_Label"), Translate("Profile_Button_Confirm"), Translate("Popup_Button_Cancel"), AgreePopupEvent);
         }

@@ -433,6 +433,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
             try
             {
                 var data = PlayService.TakePrize(PlayId);
+                UpdateTotalCoins();
                 Load(data);
             }
             catch (FaultException<DataValidationException> ex)

@@ -1272,7 +1272,8 @@ namespace NorroTo.Lf.SmartClient.ViewModels
                         await OnIncorrectChoose(index);
 
                         // Load runs before OnEndGame so that listeners see the final status and
-                        // prizes.
+                        // prizes; the wallet is refreshed first, as a won prize is paid.
+                        UpdateTotalCoins();
                         Load(data);
                         OnEndGame();
                     }
