@@ -2,12 +2,16 @@ using System;
 using NorroTo.Core.SmartClient.Xf.Libs;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using TranslateExtension = NorroTo.Lf.SmartClient.Xf.Libs.TranslateExtension;
+using TranslateExtension = NorroTo.Core.SmartClient.Xf.Libs.TranslateExtension;
 
 namespace NorroTo.Lf.SmartClient.Xf.Views
 {
     public partial class StatisticsPage : DefaultPage
     {
+        private SgTab PartR;
+        private FsLabel header, header2, header3;
+        private SgTabDetailItem UserTab, JackpotTab, CampaignTab;
+
         /// <summary>
         /// Builds the page in code: three tabs, each a translated table header above a bound list.
         /// </summary>
@@ -161,10 +165,7 @@ namespace NorroTo.Lf.SmartClient.Xf.Views
             var userList = new InfiniteListView();
             userList.SetBinding(InfiniteListView.LoadMoreCommandProperty, "LoadMoreCommand");
             configureList(userList, "UserStatisticsList");
-            var userTemplateLoader = new UserStatisticsTemplate { root = this };
-            var userTemplate = new DataTemplate(userTemplateLoader.LoadDataTemplate);
-            userTemplateLoader.parentValues = new object[] { userTemplate, userList, userContent, userTab, tabDetails, tab, rootGrid, this };
-            userList.ItemTemplate = userTemplate;
+            userList.ItemTemplate = new DataTemplate(new StatisticsRowTemplate().LoadDataTemplate);
             userContent.Children.Add(userList);
             userTab.Children.Add(userContent);
             tabDetails.Children.Add(userTab);
@@ -180,10 +181,7 @@ namespace NorroTo.Lf.SmartClient.Xf.Views
             jackpotContent.Children.Add(jackpotTableHeader);
             var jackpotList = new ListView();
             configureList(jackpotList, "JackpotStatisticsList");
-            var jackpotTemplateLoader = new JackpotStatisticsTemplate { root = this };
-            var jackpotTemplate = new DataTemplate(jackpotTemplateLoader.LoadDataTemplate);
-            jackpotTemplateLoader.parentValues = new object[] { jackpotTemplate, jackpotList, jackpotContent, jackpotTab, tabDetails, tab, rootGrid, this };
-            jackpotList.ItemTemplate = jackpotTemplate;
+            jackpotList.ItemTemplate = CreateStatisticsItemTemplate();
             jackpotContent.Children.Add(jackpotList);
             jackpotTab.Children.Add(jackpotContent);
             tabDetails.Children.Add(jackpotTab);
@@ -203,10 +201,7 @@ namespace NorroTo.Lf.SmartClient.Xf.Views
             campaignContent.Children.Add(campaignTableHeaderFrame);
             var campaignList = new ListView();
             configureList(campaignList, "CampaignWinnerList");
-            var campaignTemplateLoader = new CampaignWinnerTemplate { root = this };
-            var campaignTemplate = new DataTemplate(campaignTemplateLoader.LoadDataTemplate);
-            campaignTemplateLoader.parentValues = new object[] { campaignTemplate, campaignList, campaignContent, campaignTab, tabDetails, tab, rootGrid, this };
-            campaignList.ItemTemplate = campaignTemplate;
+            campaignList.ItemTemplate = new DataTemplate(new af().LoadDataTemplate);
             campaignContent.Children.Add(campaignList);
             campaignTab.Children.Add(campaignContent);
             tabDetails.Children.Add(campaignTab);

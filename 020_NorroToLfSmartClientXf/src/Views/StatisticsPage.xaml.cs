@@ -14,10 +14,6 @@ namespace NorroTo.Lf.SmartClient.Xf.Views
         public StatisticsPage()
         {
             InitializeComponent();
-            // The row templates of StatisticsPage.4, .6 and .8.
-            UserList.ItemTemplate = new DataTemplate(new StatisticsRowTemplate().LoadDataTemplate);
-            JackpotList.ItemTemplate = CreateStatisticsItemTemplate();
-            CampaignList.ItemTemplate = new DataTemplate(new af().LoadDataTemplate);
         }
 
         protected override void OnBindingContextChanged()
@@ -72,8 +68,8 @@ namespace NorroTo.Lf.SmartClient.Xf.Views
 
         public async Task Vm_TransitionIn(object sender, System.EventArgs e)
         {
-
-
+            // PartR starts 1000 to the right (InitializeComponent); this slides it in.
+            await ClosePartR();
         }
     }
 }
