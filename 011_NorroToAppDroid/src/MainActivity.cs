@@ -252,8 +252,9 @@ namespace NorroTo.App.Droid
             var text = "From Android/" + currentDevice + "/" + DateTime.Now + "\n" + e.ExceptionObject.ToString();
             SendErrorMail(text);
         }
-        // This sends a synchronous SMTP mail on port 587 with SSL. Any failure is only written to
-        // the console.
+        // This sends a synchronous SMTP mail with SSL to the server the NORROTO_SMTP setting names
+        // (HOST:PORT; unset, the host and port 587 written here). Any failure is only written to the
+        // console.
         internal void SendErrorMail(string text)
         {
             var fromAddress = "error-reporter@mail.example";
@@ -261,14 +262,15 @@ namespace NorroTo.App.Droid
             try
             {
                 MailMessage mail = new MailMessage();
-                SmtpClient SmtpServer = new SmtpClient("smtp.gmail.com");
+                var server = (Environment.GetEnvironmentVariable("NORROTO_SMTP") ?? "smtp.gmail.com:587").Split(':');
+                SmtpClient SmtpServer = new SmtpClient(server[0]);
 
                 mail.From = new MailAddress(fromAddress);
                 mail.To.Add("support@mail.example");
                 mail.Subject = "NorroTo Error Message";
                 mail.Body = text;
 
-                SmtpServer.Port = 587;
+                SmtpServer.Port = int.Parse(server[1]);
                 SmtpServer.Credentials = new NetworkCredential("error-reporter", fromPassword);
                 SmtpServer.EnableSsl = true;
                 SmtpServer.Send(mail);

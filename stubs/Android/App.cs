@@ -280,6 +280,7 @@ namespace Android.App
         internal static void Reset()
         {
             Activity = null;
+            CertificateStore.Install();
             lock (Notifications) Notifications.Clear();
             lock (Services) Services.Clear();
             ME.Leolin.Shortcutbadger.ShortcutBadger.Count = 0;
