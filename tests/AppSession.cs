@@ -14,18 +14,28 @@ namespace NorroTo.Tests
         public readonly string BaseUrl;
         public readonly string Home = Path.Combine(Path.GetTempPath(), "norroto-test-" + Guid.NewGuid().ToString("N"));
         public readonly ServerHost Server;
+        // The mail server error reports go to: a free loopback port, where no one listens unless a
+        // test starts the mail stand-in there.
+        public readonly string Smtp = "127.0.0.1:" + FreePort();
         public Driver App { get; private set; }
 
         public AppSession(string facebookUserId = "1000", string facebookLogin = "success")
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            BaseUrl = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            BaseUrl = "http://127.0.0.1:" + FreePort();
             Server = ServerHost.Start(BaseUrl, 1);
             Environment.SetEnvironmentVariable("NORROTO_BASE_URL", BaseUrl);
+            Environment.SetEnvironmentVariable("NORROTO_SMTP", Smtp);
             Environment.SetEnvironmentVariable("FB_USER_ID", facebookUserId);
             Environment.SetEnvironmentVariable("FB_LOGIN", facebookLogin);
+        }
+
+        static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         // Starts (or starts again) the app with the same Personal folder.
