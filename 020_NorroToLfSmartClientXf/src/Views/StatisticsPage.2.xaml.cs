@@ -102,6 +102,9 @@ namespace NorroTo.Lf.SmartClient.Xf.Views
             var userHeader = addTabHeader(0, RoundedCorners.Left, "Statistic_MyStat_TabButton");
             var jackpotHeader = addTabHeader(1, RoundedCorners.None, "Statistic_Jackpot_TabButton");
             var campaignHeader = addTabHeader(2, RoundedCorners.Right, "Statistic_Campaign_TabButton");
+            ((SgTabHeaderItem)userHeader.Parent).SetBinding(SgTabHeaderItem.CommandProperty, "LoadUserStatisticsCommand");
+            ((SgTabHeaderItem)jackpotHeader.Parent).SetBinding(SgTabHeaderItem.CommandProperty, "LoadJackpotStatisticsCommand");
+            ((SgTabHeaderItem)campaignHeader.Parent).SetBinding(SgTabHeaderItem.CommandProperty, "LoadCampaignWinnerStatisticsCommand");
             tab.Children.Add(tabHeaders);
 
             var tabDetails = new SgTabDetails();
