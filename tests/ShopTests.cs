@@ -495,7 +495,7 @@ namespace NorroTo.Tests
                 Assert.True(shows(6));
                 list.LoadMoreCommand.Execute(null);
                 Assert.Equal(6, list.ShoppingCartProductDatas.Count);
-                Assert.Equal("Jasmine rice 5 kg", list.ShoppingCartProductDatas[5].ProductName);
+                Assert.Equal("Teddy bear", list.ShoppingCartProductDatas[5].ProductName);
             }
         }
 
