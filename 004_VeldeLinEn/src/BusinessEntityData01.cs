@@ -90,13 +90,13 @@ namespace VeldeLin.En
 			}
 		}
 		/// <summary>
-		/// Hashes by Code, falling back to the reference hash when Code is null or empty. Changing
+		/// Hashes by Code, falling back to zero when Code is null or empty. Changing
 		/// Code while the record sits in a hash set or dictionary moves its bucket.
 		/// </summary>
 		public override int GetHashCode()
 		{
 			if (string.IsNullOrEmpty(this.Code))
-				return base.GetHashCode();
+				return 0;
 			else
 				return this.Code.GetHashCode();
 		}
