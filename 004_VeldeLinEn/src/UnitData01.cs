@@ -31,13 +31,13 @@ namespace VeldeLin.En
             }
         }
         /// <summary>
-        /// Hashes by Code, falling back to the reference hash when Code is null or empty. Changing
+        /// Hashes by Code, returning zero when Code is null or empty. Changing
         /// Code while the unit is in a hash set moves its bucket.
         /// </summary>
         public override int GetHashCode()
         {
             if (string.IsNullOrEmpty(this.Code))
-                return base.GetHashCode();
+                return 0;
             else
                 return this.Code.GetHashCode();
         }
