@@ -389,7 +389,7 @@ namespace NorroTo.App
             long maxBet;
             long minBet;
 
-            double.TryParse(mutiplier, out muti);
+            double.TryParse(mutiplier, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out muti);
             long.TryParse(max, out maxBet);
             long.TryParse(min, out minBet);
 
