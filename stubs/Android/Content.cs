@@ -99,6 +99,15 @@ namespace Android.Content
             return this;
         }
 
+        // The package the intent is limited to, which makes a service intent explicit.
+        internal string Package;
+
+        public Intent SetPackage(string packageName)
+        {
+            Package = packageName;
+            return this;
+        }
+
         public Intent AddFlags(ActivityFlags flags)
         {
             Flags |= flags;

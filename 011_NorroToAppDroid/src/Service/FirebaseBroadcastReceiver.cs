@@ -17,7 +17,7 @@ namespace NorroTo.App.Droid.Service
                 {
                     if (intent.Action == Android.Content.Intent.ActionBootCompleted)
                     {
-                        context.ApplicationContext.StartService(new Android.Content.Intent("com.google.firebase.MESSAGING_EVENT"));
+                        context.ApplicationContext.StartService(new Android.Content.Intent("com.google.firebase.MESSAGING_EVENT").SetPackage(context.PackageName));
                     }
                 }
 
