@@ -141,7 +141,7 @@ namespace Android.App
     }
 
     [Flags]
-    public enum PendingIntentFlags { OneShot = 1073741824 }
+    public enum PendingIntentFlags { OneShot = 1073741824, UpdateCurrent = 134217728 }
 
     public class PendingIntent
     {

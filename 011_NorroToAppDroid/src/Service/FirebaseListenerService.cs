@@ -57,7 +57,7 @@ namespace NorroTo.App.Droid.Service
             intent.PutExtra("messageType", type);
             intent.AddFlags(ActivityFlags.ClearTop | ActivityFlags.NewTask);
 
-			var pendingIntent = PendingIntent.GetActivity(this, 0, intent, PendingIntentFlags.OneShot);
+			var pendingIntent = PendingIntent.GetActivity(this, 0, intent, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent);
 			var defaultSoundUri = RingtoneManager.GetDefaultUri(RingtoneType.Notification);
             var notificationIcon = ((BitmapDrawable)Android.Support.V4.Content.ContextCompat.GetDrawable(this, Resource.Drawable.AppIcon)).Bitmap;
 
