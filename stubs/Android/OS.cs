@@ -193,6 +193,13 @@ namespace Android.Media
             IsPlaying = false;
             Position = 0;
         }
+
+        // A released player is gone: it no longer plays or counts.
+        public void Release()
+        {
+            Stop();
+            lock (Players) Players.Remove(this);
+        }
     }
 }
 

@@ -45,6 +45,7 @@ namespace NorroTo.App.Droid.Service
         private void PlayInternal(BackgroundMusicList bgm, bool isEnableBGM)
         {
             var Activity = MainActivity.Activity;
+            _player?.Release();
 
             if (isEnableBGM)
             {
