@@ -38,6 +38,8 @@ namespace NorroTo.Core.SmartClient.Service
                 {
                     // Handlers are attached before Login() so that a result raised during that
                     // call is not missed.
+                    FacebookLoginService.OnLogin -= FacebookLoginService_OnLogin;
+                    FacebookLoginService.LoginFailed -= FacebookLoginService_LoginFailed;
                     FacebookLoginService.OnLogin += FacebookLoginService_OnLogin;
                     FacebookLoginService.LoginFailed += FacebookLoginService_LoginFailed;
                     FacebookLoginService.Login();
