@@ -284,6 +284,8 @@ namespace NorroTo.Core.SmartClient.ViewModels
                     var mailservice = DependencyService.Get<Services.ISendMailService>();
                     if (mailservice != null)
                         mailservice.Send(ex.ToString());
+                    DisplayPopup(Translate("Popup_Label_Warning"), ex.Message
+                                , Translate("Popup_Button_OK"));
                 }
                 finally
                 {
