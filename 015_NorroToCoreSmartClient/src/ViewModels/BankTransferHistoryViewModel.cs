@@ -76,14 +76,16 @@ using System.Collections.ObjectModel;
 			if (this.PageIndex > 0 && this.Count() <= this.PageIndex * this.PageSize) return;
 			try {
 				userDialogs.ShowLoading(Translate("ProgressDialog_Loading"));
-				// The service call and the list appends run on a worker thread, so the UI is not
-				// blocked. The list is only published after the await, when line 95 raises the
+				// The service call runs on a worker thread, so the UI is not blocked. The rows are
+				// appended and the list is only published after the await, when line 95 raises the
 				// change.
+				var pageIndex = PageIndex;
+				var loaded = new List<BankTransferHistoryDataViewModel>();
 				await Task.Run(() => {
 					var depositService = DepositService;
 					var criteria = CreateDefaultCriteria();
 					var paging = new Alrato.Core.Data.PagingCriteria();
-					paging.PageIndex = PageIndex;
+					paging.PageIndex = pageIndex;
 					paging.PageSize = PageSize;
 					foreach (var item in depositService.GetUserDepositTransaction(criteria, paging).ToList()) {
 						var bankTransferHistoryDataViewModel = new BankTransferHistoryDataViewModel(NavigationService, Container) {
@@ -102,9 +104,10 @@ using System.Collections.ObjectModel;
 							UserCode = item.UserCode,
 							UserName = item.UserName,
 						};
-						this.BankTransferHistories.Add(bankTransferHistoryDataViewModel);
+						loaded.Add(bankTransferHistoryDataViewModel);
 					}
 				});
+				this.BankTransferHistories.AddRange(loaded);
 				userDialogs.HideLoading();
 				RaisePropertyChanged(nameof(BankTransferHistoryList));
 			} catch(FaultException<Alrato.Core.UserNotLoginException> ex) {
