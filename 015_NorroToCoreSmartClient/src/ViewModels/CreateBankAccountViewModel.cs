@@ -343,31 +343,58 @@ namespace NorroTo.Core.SmartClient.ViewModels
         /// </summary>
         private async void LoadOuBackAccount()
         {
-            var str = Container.Resolve<string>("DepositWarningMsg");
-            if (string.IsNullOrEmpty(str))
+            try
             {
-                // new Guid throws if the registered "OuId" string is not a valid GUID. There is no
-                // try block here, so the async void exception goes unobserved by any caller.
-                var ouId = new Guid(Container.Resolve<string>("OuId"));
-                var collection = await System.Threading.Tasks.Task.Run(() => DepositService.GetOuBankAccount(new OuBankAccountCriteria
+                var str = Container.Resolve<string>("DepositWarningMsg");
+                if (string.IsNullOrEmpty(str))
                 {
-                    OuId = ouId
-                }));
+                    // new Guid throws if the registered "OuId" string is not a valid GUID. The
+                    // catch blocks below handle it, as no caller observes an async void exception.
+                    var ouId = new Guid(Container.Resolve<string>("OuId"));
+                    var collection = await System.Threading.Tasks.Task.Run(() => DepositService.GetOuBankAccount(new OuBankAccountCriteria
+                    {
+                        OuId = ouId
+                    }));
 
-                foreach (var item in collection.ToList())
+                    foreach (var item in collection.ToList())
+                    {
+                        // Appends one description per line, with a trailing newline. For example, two
+                        // accounts A and B give "A\nB\n".
+                        ListOuBank = ListOuBank + item.Description + Environment.NewLine;
+                    }
+                }
+                else
                 {
-                    // Appends one description per line, with a trailing newline. For example, two
-                    // accounts A and B give "A\nB\n".
-                    ListOuBank = ListOuBank + item.Description + Environment.NewLine;
+                    ListOuBank = str;
+                }
+
+                // Raised manually because ListOuBank is an auto-property with no change notification.
+                RaisePropertyChanged("ListOuBank");
+            }
+            catch (FaultException<Alrato.Core.DataValidationException> fex)
+            {
+                DisplayPopup(Translate("Popup_Label_Warning"), fex.Detail.Message, Translate("Popup_Button_OK"));
+            }
+            catch (FaultException<Alrato.Core.UserNotLoginException>)
+            {
+                UserNotLogin();
+            }
+            catch (EndpointNotFoundException)
+            {
+                InternetFailed();
+            }
+            catch (XmlException)
+            {
+                ConnectionServerError();
+            }
+            catch (Exception ex)
+            {
+                ISendMailService service = DependencyService.Get<ISendMailService>();
+                if (service != null)
+                {
+                    service.Send(ex.ToString());
                 }
             }
-            else
-            {
-                ListOuBank = str;
-            }
-
-            // Raised manually because ListOuBank is an auto-property with no change notification.
-            RaisePropertyChanged("ListOuBank");
         }
 
 
