@@ -175,9 +175,8 @@ namespace NorroTo.Core.SmartClient.ViewModels
         }
 
         /// <summary>
-        /// Tries a server login with the external token first; any non-success result, including a
-        /// thrown exception that leaves result null, is treated as a new player and an account is
-        /// created.
+        /// Tries a server login with the external token first; a non-success result is treated as a
+        /// new player and an account is created. A failed call shows an error and stops.
         /// </summary>
         public async void SuccessLoginFacebook(ProfileData data)
         {
@@ -193,18 +192,22 @@ namespace NorroTo.Core.SmartClient.ViewModels
             catch (System.Net.Sockets.SocketException ex)
             {
                 this.DisplayPopup(Translate("Popup_Label_Error"), "SocketException" + ex.ToString(), Translate("Popup_Button_OK"));
+                return;
             }
             catch (InvalidOperationException ex)
             {
                 this.DisplayPopup(Translate("Popup_Label_Error"), "InvalidOperationException" + ex.ToString(), Translate("Popup_Button_OK"));
+                return;
             }
             catch (System.IO.IOException ex)
             {
                 this.DisplayPopup(Translate("Popup_Label_Error"), "IOException" + ex.ToString(), Translate("Popup_Button_OK"));
+                return;
             }
             catch (Exception ex)
             {
                 this.DisplayPopup(Translate("Popup_Label_Error"), Translate("Popup_Login_FacebookLoginError_Label"), Translate("Popup_Button_OK"));
+                return;
             }
             finally
             {
@@ -212,8 +215,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                 UserDialogs.Instance.HideLoading();
             }
 
-            // A null result covers both a failed call and a non-success code, so network errors
-            // also fall through to account creation.
+            // A failed call has returned above; a null or non-success result means a new player.
             if (result != null && result.LoginResultCode == LoginResultCode.Success)
             {
                 this.IsFirstLogin = false;
@@ -231,8 +233,8 @@ namespace NorroTo.Core.SmartClient.ViewModels
 
                 try
                 {
-                    // Failures here only show a popup and leave facebookResultData null;
-                    // CreateUserData then throws, which is caught by the generic handler below.
+                    // Failures here show a popup and leave facebookResultData null, which stops the
+                    // login below.
                     await Task.Run(() => facebookResultData = facebookAuthenticationService.GetFaceBookProfile(data.Token));
                 }
                 catch (FaultException<DataValidationException> ex)
@@ -253,10 +255,16 @@ namespace NorroTo.Core.SmartClient.ViewModels
                 }
                 catch (Exception ex)
                 {
+                    this.DisplayPopup(Translate("Popup_Label_Error"), Translate("Popup_Login_FacebookLoginError_Label"), Translate("Popup_Button_OK"));
                 }
                 finally
                 {
                     UserDialogs.Instance.HideLoading();
+                }
+
+                if (facebookResultData == null)
+                {
+                    return;
                 }
 
                 var userProfileService = this.Container.Resolve<IUserProfileService>();
@@ -273,9 +281,16 @@ namespace NorroTo.Core.SmartClient.ViewModels
                         result = this.formAuthenService.LoginWithToken(data.Token, data.AuthType);
                     });
 
-                    // If the retried login throws, AfterLogin is never reached; if it returns a
-                    // non-success result, result.Token is still passed on.
-                    this.AfterLogin(result.Token);
+                    // If the retried login throws or returns a non-success result, AfterLogin is
+                    // not reached.
+                    if (result != null && result.LoginResultCode == LoginResultCode.Success)
+                    {
+                        this.AfterLogin(result.Token);
+                    }
+                    else
+                    {
+                        this.DisplayPopup(Translate("Popup_Label_Error"), Translate("Popup_Login_FacebookLoginError_Label"), Translate("Popup_Button_OK"));
+                    }
                 }
                 catch (FaultException<DataValidationException> ex)
                 {
@@ -296,6 +311,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                 catch (Exception ex)
                 {
                     this.Loading = false;
+                    this.DisplayPopup(Translate("Popup_Label_Error"), Translate("Popup_Login_FacebookLoginError_Label"), Translate("Popup_Button_OK"));
                 }
                 finally
                 {
@@ -312,6 +328,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
         {
             UserDialogs.Instance.ShowLoading(Translate("ProgressDialog_Loading"));
             UserProfile userData = null;
+            bool loggedIn = false;
 
             try
             {
@@ -345,6 +362,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                 }
 
                 this.LoadPin();
+                loggedIn = true;
             }
             catch (FaultException<DataValidationException> ex)
             {
@@ -364,11 +382,18 @@ namespace NorroTo.Core.SmartClient.ViewModels
             }
             catch (Exception ex)
             {
+                this.DisplayPopup(Translate("Popup_Label_Error"), Translate("Popup_Login_FacebookLoginError_Label"), Translate("Popup_Button_OK"));
             }
             finally
             {
                 UserDialogs.Instance.HideLoading();
             }
+
+            if (!loggedIn)
+            {
+                return;
+            }
+
             IsUserNotLogin = false;
 
             if (this.IsFromNav)
@@ -430,14 +455,21 @@ namespace NorroTo.Core.SmartClient.ViewModels
             return UserProfiledata;
         }
 
-        public override void OnNavigatedTo(NavigationParameters parameters)
+        public override async void OnNavigatedTo(NavigationParameters parameters)
         {
             // Only the presence of the "notification" key matters here; its bool value is not
             // checked.
             if (parameters.TryGetValue("notification", out bool notificationData))
             {
-                // This call runs synchronously on the navigation thread, unlike the login path.
-                var userData = this.Container.Resolve<IFormAuthenticationService>().GetCurrentUserProfile(true);
+                // This call runs on a background thread; a failure leaves userData null.
+                UserProfile userData = null;
+                try
+                {
+                    userData = await Task.Run(() => this.Container.Resolve<IFormAuthenticationService>().GetCurrentUserProfile(true));
+                }
+                catch (Exception)
+                {
+                }
 
                 // A profile with a user code means the session is still valid, so the player goes
                 // straight to the message center without logging in.
@@ -479,6 +511,12 @@ namespace NorroTo.Core.SmartClient.ViewModels
 
         public override void OnNavigatedFrom(NavigationParameters parameters)
         {
+            if (this.facebookLoginService != null)
+            {
+                this.facebookLoginService.OnLogin -= this.FacebookLoginService_OnLogin;
+                this.facebookLoginService.LoginFailed -= this.FacebookLoginService_LoginFailed;
+            }
+
             base.OnNavigatedFrom(parameters);
         }
 
