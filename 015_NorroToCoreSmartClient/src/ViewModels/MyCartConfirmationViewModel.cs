@@ -394,14 +394,17 @@ namespace NorroTo.Core.SmartClient.ViewModels
             }
             catch (FaultException<Alrato.Core.UserNotLoginException>)
             {
+                IsCheckout = false;
                 UserNotLogin();
             }
             catch (EndpointNotFoundException)
             {
+                IsCheckout = false;
                 InternetFailed(false);
             }
             catch (XmlException)
             {
+                IsCheckout = false;
                 ConnectionServerError(false);
             }
             catch (FaultException<Alrato.Core.DataValidationException> _e)
@@ -417,8 +420,8 @@ namespace NorroTo.Core.SmartClient.ViewModels
             }
             catch (Exception ex)
             {
-                // Only this branch and the DataValidation popup reset IsCheckout. After the login,
-                // endpoint and XML branches it stays true.
+                // This branch, like the login, endpoint and XML branches, resets IsCheckout. The
+                // DataValidation branch resets it through its popup.
                 var classMail = DependencyService.Get<ISendMailService>();
                 if (classMail != null)
                     classMail.Send(ex.ToString());
