@@ -307,7 +307,8 @@ namespace NorroTo.Core.SmartClient.ViewModels
         {
             // The quantity never drops below 1 here; taking an item out of the cart goes through
             // RemoveItem instead.
-            if (itemData.Qty.Value > 1)
+            if (itemData is not null
+                && itemData.Qty.HasValue && itemData.Qty.Value > 1)
             {
                 var newQty = itemData.Qty.Value - 1;
 
@@ -439,7 +440,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
             {
                 DisplayPopup(Translate("Popup_Label_Warning"), Translate("Popup_MyCart_Label_NoProduct"), Translate("Popup_Button_OK"));
             }
-            else if (AddressList.Count() == 0
+            else if (AddressList == null || AddressList.Count() == 0
                 || !AddressList.Where(t => t.IsActive).Any())
             {
                 // Removing the handler before adding it keeps exactly one subscription, however
