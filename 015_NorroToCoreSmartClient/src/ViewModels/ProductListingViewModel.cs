@@ -33,6 +33,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
         private string productName;
         private decimal? priceFrom;
         private decimal? priceTo;
+        private ShoppingCartViewCriteria lastSearchCriteria;
 
         public DelegateCommand<Guid?> EnterDetailCommand { get; set; }
         public DelegateCommand SearchCommand { get; set; }
@@ -238,13 +239,14 @@ namespace NorroTo.Core.SmartClient.ViewModels
         #region DataList Searching & Filter Methods
         public async void Search()
         {
-            ShoppingCartViewCriteria searchCriteria = new ShoppingCartViewCriteria
+            ShoppingCartViewCriteria searchCriteria = IsPoked && lastSearchCriteria != null ? lastSearchCriteria : new ShoppingCartViewCriteria
             {
                 ParentProductGroupCode = SelectedProductGroup,
                 PriceForm = PriceFrom,
                 PriceTo = PriceTo,
                 ProductName = ProductName
             };
+            lastSearchCriteria = searchCriteria;
             try
             {
                 // IsPoked is true when Search is called through Poke, i.e. from LoadMoreCommand. A
@@ -347,8 +349,8 @@ namespace NorroTo.Core.SmartClient.ViewModels
             }
             finally
             {// 讓Productgroup的滑鼠停留狀態解除
-                // Every Search ends by clearing SelectedProductGroup, so the group filter applies
-                // to a single query only. Because a non-blank group is not set here, the name and
+                // Every Search ends by clearing SelectedProductGroup; paging reuses the criteria
+                // of the search that loaded the first page. Because a non-blank group is not set here, the name and
                 // price fields are left untouched.
                 SelectedProductGroup = null;
                 UserDialog.HideLoading();
