@@ -196,8 +196,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
         }
 
         /// <summary>
-        /// Changing the city reloads the district list. District and SubDistrict are not cleared
-        /// here.
+        /// Changing the city clears District and SubDistrict and reloads the district list.
         /// </summary>
         public City City
         {
@@ -207,6 +206,8 @@ namespace NorroTo.Core.SmartClient.ViewModels
                 if (value == city) return;
                 city = value;
                 RaisePropertyChanged("City");
+                District = null;
+                SubDistrict = null;
                 LoadDistricts();
             }
         }
@@ -630,9 +631,9 @@ namespace NorroTo.Core.SmartClient.ViewModels
         }
 
         /// <summary>
-        /// Initial runs on a background task and is not awaited. The loading dialog below is hidden
-        /// as soon as the task is started, and any exception thrown inside Initial is not caught by
-        /// this try block. FirstLoad becomes false only after a failed validation, which prevents
+        /// Initial runs on the UI thread before this method returns. The loading dialog below is
+        /// hidden once it finishes, and any exception thrown inside Initial is caught by this try
+        /// block. FirstLoad becomes false only after a failed validation, which prevents
         /// the fields from being reloaded when navigating back after the user has typed.
         /// </summary>
         public override void OnNavigatedTo(NavigationParameters parameters)
@@ -646,10 +647,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
             {
                 if (FirstLoad)
                 {
-                    Task.Run(() =>
-                    {
-                        Initial(parameters);
-                    });
+                    Initial(parameters);
                 }
             }
             catch (Exception)
