@@ -249,9 +249,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
             }
             catch (Exception)
             {
-                AgreePopupEvent = OnClosePopup;
-                DisplayPopup(Translate("Popup_Label_Error"), Translate("Popup_Profile_ContactAdmin_Message"), Translate("Popup_Button_OK"), AgreePopupEvent);
-                IsOpenedPinPopup = false;
+                DisplayPopup(Translate("Popup_Label_Error"), Translate("Popup_Profile_ContactAdmin_Message"), Translate("Popup_Button_OK"));
             }
             finally
             {
