@@ -12,7 +12,7 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
         /// Buttons in the order they appear in the first BetterTabImageButtons child. Button i
         /// pairs with Tabs[i]. Throws if there is no such child.
         /// </summary>
-        internal List<BetterTabImageButton> TabButtons => ((BetterTabImageButtons)this.Children.First(c => c.GetType() == typeof(BetterTabImageButtons))).Children.Select(c => (BetterTabImageButton)c).Where(c => c.GetType() == typeof(BetterTabImageButton)).ToList();
+        internal List<BetterTabImageButton> TabButtons => ((BetterTabImageButtons)this.Children.First(c => c.GetType() == typeof(BetterTabImageButtons))).Children.Where(c => c.GetType() == typeof(BetterTabImageButton)).Select(c => (BetterTabImageButton)c).ToList();
         /// <summary>
         /// Only direct children whose exact type is BetterTabImage count, in Children order;
         /// subclasses are ignored.
