@@ -432,11 +432,11 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
         {
             base.OnPropertyChanged(propertyName);
 
-            if (IsEnabled && frame != null && frame.BackgroundColor != bBackgroundColor)
+            if (IsEnabled && frame != null && IsSet(InnerBackgroundProperty) && frame.InnerBackground != bBackgroundColor)
             {
                 SetBackgroundColor(bBackgroundColor);
             }
-            else if (!IsEnabled && frame != null && frame.BackgroundColor != Color.Gray)
+            else if (!IsEnabled && frame != null && frame.InnerBackground != Color.Gray)
             {
                 SetBackgroundColor(Color.Gray);
             }
