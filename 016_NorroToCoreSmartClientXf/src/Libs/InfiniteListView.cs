@@ -7,12 +7,19 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
     public class InfiniteListView : ListView
     {
         /// <summary>
-        /// Item count when more data was last requested; it starts at 0 and is never lowered.
+        /// Item count when more data was last requested; it starts at 0 and is reset when the items source is replaced.
         /// </summary>
         int outCout { get; set; }
         public InfiniteListView()
         {
             ItemAppearing += InfiniteListView_ItemAppearing;
+        }
+
+        protected override void OnPropertyChanged(string propertyName = null)
+        {
+            base.OnPropertyChanged(propertyName);
+            if (propertyName == ItemsSourceProperty.PropertyName)
+                outCout = 0;
         }
 
        
@@ -22,8 +29,8 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
             {
                 var last = items[items.Count - 1];
                 // Fires once per list length. With 20 items the last item triggers a load, and it
-                // triggers again only after the list grows past 20.
-                if (e.Item == last && items.Count > outCout)
+                // triggers again only after the list length changes from 20.
+                if (e.Item == last && items.Count != outCout)
                 {
                     outCout = items.Count;
                     if (LoadMoreCommand != null)
