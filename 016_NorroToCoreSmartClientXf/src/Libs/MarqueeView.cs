@@ -90,7 +90,8 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
                     {
                         slideShowView.Index = 0;
                     }
-                    slideShowView.Content.BindingContext = "";
+                    if (slideShowView.Content != null)
+                        slideShowView.Content.BindingContext = "";
                 }
             }
         }
