@@ -84,13 +84,13 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
                         // Headers and details are paired by position: the first header goes with
                         // the first detail panel, the second with the second, and so on.
                         var headers = (this.Children.First(c => c.GetType() == typeof(SgTabHeaders)) as SgTabHeaders).Children
-                                .Select(c => (SgTabHeaderItem)c)
                                 .Where(c => c.GetType() == typeof(SgTabHeaderItem))
+                                .Select(c => (SgTabHeaderItem)c)
                                 .ToList();
 
                         var details = (this.Children.First(c => c.GetType() == typeof(SgTabDetails)) as SgTabDetails).Children
-                                .Select(c => (SgTabDetailItem)c)
                                 .Where(c => c.GetType() == typeof(SgTabDetailItem))
+                                .Select(c => (SgTabDetailItem)c)
                                 .ToList();
 
                         for(int i = 0; i < headers.Count; i++)
@@ -98,7 +98,7 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
                                 var header = headers[i];
                                 var detail = details[i];
 
-                                dict.Add(new KeyValuePair<Guid,Guid>(header.Id, detail.Id));
+                                dict[header.Id] = detail.Id;
                         }
 
                         // The first header starts selected once the tab is attached to a parent.
