@@ -48,7 +48,7 @@ namespace NorroTo.Core.SmartClient.Xf.Views {
 				if (indexOfSelectedCountry >= 0)
 					CountriesList.ScrollTo (vmdata.ListCountry.Count > 5 ? 
 						((indexOfSelectedCountry + 3) < vmdata.ListCountry.Count ? vmdata.ListCountry [indexOfSelectedCountry + 3] :
-							(vmdata.ListCountry.Count > (indexOfSelectedCountry + (vmdata.ListCountry.Count - (indexOfSelectedCountry + 3))) ? vmdata.ListCountry [vmdata.ListCountry.Count - (indexOfSelectedCountry + 3)] : vmdata.ListCountry [indexOfSelectedCountry])) : vmdata.ListCountry [indexOfSelectedCountry], ScrollToPosition.End, true);
+							((vmdata.ListCountry.Count - (indexOfSelectedCountry + 3)) >= 0 ? vmdata.ListCountry [vmdata.ListCountry.Count - (indexOfSelectedCountry + 3)] : vmdata.ListCountry [indexOfSelectedCountry])) : vmdata.ListCountry [indexOfSelectedCountry], ScrollToPosition.End, true);
 			} else {
 				vmdata.ListCountry = vmdata.ListCountry.OrderBy (x => x.CountryName).ToList ();
 
