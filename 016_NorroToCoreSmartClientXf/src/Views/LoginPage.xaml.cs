@@ -38,7 +38,7 @@ namespace NorroTo.Core.SmartClient.Xf.Views
         }
 
 		async Task Vm_TransitionOut (object sender, EventArgs e) {
-			await Task.Run (()=>{
+			await Device.InvokeOnMainThreadAsync (()=>{
 				// With two or more pages, everything below this page is removed from the top down,
 				// so back navigation cannot return to it.
 				if ((this.Navigation.NavigationStack.Count > 0) && (this.Navigation.NavigationStack.Count > 1)){
