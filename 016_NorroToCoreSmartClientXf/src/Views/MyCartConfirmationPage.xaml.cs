@@ -47,26 +47,22 @@ namespace NorroTo.Core.SmartClient.Xf.Views
         /// </summary>
         public async Task Vm_TransitionOut(object sender, EventArgs e)
         {
-            await Task.Run(() =>
-            {
-                this.PartL1.TranslateTo(-1000, 0, 1000);
-                this.PartL2.TranslateTo(-1000, 0, 1000);
-                this.PartL3.TranslateTo(-1000, 0, 1000);
-                this.PartR1.TranslateTo(1000, 0, 1000);
-            });
+            await Task.WhenAll(
+                this.PartL1.TranslateTo(-1000, 0, 1000),
+                this.PartL2.TranslateTo(-1000, 0, 1000),
+                this.PartL3.TranslateTo(-1000, 0, 1000),
+                this.PartR1.TranslateTo(1000, 0, 1000));
         }
         /// <summary>
         /// Moves every panel back to offset 0 from the ±1000 start set in XAML.
         /// </summary>
         public async Task Vm_TransitionIn(object sender, EventArgs e)
         {
-            await Task.Run(() =>
-            {
-                this.PartL1.TranslateTo(0, 0, 1000);
-                this.PartL2.TranslateTo(0, 0, 1000);
-                this.PartL3.TranslateTo(0, 0, 1000);
-                this.PartR1.TranslateTo(0, 0, 1000);
-            });
+            await Task.WhenAll(
+                this.PartL1.TranslateTo(0, 0, 1000),
+                this.PartL2.TranslateTo(0, 0, 1000),
+                this.PartL3.TranslateTo(0, 0, 1000),
+                this.PartR1.TranslateTo(0, 0, 1000));
         }
 
         protected override void OnBindingContextChanged()
