@@ -101,6 +101,7 @@ namespace NorroTo.Core.SmartClient.Xf.Views
             Base_Grid.Children.Add(xxx, 0, 2);
             Grid.SetRowSpan(xxx, 9);
             Grid.SetColumnSpan(xxx, 5);
+            xxx.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsVisible", source: LoadingOverlay));
 
             LoadingIcon.Content = LoadingRotator;
             // The spinner frame goes in the centre cell, so the dimmed cells around it frame it.
