@@ -77,6 +77,22 @@ namespace NorroTo.Core.SmartClient.Xf.Views
                 vm.TransitionOut += Vm_TransitionOut;
                 vm.TransitionIn += Vm_TransitionIn;
             }
+            if(ShippingAddress!=null && ReceiverName != null){
+                ShippingAddress.OnNextTab -= ShippingAddress_OnNextTab;
+                ShippingAddress.OnNextTab += ShippingAddress_OnNextTab;
+            }
+            if(ReceiverName!=null && Address != null){
+                ReceiverName.OnNextTab -= ReceiverName_OnNextTab;
+                ReceiverName.OnNextTab += ReceiverName_OnNextTab;
+            }
+            if(Address!=null && PostalCode !=null){
+                Address.OnNextTab -= Address_OnNextTab;
+                Address.OnNextTab += Address_OnNextTab;
+            }
+            if(PostalCode!=null && Tel!=null){
+                PostalCode.OnNextTab -= PostalCode_OnNextTab;
+                PostalCode.OnNextTab += PostalCode_OnNextTab;
+            }
         }
         protected override void OnBindingContextChanged()
         {
