@@ -49,7 +49,7 @@ namespace NorroTo.Core.SmartClient.Xf.Views {
 		}
 
 		async Task Vm_TransitionOut (object sender, EventArgs e) {
-			await Task.Run (() => {
+			await Device.InvokeOnMainThreadAsync (() => {
 				// Runs only with two or more pages. Every page below this one is removed, top-down
 				// so lower indexes stay valid, which leaves this page as the root.
 				if ((this.Navigation.NavigationStack.Count > 0) && (this.Navigation.NavigationStack.Count > 1)) {
