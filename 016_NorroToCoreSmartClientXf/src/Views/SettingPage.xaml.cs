@@ -18,12 +18,9 @@ namespace NorroTo.Core.SmartClient.Xf.Views
 
     public async Task Vm_TransitionOut(object sender, EventArgs e)
     {
-      await Task.Run(() =>
-      {
-        // Slides the panel back to the 1000-unit offset it starts at in XAML, over 1000 ms, so
-        // TransitionIn can return it to 0.
-        this.PartR.TranslateTo(1000.0, 0.0, 1000U);
-      });
+      // Slides the panel back to the 1000-unit offset it starts at in XAML, over 1000 ms, so
+      // TransitionIn can return it to 0.
+      await this.PartR.TranslateTo(1000.0, 0.0, 1000U);
     }
 
     public async Task Vm_TransitionIn(object sender, EventArgs e)
