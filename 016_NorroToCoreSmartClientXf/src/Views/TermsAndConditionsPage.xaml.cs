@@ -19,7 +19,7 @@ namespace NorroTo.Core.SmartClient.Xf.Views
         public async Task Vm_TransitionOut(object sender, EventArgs e)
         {
             // Slides PartR back to the 1000 offset it starts at in the XAML, over 1000 ms.
-            await Task.Run(() => { PartR.TranslateTo(1000, 0, 1000, null); });
+            await PartR.TranslateTo(1000, 0, 1000, null);
         }
 
 
