@@ -51,6 +51,16 @@ namespace NorroTo.Lf.SmartClient.Libs
 			}
 		}
 
+		protected override void ClearItems()
+		{
+			// Clear raises Reset without OldItems, so the items are unsubscribed here.
+			foreach (T item in this)
+			{
+				item.PropertyChanged -= ItemPropertyChanged;
+			}
+			base.ClearItems();
+		}
+
 		private void ItemPropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
 			// An item's change is reported as a Replace of the item with itself at its index, so
