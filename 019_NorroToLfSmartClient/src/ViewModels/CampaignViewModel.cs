@@ -145,6 +145,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
             this.CampaignList.Clear();
 
             isLoad = true;
+            bool timerStarted = false;
             try
             {
                 this.CampaignList.Clear();
@@ -209,6 +210,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
                 // fires after 500 ms and is re-armed on each tick. The list therefore fills
                 // gradually instead of all at once.
                 this.timer = new Timer(new TimerCallback(OnTimerCallback), null, 500, Timeout.Infinite);
+                timerStarted = true;
             }
             catch (FaultException<Alrato.Core.DataValidationException> ex)
             {
@@ -237,6 +239,8 @@ namespace NorroTo.Lf.SmartClient.ViewModels
                 // Also covers exceptions thrown before the normal HideLoading call. Hiding an
                 // already hidden dialog is harmless here.
                 userDialog.HideLoading();
+                if (!timerStarted)
+                    isLoad = false;
             }
         }
 
