@@ -383,6 +383,12 @@ namespace NorroTo.Lf.SmartClient.ViewModels
                         }
                         await OnTransitionLevelIn();
                     }
+                    else
+                    {
+                        // A won round pays its prize, as Take does.
+                        UpdateTotalCoins();
+                        Load(data);
+                    }
                     data = null;
                 }
             }
@@ -653,6 +659,8 @@ namespace NorroTo.Lf.SmartClient.ViewModels
             }
             if (changed)
             {
+                Device.BeginInvokeOnMainThread(() =>
+                {
                 StatisticList.Clear();
                 // The highest Rank marks the last row; every other row gets IsNotLast so the view
                 // can draw a separator below it.
@@ -668,6 +676,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
                     }
                     StatisticList.Add(viewModelData);
                 }
+                });
             }
         }
 
@@ -1123,6 +1132,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
                 {
                     StopCampaignTimer();
                     CampaignTimer.Dispose();
+                    CampaignTimer = null;
                 }
             }
         }
