@@ -7,7 +7,7 @@ namespace NorroTo.Lf.SmartClient.Xf.Views
 	/// Compiled XAML makes markup errors fail the build, not runtime.
 	/// </summary>
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public class CampaignPage : NorroTo.Core.SmartClient.Xf.Libs.DefaultPage
+	public partial class CampaignPage : NorroTo.Core.SmartClient.Xf.Libs.DefaultPage
 	{
 		public CampaignPage()
 		{
