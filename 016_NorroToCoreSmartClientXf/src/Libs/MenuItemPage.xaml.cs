@@ -32,11 +32,8 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
 		}
 
 		async Task Vm_TransitionOut (object sender, EventArgs e) {
-			await Task.Run (()=>{
-				// The whole item slides 1000 units right over 350 ms. The task does not wait for
-				// it.
-				this.TranslateTo(1000 , 0 , 350);
-			});
+			// The whole item slides 1000 units right over 350 ms.
+			await this.TranslateTo(1000 , 0 , 350);
 		}
 
 		async Task Vm_TransitionIn (object sender, EventArgs e) {

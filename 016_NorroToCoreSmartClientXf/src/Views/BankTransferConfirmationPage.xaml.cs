@@ -19,11 +19,8 @@ namespace NorroTo.Core.SmartClient.Xf.Views
 
         public async System.Threading.Tasks.Task Vm_TransitionOut(object sender, EventArgs e)
         {
-            await System.Threading.Tasks.Task.Run(() =>
-            {
-                // Shifts the panel 1000 units right over 1000 ms, sliding it out of view.
-                PartR.TranslateTo(1000, 0, 1000);
-            });
+            // Shifts the panel 1000 units right over 1000 ms, sliding it out of view.
+            await PartR.TranslateTo(1000, 0, 1000);
         }
 
         public async System.Threading.Tasks.Task Vm_TransitionIn(object sender, EventArgs e)

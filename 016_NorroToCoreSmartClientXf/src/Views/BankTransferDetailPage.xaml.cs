@@ -18,12 +18,9 @@ namespace NorroTo.Core.SmartClient.Xf.Views
 
         public async Task Vm_TransitionOut(object sender, EventArgs e)
         {
-            await Task.Run(() =>
-            {
-                // Slides the panel 1000 units right over 1000 ms, back to the off-screen offset
-                // the XAML gives it at start.
-                PartR.TranslateTo(1000, 0, 1000);
-            }); 
+            // Slides the panel 1000 units right over 1000 ms, back to the off-screen offset
+            // the XAML gives it at start.
+            await PartR.TranslateTo(1000, 0, 1000);
         }
 
         public async Task Vm_TransitionIn(object sender, EventArgs e)

@@ -18,11 +18,8 @@ namespace NorroTo.Core.SmartClient.Xf.Views
 
         public async Task Vm_TransitionOut(object sender, EventArgs e)
         {
-            await Task.Run(() =>
-            {
-                // Moves PartR back to its 1000 offset.
-                this.PartR.TranslateTo(1000, 0, 1000);
-            });
+            // Moves PartR back to its 1000 offset.
+            await this.PartR.TranslateTo(1000, 0, 1000);
         }
 
         public async Task Vm_TransitionIn(object sender, EventArgs e)

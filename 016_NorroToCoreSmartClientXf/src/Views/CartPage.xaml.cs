@@ -87,11 +87,8 @@ namespace NorroTo.Core.SmartClient.Xf.Views {
 		}
 
 		async Task Vm_TransitionOut (object sender, EventArgs e) {
-			// TranslateTo is not awaited, so this task ends as the 1000 ms slide starts, not when
-			// it finishes.
-			await Task.Run (() => {
-				CartContent.TranslateTo (-1000, 0, 1000);
-			});
+			// This task ends when the 1000 ms slide finishes.
+			await CartContent.TranslateTo (-1000, 0, 1000);
 		}
 
 		async Task Vm_TransitionIn (object sender, EventArgs e) {

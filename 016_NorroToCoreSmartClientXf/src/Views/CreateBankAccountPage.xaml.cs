@@ -25,10 +25,8 @@ namespace NorroTo.Core.SmartClient.Xf.Views
 
         public async Task Vm_TransitionOut(object sender, EventArgs e)
         {
-            await Task.Run(() => {
-                // Slides PartR 1000 units right over 1000 ms.
-                PartR.TranslateTo(1000, 0, 1000);
-            });
+            // Slides PartR 1000 units right over 1000 ms.
+            await PartR.TranslateTo(1000, 0, 1000);
         }
 
         public async Task Vm_TransitionIn(object sender, EventArgs e)

@@ -45,7 +45,7 @@ namespace NorroTo.Core.SmartClient.Xf.Views {
 		{
 			// 1000 matches the frame's starting TranslationX in the XAML, so sliding out returns
 			// the panel to its hidden start.
-			await Task.Run(()=> { this.PartR.TranslateTo(1000, 0, 1000); });
+			await this.PartR.TranslateTo(1000, 0, 1000);
 		}
 
 		public async Task Vm_TransitionIn(object sender, EventArgs e)

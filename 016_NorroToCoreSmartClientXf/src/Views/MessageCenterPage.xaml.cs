@@ -18,11 +18,9 @@ namespace NorroTo.Core.SmartClient.Xf.Views
 		public async Task Vm_TransitionOut(object sender, EventArgs e)
 		{
 			
-			await Task.Run(() =>
-			{
-				PartR1.TranslateTo(1000, 0,1000);
-				PartR2.TranslateTo(1000, 0, 1000);
-			});
+			await Task.WhenAll(
+				PartR1.TranslateTo(1000, 0,1000),
+				PartR2.TranslateTo(1000, 0, 1000));
 		}
 
 		public async Task Vm_TransitionIn(object sender, EventArgs e)

@@ -35,14 +35,12 @@ namespace NorroTo.Core.SmartClient.Xf.Views {
 		}
 
 		/// <summary>
-		/// PartL and PartR slide off to opposite sides over 1000 ms. The task does not wait for
-		/// them to finish.
+		/// PartL and PartR slide off to opposite sides over 1000 ms; the task ends when both finish.
 		/// </summary>
 		public async Task Vm_TransitionOut (object sender, EventArgs e) {
-			await Task.Run (() => {
-				PartL.TranslateTo (-1000, 0, 1000);
-				PartR.TranslateTo (1000, 0, 1000);
-			});
+			await Task.WhenAll (
+				PartL.TranslateTo (-1000, 0, 1000),
+				PartR.TranslateTo (1000, 0, 1000));
 		}
 
 		/// <summary>

@@ -40,11 +40,10 @@ namespace NorroTo.Core.SmartClient.Xf.Views {
         /// </summary>
         public async Task Vm_TransitionOut(object sender, EventArgs e) {
 
-            await Task.Run(() => {
-                PartR1.TranslateTo(1000, 0, 1000);
-                PartR2.TranslateTo(1000, 0, 1000);
-                PartR3.TranslateTo(1000, 0, 1000);               
-            });
+            await Task.WhenAll(
+                PartR1.TranslateTo(1000, 0, 1000),
+                PartR2.TranslateTo(1000, 0, 1000),
+                PartR3.TranslateTo(1000, 0, 1000));
         }
 
         /// <summary>

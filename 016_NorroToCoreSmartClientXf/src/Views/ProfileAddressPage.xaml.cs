@@ -21,11 +21,8 @@ namespace NorroTo.Core.SmartClient.Xf.Views
         /// </summary>
         public async Task Vm_TransitionOut(object sender, EventArgs e)
         {
-            // The animation task returned by TranslateTo is not awaited, so this call finishes as
-            // soon as the slide has started. It does not wait 1000 ms for the slide to end.
-            await Task.Run(() => {
-                PartR.TranslateTo(1000,0,1000);
-            });
+            // This call finishes when the 1000 ms slide has ended.
+            await PartR.TranslateTo(1000,0,1000);
         }
 
         public async Task Vm_TransitionIn(object sender, EventArgs e)

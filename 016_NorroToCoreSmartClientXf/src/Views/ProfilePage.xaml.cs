@@ -72,9 +72,8 @@ namespace NorroTo.Core.SmartClient.Xf.Views
 
         async Task PartL_To_Left()
         {
-            // TranslateTo is started inside Task.Run and its task is not awaited, so this returns
-            // before the one-second slide to x = 1000 finishes.
-            await Task.Run(() => { PartR.TranslateTo(1000, 0, 1000); });
+            // Returns once the one-second slide to x = 1000 finishes.
+            await PartR.TranslateTo(1000, 0, 1000);
         }
 
         async Task PartR_To_Right()
