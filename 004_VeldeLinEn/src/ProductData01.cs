@@ -152,13 +152,13 @@ namespace VeldeLin.En
             }
         }
         /// <summary>
-        /// Hashes by Id, or by reference when Id is null. Assigning Id after the product has been
+        /// Hashes by Id, or zero when Id is null. Assigning Id after the product has been
         /// added to a hash set changes its hash.
         /// </summary>
         public override int GetHashCode()
         {
             if (!Id.HasValue)
-                return base.GetHashCode();
+                return 0;
             else
                 return Id.GetHashCode();
         }
