@@ -402,7 +402,7 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
             // background.
             if (IsEnabled && frame != null)
             {
-                if (frame.BackgroundColor != this.bBackgroundColor)
+                if (IsSet(InnerBackgroundProperty) && frame.InnerBackground != this.bBackgroundColor)
                 {
                     SetBackgroundColor(this.bBackgroundColor);
                 }
@@ -411,7 +411,7 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
             {
                 // Disabled buttons are painted grey. The stored bBackgroundColor is left untouched
                 // so re-enabling brings the chosen colour back.
-                if (frame.BackgroundColor != Color.Gray)
+                if (frame.InnerBackground != Color.Gray)
                 {
                     SetBackgroundColor(Color.Gray);
                 }

@@ -350,11 +350,11 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
         protected override void OnPropertyChanged([CallerMemberName] string propertyName = "IsEnabled")
         {
             base.OnPropertyChanged(propertyName);
-            if (this.IsEnabled && frame != null && frame.BackgroundColor != bBackgroundColor)
+            if (this.IsEnabled && frame != null && IsSet(InnerBackgroundProperty) && frame.InnerBackground != bBackgroundColor)
             {
                 SetBackgroundColor(bBackgroundColor);
             }
-            else if (this.IsEnabled == false && frame != null && frame.BackgroundColor != Color.Gray)
+            else if (this.IsEnabled == false && frame != null && frame.InnerBackground != Color.Gray)
             {
                 SetBackgroundColor(Color.Gray);
             }
