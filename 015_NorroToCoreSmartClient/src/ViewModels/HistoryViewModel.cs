@@ -353,11 +353,12 @@ namespace NorroTo.Core.SmartClient.ViewModels
             {
                 dialog.ShowLoading(Translate("ProgressDialog_Loading"));
                 List<PurchaseHistoryData> list = null;
+                var pageIndex = this.PageIndexPurchase;
                 // The service call runs off the UI thread. The view models are built after the
                 // await, back on the calling context.
                 list = await Task.Run(() => ShoppingCartService.GetPurchaseHistory(CreateDefaultCriteriaPurchase(), new Alrato.Core.Data.PagingCriteria()
                 {
-                    PageIndex = this.PageIndexPurchase,
+                    PageIndex = pageIndex,
                     PageSize = this.PageSizePurchase
                 }).ToList());
 
@@ -473,6 +474,8 @@ namespace NorroTo.Core.SmartClient.ViewModels
             try
             {
                 dialog.ShowLoading(Translate("ProgressDialog_Loading"));
+                var pageIndex = this.PageIndexTransaction;
+                var loaded = new List<Libs.TransactionHistoryViewModel>();
                 await Task.Run(() =>
                 {
                     List<ScTransactionData> list = new List<ScTransactionData>();
@@ -485,7 +488,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                         // no date restriction.
                         list = PlayStatisticsService.GetGameHistory(searchType, EnableSearchDate ? SearchDate : (DateTime?)null, CreateDefaultCriteriaTransaction(), new Alrato.Core.Data.PagingCriteria()
                         {
-                            PageIndex = this.PageIndexTransaction,
+                            PageIndex = pageIndex,
                             PageSize = this.PageSizeTransaction
                         }).ToList();
                     }
@@ -493,7 +496,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                     {
                         list = TransactionService.GetAllScTransactionSpec(searchType, EnableSearchDate? SearchDate: (DateTime?)null, CreateDefaultCriteriaTransaction(), new Alrato.Core.Data.PagingCriteria()
                         {
-                            PageIndex = this.PageIndexTransaction,
+                            PageIndex = pageIndex,
                             PageSize = this.PageSizeTransaction
                         }).ToList();
                     }
@@ -509,12 +512,16 @@ namespace NorroTo.Core.SmartClient.ViewModels
                             TransactionType = item.TransactionType,
                             TransactionSource = item.TransactionSource
                         };
-                        TransactionHistory.Add(transactionData);
+                        loaded.Add(transactionData);
                     }
-                    // Unlike the purchase path, the list is rebuilt and assigned inside the
-                    // background task.
-                    TransactionHistoryList = new ObservableCollection<Libs.TransactionHistoryViewModel>(TransactionHistory);
                 });
+                // As in the purchase path, the rows are appended and the list rebuilt after the
+                // await, back on the calling context.
+                foreach (var transactionData in loaded)
+                {
+                    TransactionHistory.Add(transactionData);
+                }
+                TransactionHistoryList = new ObservableCollection<Libs.TransactionHistoryViewModel>(TransactionHistory);
 
                 dialog.HideLoading();
             }

@@ -117,9 +117,10 @@ namespace NorroTo.Core.SmartClient.ViewModels
 
                         // The service call runs off the UI thread. MessageL is only changed after
                         // the await, back in this method.
+                        var pageIndex = this.PageIndex;
                         var messageList = await Task.Run(() =>
                         {
-                            var result = MessageCenterService.GetAllMessages(userProfile.UserCode, CreateDefaultCriteria(), new PagingCriteria { PageIndex = this.PageIndex, PageSize = this.PageSize })
+                            var result = MessageCenterService.GetAllMessages(userProfile.UserCode, CreateDefaultCriteria(), new PagingCriteria { PageIndex = pageIndex, PageSize = this.PageSize })
                             .ToList();
 
                             return result;

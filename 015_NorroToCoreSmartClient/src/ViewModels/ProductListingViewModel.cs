@@ -286,6 +286,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
             try
             {
                 UserDialog.ShowLoading(Translate("ProgressDialog_Loading"));
+                var pageIndex = PageIndex;
                 // The service call is run off the UI thread through Task.Run, and the request
                 // pages by PageIndex and PageSize.
                 List<ShoppingCartViewData> shoppingCartDatas = await Task.Run(() => ShoppingCartViewService.Find(
@@ -293,7 +294,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                                                                         CreateDefaultCriteria(),
                                                                         new PagingCriteria
                                                                         {
-                                                                            PageIndex = PageIndex,
+                                                                            PageIndex = pageIndex,
                                                                             PageSize = PageSize
                                                                         }
                                                                     ).ToList());
