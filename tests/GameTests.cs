@@ -166,6 +166,25 @@ namespace NorroTo.Tests
         }
 
         [Fact]
+        public void WinningTheLastCampaignStageEndsTheRoundAndPaysThePrize()
+        {
+            using (var session = new AppSession("2000"))
+            {
+                var app = Open(session, "Campaign", "CampaignPage");
+                Assert.True(app.WaitFor("Songkran Farm Festival"), app.Screen());
+                app.Tap(app.Find("Songkran Farm Festival") + 1); // its JOIN
+                Assert.True(app.WaitFor("# page GamePlayForCampaignPage"), app.Screen());
+                app.Tap("tap: Start");
+                Assert.Contains("11,335", app.Screen()); // 11,535 - 200
+                foreach (var pick in "11122")
+                    app.Tap(app.Find("tap: treestage1.png") + pick - '1'); // the first or the second plant
+                Assert.True(app.WaitFor("16,287"), app.Screen()); // 11,335 + 4,952 for stage 5
+                Assert.Contains("tap: Start", app.Screen());
+                Leave(app, "# page CampaignPage");
+            }
+        }
+
+        [Fact]
         public void RedeemingPaysCoinsAndPutsAProductInTheCart()
         {
             using (var session = new AppSession("2000"))

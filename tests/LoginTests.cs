@@ -49,6 +49,20 @@ namespace NorroTo.Tests
             }
         }
 
+        [Fact]
+        public void LoginWithTheServerDownShowsTheErrorAndStaysOnLogin()
+        {
+            using (var session = new AppSession("2000"))
+            {
+                var app = session.Start();
+                session.Server.Dispose();
+                app.Tap("Login with Facebook");
+                Assert.True(app.WaitFor("Facebook Login Error"), app.Screen());
+                Assert.Contains("# page LoginPage", app.Screen());
+                Assert.Empty(app.Errors);
+            }
+        }
+
         [Theory]
         [InlineData("fail", true)]
         [InlineData("cancel", false)]
