@@ -228,7 +228,7 @@ namespace NorroTo.Tests
         [Fact]
         public void BetStepsDoubleFromTheMinimumWithinTheMaximumAndTheCoins()
         {
-            var bets = new BetCalulator(2, 10, 5000);
+            var bets = new BetCalculator(2, 10, 5000);
             Assert.False(bets.CanPlay(9.99m));
             Assert.True(bets.CanPlay(10));
             Assert.Equal(0, bets.GetCurrentBetStep(10));

@@ -142,8 +142,8 @@ namespace NorroTo.App
                         var defaultPage = detailPage.CurrentPage as DefaultPage;
                         if (typeof(ViewModelBase).GetTypeInfo().IsAssignableFrom(defaultPage.BindingContext.GetType().GetTypeInfo()))
                         {
-                            var curentViewModel = defaultPage.BindingContext as ViewModelBase;
-                            curentViewModel.StopBackgroundMusic();
+                            var currentViewModel = defaultPage.BindingContext as ViewModelBase;
+                            currentViewModel.StopBackgroundMusic();
                         }
                     }
                 }
@@ -155,8 +155,8 @@ namespace NorroTo.App
 
                 if (typeof(ViewModelBase).GetTypeInfo().IsAssignableFrom(mainPage.BindingContext.GetType().GetTypeInfo()))
                 {
-                    var curentViewModel = mainPage.BindingContext as ViewModelBase;
-                    curentViewModel.StopBackgroundMusic();
+                    var currentViewModel = mainPage.BindingContext as ViewModelBase;
+                    currentViewModel.StopBackgroundMusic();
                 }
             }
             base.OnSleep();
@@ -177,8 +177,8 @@ namespace NorroTo.App
                         var defaultPage = detailPage.CurrentPage as DefaultPage;
                         if (typeof(ViewModelBase).GetTypeInfo().IsAssignableFrom(defaultPage.BindingContext.GetType().GetTypeInfo()))
                         {
-                            var curentViewModel = defaultPage.BindingContext as ViewModelBase;
-                            curentViewModel.ResumeBackgroundMusic();
+                            var currentViewModel = defaultPage.BindingContext as ViewModelBase;
+                            currentViewModel.ResumeBackgroundMusic();
                         }
                     }
                 }
@@ -189,8 +189,8 @@ namespace NorroTo.App
 
                 if (typeof(ViewModelBase).GetTypeInfo().IsAssignableFrom(mainPage.BindingContext.GetType().GetTypeInfo()))
                 {
-                    var curentViewModel = mainPage.BindingContext as ViewModelBase;
-                    curentViewModel.ResumeBackgroundMusic();
+                    var currentViewModel = mainPage.BindingContext as ViewModelBase;
+                    currentViewModel.ResumeBackgroundMusic();
                 }
             }
         }
@@ -209,8 +209,8 @@ namespace NorroTo.App
                         var defaultPage = detailPage.CurrentPage as DefaultPage;
                         if (typeof(ViewModelBase).GetTypeInfo().IsAssignableFrom(defaultPage.BindingContext.GetType().GetTypeInfo()))
                         {
-                            var curentViewModel = defaultPage.BindingContext as ViewModelBase;
-                            curentViewModel.ResumeBackgroundMusic();
+                            var currentViewModel = defaultPage.BindingContext as ViewModelBase;
+                            currentViewModel.ResumeBackgroundMusic();
                         }
                     }
                 }
@@ -221,8 +221,8 @@ namespace NorroTo.App
 
                 if (typeof(ViewModelBase).GetTypeInfo().IsAssignableFrom(mainPage.BindingContext.GetType().GetTypeInfo()))
                 {
-                    var curentViewModel = mainPage.BindingContext as ViewModelBase;
-                    curentViewModel.ResumeBackgroundMusic();
+                    var currentViewModel = mainPage.BindingContext as ViewModelBase;
+                    currentViewModel.ResumeBackgroundMusic();
                 }
             }
         }
@@ -244,7 +244,7 @@ namespace NorroTo.App
             this.NavigationService.NavigateAsync("/Login", navPara);
         }
 
-        public void GotoMessageCenterFormNav()
+        public void GoToMessageCenterFromNotification()
         {
             OnMessageAlertPressed(null, EventArgs.Empty);
         }
@@ -263,11 +263,11 @@ namespace NorroTo.App
 
                         if (typeof(ViewModelBase).GetTypeInfo().IsAssignableFrom(defaultPage.BindingContext.GetType().GetTypeInfo()))
                         {
-                            var curentViewModel = defaultPage.BindingContext as ViewModelBase;
-                            if (curentViewModel != null)
+                            var currentViewModel = defaultPage.BindingContext as ViewModelBase;
+                            if (currentViewModel != null)
                             {
-                                curentViewModel.UpdateTotalCoins();
-                                curentViewModel.GetCount();
+                                currentViewModel.UpdateTotalCoins();
+                                currentViewModel.GetCount();
                             }
 
 
@@ -296,18 +296,18 @@ namespace NorroTo.App
                             var defaultPage = detailPage.CurrentPage as DefaultPage;
                             if (typeof(ViewModelBase).GetTypeInfo().IsAssignableFrom(defaultPage.BindingContext.GetType().GetTypeInfo()))
                             {
-                                var curentViewModel = defaultPage.BindingContext as ViewModelBase;
+                                var currentViewModel = defaultPage.BindingContext as ViewModelBase;
 
                                 if (detailPage.CurrentPage.GetType() != typeof(MessageCenterPage) && isMessageCenterPage)
                                 {
-                                    curentViewModel.Navigate("MessageCenter");
+                                    currentViewModel.Navigate("MessageCenter");
                                     await Task.Delay(500);
 
 
                                 }
 
 
-                                curentViewModel = null;
+                                currentViewModel = null;
                             }
                             defaultPage = null;
                         }
@@ -337,18 +337,18 @@ namespace NorroTo.App
                             var defaultPage = detailPage.CurrentPage as DefaultPage;
                             if (typeof(ViewModelBase).GetTypeInfo().IsAssignableFrom(defaultPage.BindingContext.GetType().GetTypeInfo()))
                             {
-                                var curentViewModel = defaultPage.BindingContext as ViewModelBase;
+                                var currentViewModel = defaultPage.BindingContext as ViewModelBase;
 
                                 if (detailPage.CurrentPage.GetType() != typeof(SettingPage) && isSettingPage)
                                 {
-                                    curentViewModel.Navigate("Setting");
+                                    currentViewModel.Navigate("Setting");
                                     await Task.Delay(500);
 
 
                                 }
 
 
-                                curentViewModel = null;
+                                currentViewModel = null;
                             }
                             defaultPage = null;
                         }
@@ -380,22 +380,22 @@ namespace NorroTo.App
                  container.RegisterInstance(typeof(string), item.ConfigurationItemCode, item.ConfigurationItemValue, new ContainerControlledLifetimeManager());
 
             }
-            var mutiplier = Container.Resolve<string>("BetMultiplier");
+            var multiplierText = Container.Resolve<string>("BetMultiplier");
             var max = Container.Resolve<string>("MaximumBet");
             var min = Container.Resolve<string>("MinimumBet");
 
 
-            double muti;
+            double multiplier;
             long maxBet;
             long minBet;
 
-            double.TryParse(mutiplier, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out muti);
+            double.TryParse(multiplierText, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out multiplier);
             long.TryParse(max, out maxBet);
             long.TryParse(min, out minBet);
 
-            BetCalulator betCalulator = new BetCalulator(muti, minBet, maxBet);
+            BetCalculator betCalculator = new BetCalculator(multiplier, minBet, maxBet);
 
-            container.RegisterInstance(typeof(BetCalulator), "BetCalulator", betCalulator, new ContainerControlledLifetimeManager());
+            container.RegisterInstance(typeof(BetCalculator), "BetCalculator", betCalculator, new ContainerControlledLifetimeManager());
         }
 
         protected override void OnAppLinkRequestReceived(Uri uri)

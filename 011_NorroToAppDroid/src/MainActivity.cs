@@ -187,7 +187,7 @@ namespace NorroTo.App.Droid
                     // center and skips MessageReceive.
                     if (!CheckForegroundService.CheckIfForeground())
                     {
-                        app.GotoMessageCenterFormNav();
+                        app.GoToMessageCenterFromNotification();
                         return;
                     }
                     app.MessageReceive(message);

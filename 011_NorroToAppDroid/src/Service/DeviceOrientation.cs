@@ -14,9 +14,9 @@ namespace NorroTo.App.Droid.Service
 		{
 			var windowManager = Application.Context.GetSystemService(Context.WindowService).JavaCast<IWindowManager>();
 			var rotation = windowManager.DefaultDisplay.Rotation;
-			var isLandspace = rotation == SurfaceOrientation.Rotation90 || rotation == SurfaceOrientation.Rotation270;
+			var isLandscape = rotation == SurfaceOrientation.Rotation90 || rotation == SurfaceOrientation.Rotation270;
 
-            return isLandspace ? DeviceOrientations.Landscape : DeviceOrientations.Portrait;
+            return isLandscape ? DeviceOrientations.Landscape : DeviceOrientations.Portrait;
 		}
 	}
 }

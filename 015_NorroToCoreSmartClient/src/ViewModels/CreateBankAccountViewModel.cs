@@ -168,7 +168,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                 // several times never runs the account creation more than once per OK.
                 AgreePopupEvent -= CreateBankAccountTransfer;
                 AgreePopupEvent += CreateBankAccountTransfer;
-                // The confirmation text is the company account list built in LoadOuBackAccount. If
+                // The confirmation text is the company account list built in LoadOuBankAccounts. If
                 // that load has not finished yet, ListOuBank may still be null or partial.
                 DisplayPopup(Translate("Popup_Label_Message"), ListOuBank, Translate("Popup_Button_OK"), Translate("Popup_Button_Cancel"), AgreePopupEvent, CancelPopupEvent);
             }
@@ -332,7 +332,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
             // does not append the list a second time.
             if (parameters.GetNavigationMode() == Prism.Navigation.NavigationMode.New)
             {
-                LoadOuBackAccount();
+                LoadOuBankAccounts();
             }
         }
 
@@ -341,7 +341,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
         /// A configured "DepositWarningMsg" takes priority. Only when it is null or empty are the
         /// company accounts fetched for the registered "OuId".
         /// </summary>
-        private async void LoadOuBackAccount()
+        private async void LoadOuBankAccounts()
         {
             try
             {

@@ -24,7 +24,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
     {
         private IFacebookService facebookLoginService;
         private string serverCode;
-        private IFormAuthenticationService formAuthenService;
+        private IFormAuthenticationService formAuthenticationService;
         private bool isEnableButton;
         bool IsNavigated;
         public DelegateCommand LoginFacebookCommand { get; set; }
@@ -37,7 +37,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
             this.LoginFacebookCommand = new DelegateCommand(LoginFacebook);
             this.SetEnableCommand = new DelegateCommand(() => this.IsEnableButton = true);
 
-            this.formAuthenService = this.Container.Resolve<IFormAuthenticationService>();
+            this.formAuthenticationService = this.Container.Resolve<IFormAuthenticationService>();
             this.Initial();
         }
 
@@ -186,7 +186,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
 
             try
             {
-                await Task.Run(() => result = this.formAuthenService.LoginWithToken(data.Token, data.AuthType));
+                await Task.Run(() => result = this.formAuthenticationService.LoginWithToken(data.Token, data.AuthType));
                 this.Loading = true;
             }
             catch (System.Net.Sockets.SocketException ex)
@@ -278,7 +278,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                     await Task.Run(() =>
                     {
                         userProfileService.AddUser(userProfileData);
-                        result = this.formAuthenService.LoginWithToken(data.Token, data.AuthType);
+                        result = this.formAuthenticationService.LoginWithToken(data.Token, data.AuthType);
                     });
 
                     // If the retried login throws or returns a non-success result, AfterLogin is
@@ -335,7 +335,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                 var userToken = new UserProfileToken(token);
                 this.Container.RegisterInstance(typeof(UserProfileToken), (string)null, (object)userToken, new ContainerControlledLifetimeManager());
 
-                await Task.Run(() => userData = this.formAuthenService.GetCurrentUserProfile(true));
+                await Task.Run(() => userData = this.formAuthenticationService.GetCurrentUserProfile(true));
                 this.Container.RegisterInstance(typeof(UserProfile), (string)null, (object)userData, new ContainerControlledLifetimeManager());
 
                 var settingProvider = this.Container.Resolve<Settings>("Settings");
@@ -432,27 +432,27 @@ namespace NorroTo.Core.SmartClient.ViewModels
                 throw new Exception("Not FacebookLogin");
             }
 
-            UserProfileData UserProfiledata = new UserProfileData()
+            UserProfileData userProfileData = new UserProfileData()
             {
                 FirstName = facebookResultData.FirstName,
                 LastName = facebookResultData.LastName,
                 Email = facebookResultData.Email,
             };
             // Any gender value other than exactly "male", including null, maps to 1.
-            UserProfiledata.GenderCode = facebookResultData.Gender == "male" ? (byte)0 : (byte)1;
+            userProfileData.GenderCode = facebookResultData.Gender == "male" ? (byte)0 : (byte)1;
 
             DateTime? birthDate = facebookResultData.BirthDate;
             // A present birth date is converted through the implicit DateTime to DateTimeOffset
             // conversion, which uses the DateTime's Kind to pick the offset; a missing one stays
             // null.
-            UserProfiledata.BirthDate = birthDate.HasValue ? new DateTimeOffset?((DateTimeOffset)birthDate.GetValueOrDefault()) : new DateTimeOffset?();
+            userProfileData.BirthDate = birthDate.HasValue ? new DateTimeOffset?((DateTimeOffset)birthDate.GetValueOrDefault()) : new DateTimeOffset?();
 
-            UserProfiledata.PhotoByte = facebookResultData.PictureByte;
+            userProfileData.PhotoByte = facebookResultData.PictureByte;
 
-            UserProfiledata.UserId = profileData.UserId;
-            UserProfiledata.AuthType = AuthType.Facebook;
+            userProfileData.UserId = profileData.UserId;
+            userProfileData.AuthType = AuthType.Facebook;
 
-            return UserProfiledata;
+            return userProfileData;
         }
 
         public override async void OnNavigatedTo(NavigationParameters parameters)
@@ -522,7 +522,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
 
         private UserProfile GetCurrentUserProfile()
         {
-            return this.formAuthenService.GetCurrentUserProfile(true);
+            return this.formAuthenticationService.GetCurrentUserProfile(true);
         }
     }
 }

@@ -33,14 +33,14 @@ namespace NorroTo.Core.SmartClient.ViewModels
         public DelegateCommand<Guid?> OpenCommand { get; set; }
         public DelegateCommand<Guid?> DeleteCommand { get; set; }
 
-        List<MessageCenterListViewModel> messageL;
-        public List<MessageCenterListViewModel> MessageL
+        List<MessageCenterListViewModel> messages;
+        public List<MessageCenterListViewModel> Messages
         {
-            get { return messageL; }
+            get { return messages; }
             set
             {
-                messageL = value;
-                // The event is raised for MessageCenterList rather than MessageL, because the
+                messages = value;
+                // The event is raised for MessageCenterList rather than Messages, because the
                 // bound collection is derived from this list.
                 RaisePropertyChanged("MessageCenterList");
             }
@@ -48,10 +48,10 @@ namespace NorroTo.Core.SmartClient.ViewModels
 
         public ObservableCollection<MessageCenterListViewModel> MessageCenterList
         {
-            // Each read builds a new collection from MessageL. Raising MessageCenterList therefore
-            // rebinds the whole list, and changes to MessageL are not seen until that event is
+            // Each read builds a new collection from Messages. Raising MessageCenterList therefore
+            // rebinds the whole list, and changes to Messages are not seen until that event is
             // raised.
-            get { return new ObservableCollection<MessageCenterListViewModel>(MessageL); }
+            get { return new ObservableCollection<MessageCenterListViewModel>(Messages); }
         }
 
         public int PageIndex { get; set; }
@@ -65,7 +65,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
         #region Ctors 
         public MessageCenterViewModel(INavigationService navigationService, IUnityContainer container) : base(navigationService, container, "NorroTo.Core.SmartClient.Resx.AppResources", typeof(MessageCenterViewModel).GetTypeInfo().Assembly, false)
         {
-            MessageL = new List<MessageCenterListViewModel>();
+            Messages = new List<MessageCenterListViewModel>();
             MessageCenterService = Container.Resolve<IMessageCenterService>();
             OpenCommand = new DelegateCommand<Guid?>(OpenAsync);
             DeleteCommand = new DelegateCommand<Guid?>(Remove);
@@ -106,7 +106,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                     else
                     {
                         this.PageIndex = 0;
-                        MessageL.Clear();
+                        Messages.Clear();
                     } 
 
                     // Nothing loads and no dialog shows unless a user profile resolves.
@@ -115,7 +115,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                     {
                         dialogs.ShowLoading(Translate("ProgressDialog_Loading"));                        
 
-                        // The service call runs off the UI thread. MessageL is only changed after
+                        // The service call runs off the UI thread. Messages is only changed after
                         // the await, back in this method.
                         var pageIndex = this.PageIndex;
                         var messageList = await Task.Run(() =>
@@ -134,11 +134,11 @@ namespace NorroTo.Core.SmartClient.ViewModels
                             if (item != null)
                             {
                                 var a = CreateMessageItemVM(item);
-                                MessageL.Add(a);
+                                Messages.Add(a);
                             }
                         }
 
-                        // MessageL was changed in place, so the bound copy must be rebuilt
+                        // Messages was changed in place, so the bound copy must be rebuilt
                         // explicitly.
                         RaisePropertyChanged("MessageCenterList");
                     }
@@ -198,7 +198,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                         var p = new NavigationParameters();
                         p.Add("CreateMessageItemVM", CreateMessageItemVM(messageDetail));
 
-                        var msgItem = MessageL.Where(t => t.Id == messageId).FirstOrDefault();
+                        var msgItem = Messages.Where(t => t.Id == messageId).FirstOrDefault();
                         // The item is marked read locally, so the list reflects the change without
                         // reloading.
                         if (msgItem != null && msgItem.IsUnread) msgItem.IsUnread = false;
@@ -291,13 +291,13 @@ namespace NorroTo.Core.SmartClient.ViewModels
                     // If the service call throws, the exception is mailed and the local list keeps
                     // the item.
                     MessageCenterService.Remove(messageId.Value);
-                    var msgItem = MessageL.Where(t => t.Id == messageId).FirstOrDefault();
+                    var msgItem = Messages.Where(t => t.Id == messageId).FirstOrDefault();
                     RaisePropertyChanged("MessageCenterList");
                     if (msgItem != null)
                     {
                         // The item is removed from the list only after the service call has
                         // returned.
-                        MessageL.Remove(msgItem);
+                        Messages.Remove(msgItem);
                         RaisePropertyChanged("MessageCenterList");
                     }
                 }

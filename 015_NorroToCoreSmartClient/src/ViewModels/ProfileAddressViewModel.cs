@@ -29,17 +29,17 @@ namespace NorroTo.Core.SmartClient.ViewModels
         private string contractNumber;
 
         private Country country;
-        private ObservableCollection<Country> countrys;
+        private ObservableCollection<Country> countries;
         private District district;
         private ObservableCollection<District> districts;
         private SubDistrict subDistrict;
         private ObservableCollection<SubDistrict> subDistricts;
-        private ObservableCollection<City> citys;
+        private ObservableCollection<City> cities;
         private City city;
 
         public DelegateCommand SubmitCommand { get; set; }
 
-        private Guid? BEDeliverlyAddressId { get; set; }
+        private Guid? BEDeliveryAddressId { get; set; }
 
 
         private IBusinessEntityAddressService businessEntityAddressService { get; set; }
@@ -114,7 +114,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
         }
 
         /// <summary>
-        /// Changing the country always reloads the city list. LoadCitys ignores the selected
+        /// Changing the country always reloads the city list. LoadCities ignores the selected
         /// country and always uses a fixed country ID.
         /// </summary>
         public Country Country
@@ -124,16 +124,16 @@ namespace NorroTo.Core.SmartClient.ViewModels
             {
                 country = value;
                 RaisePropertyChanged("Country");
-                LoadCitys();
+                LoadCities();
             }
         }
 
         public ObservableCollection<Country> Countrys
         {
-            get { return countrys; }
+            get { return countries; }
             set
             {
-                countrys = value;
+                countries = value;
                 RaisePropertyChanged("Countrys");
             }
         }
@@ -187,10 +187,10 @@ namespace NorroTo.Core.SmartClient.ViewModels
 
         public ObservableCollection<City> Citys
         {
-            get { return citys; }
+            get { return cities; }
             set
             {
-                citys = value;
+                cities = value;
                 RaisePropertyChanged("Citys");
             }
         }
@@ -218,7 +218,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
         #endregion
 
         #region method
-        private void LoadCitys()
+        private void LoadCities()
         {
             try
             {
@@ -377,12 +377,12 @@ namespace NorroTo.Core.SmartClient.ViewModels
 
         /// <summary>
         /// Lists are loaded in dependency order, city, then district, then sub-district, because
-        /// GetBEDeliverlyAddress below can only select items that already exist in these
+        /// GetBEDeliveryAddress below can only select items that already exist in these
         /// collections. If the region lists fail to load, the matching selection stays unset.
         /// </summary>
         public void Initial(NavigationParameters parameters)
         {
-            LoadCitys();
+            LoadCities();
             LoadDistricts();
             LoadSubDistricts();
 
@@ -390,7 +390,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
               out BusinessEntityDeliveryAddressUpdateRequest addressModel))
             {
                 if (addressModel != null)
-                    GetBEDeliverlyAddress(addressModel);
+                    GetBEDeliveryAddress(addressModel);
             }
         }
 
@@ -409,23 +409,23 @@ namespace NorroTo.Core.SmartClient.ViewModels
                 EnableSubmit = true;
                 if (CheckValidation())
                 {
-                    var beDelivereyAddress = new BusinessEntityDeliveryAddressUpdateRequest();
-                    beDelivereyAddress.Address = Address;
-                    beDelivereyAddress.Name = PlaceName;
-                    // The receiver name is stored in Remark, and GetBEDeliverlyAddress reads it
+                    var deliveryAddress = new BusinessEntityDeliveryAddressUpdateRequest();
+                    deliveryAddress.Address = Address;
+                    deliveryAddress.Name = PlaceName;
+                    // The receiver name is stored in Remark, and GetBEDeliveryAddress reads it
                     // back from the same field.
-                    beDelivereyAddress.Remark = ReceiverName;
-                    // The country ID must match the one used in LoadCitys, or the saved city would
+                    deliveryAddress.Remark = ReceiverName;
+                    // The country ID must match the one used in LoadCities, or the saved city would
                     // not belong to the saved country.
-                    beDelivereyAddress.CountryId = new Guid("dff8f2f9-e5fe-4e6f-bf55-54ba25a64d4f");
-                    if (City != null) beDelivereyAddress.CityId = city.ID;
-                    if (District != null) beDelivereyAddress.DistrictId = district.ID;
-                    if (SubDistrict != null) beDelivereyAddress.SubDistrictId = subDistrict.ID;
+                    deliveryAddress.CountryId = new Guid("dff8f2f9-e5fe-4e6f-bf55-54ba25a64d4f");
+                    if (City != null) deliveryAddress.CityId = city.ID;
+                    if (District != null) deliveryAddress.DistrictId = district.ID;
+                    if (SubDistrict != null) deliveryAddress.SubDistrictId = subDistrict.ID;
 
-                    beDelivereyAddress.ZipCode = postalCode;
-                    beDelivereyAddress.ID = AddressID;
-                    beDelivereyAddress.TelNo = contractNumber;
-                    beDelivereyAddress.IsActive = true;
+                    deliveryAddress.ZipCode = postalCode;
+                    deliveryAddress.ID = AddressID;
+                    deliveryAddress.TelNo = contractNumber;
+                    deliveryAddress.IsActive = true;
 
                     IBusinessEntityAddressService BusinessEntityAddressService = Container.Resolve<IBusinessEntityAddressService>();
 
@@ -439,9 +439,9 @@ namespace NorroTo.Core.SmartClient.ViewModels
                             // address, so the record is created; any loaded ID makes the call an
                             // update of that record.
                             if (AddressID == null)
-                                BusinessEntityAddressService.AddBusinessEntityDeliveryAddress(beDelivereyAddress);
+                                BusinessEntityAddressService.AddBusinessEntityDeliveryAddress(deliveryAddress);
                             else
-                                BusinessEntityAddressService.UpdateBusinessEntityDeliveryAddress(beDelivereyAddress);
+                                BusinessEntityAddressService.UpdateBusinessEntityDeliveryAddress(deliveryAddress);
                         });
 
                         // Removing the handler before adding it keeps exactly one subscription, so
@@ -504,7 +504,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
         /// Fills the form from an address passed in through navigation. AddressID taken from it
         /// switches Submit to update mode.
         /// </summary>
-        private void GetBEDeliverlyAddress(BusinessEntityDeliveryAddressUpdateRequest deliveryAddressData)
+        private void GetBEDeliveryAddress(BusinessEntityDeliveryAddressUpdateRequest deliveryAddressData)
         {
             var userDialogs = Acr.UserDialogs.UserDialogs.Instance;
             try
@@ -524,8 +524,8 @@ namespace NorroTo.Core.SmartClient.ViewModels
                 // Sub-district against the list reloaded by that District setter, so the order of
                 // these three assignments matters. FirstOrDefault leaves a selection null when the
                 // stored ID is not in the list.
-                if (citys != null)
-                    City = citys.Where(t => t.ID == deliveryAddressData.CityId).FirstOrDefault();
+                if (cities != null)
+                    City = cities.Where(t => t.ID == deliveryAddressData.CityId).FirstOrDefault();
                 if (districts != null)
                     District = districts.Where(t => t.ID == deliveryAddressData.DistrictId).FirstOrDefault();
                 if (subDistricts != null)
@@ -565,7 +565,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
         /// that takes a request object. The service call runs off the UI thread; property updates
         /// happen after the await.
         /// </summary>
-        private async void GetBEDeliverlyAddress(long? addressId)
+        private async void GetBEDeliveryAddress(long? addressId)
         {
             BusinessEntityDeliveryAddressUpdateRequest deliveryAddressData;
             var userDialogs = Acr.UserDialogs.UserDialogs.Instance;
@@ -590,8 +590,8 @@ namespace NorroTo.Core.SmartClient.ViewModels
 
                 // Same cascading order as in the overload above: each setter reloads the next list
                 // before it is searched.
-                if (citys != null)
-                    City = citys.Where(t => t.ID == deliveryAddressData.CityId).FirstOrDefault();
+                if (cities != null)
+                    City = cities.Where(t => t.ID == deliveryAddressData.CityId).FirstOrDefault();
                 if (districts != null)
                     District = districts.Where(t => t.ID == deliveryAddressData.DistrictId).FirstOrDefault();
                 if (subDistricts != null)

@@ -32,7 +32,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
         public DelegateCommand CheckPinCommand { get; set; }
         public DelegateCommand RecoveryPinCommand { get; set; }
         public DelegateCommand ClearCommand { get; set; }
-        public DelegateCommand ColseCommand { get; set; }
+        public DelegateCommand CloseCommand { get; set; }
         IUserProfileService userProfileService { get; set; }
         ISecurityPinService securityPinService { get; set; }
         public double PopupWidth { get => Container.Resolve<int>("ScreenWidth"); }
@@ -40,7 +40,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
 
         public double HeaderHeight => PopupHeight * 0.1;
         public double ExitWidth => PopupWidth * 0.0625;
-        public bool EnablePinButtom { get; set; }
+        public bool EnablePinButton { get; set; }
 
         public bool FromSetEnablePin { get; set; }
 
@@ -395,7 +395,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                 PasswordMode = AddPasswordMode.NewPassword;
                 Password = string.Empty;
                 ConfirmPassword = string.Empty;
-                EnablePinButtom = false;
+                EnablePinButton = false;
                 DisplayPopup(Translate("Popup_Label_Message"), Translate("Popup_SecuritySelect_ProblemConnectServer_Label"),
                      Translate("Popup_Button_OK"));
             }
@@ -407,7 +407,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
 
         private void ClosePopupForCommand()
         {
-            EnablePinButtom = false;
+            EnablePinButton = false;
             base.ClosePopupForCommand();
         }
         #endregion
@@ -418,7 +418,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
 
             if (parameters.TryGetValue("EnabledPinButton", out bool enablePinButton))
             {
-                EnablePinButtom = enablePinButton;
+                EnablePinButton = enablePinButton;
             }
 
             if (parameters.TryGetValue("FromSetEnablePin", out bool fromSetEnablePin))
@@ -433,7 +433,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
         {
             if (FromSetEnablePin)
             {
-                parameters.Add("EnabledPinButton", EnablePinButtom);
+                parameters.Add("EnabledPinButton", EnablePinButton);
             }
 
             base.OnNavigatedFrom(parameters);

@@ -59,7 +59,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
         }
 
         #region property
-        public string SecuritySelecteLabel => Translate("SecuritySelect_Label_SelectSecuritySetting");
+        public string SecuritySelectLabel => Translate("SecuritySelect_Label_SelectSecuritySetting");
         public string SetPersonalPasswordLabel => Translate("SecuritySelect_Label_SetPersonalPassword");
         public string EnterEmailLabel => Translate("SecuritySelect_Label_EnterEmail");
         #endregion

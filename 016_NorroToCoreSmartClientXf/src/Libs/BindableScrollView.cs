@@ -40,9 +40,9 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
 
         public static void ItemChanged(BindableObject view, object oldValue, object newValue)
         {
-            var scrlView = view as BindableScrollView;
+            var scrollView = view as BindableScrollView;
 
-            if (scrlView == null)
+            if (scrollView == null)
                 return;
 
             // Only IList sources are rendered; null and other enumerables leave the current
@@ -52,16 +52,16 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
             {
                 // Stacks along the scroll direction; any orientation other than Vertical stacks
                 // horizontally.
-                var mainDetailView = new StackLayout { Orientation = (scrlView.Orientation == ScrollOrientation.Vertical ? StackOrientation.Vertical : StackOrientation.Horizontal) };
+                var mainDetailView = new StackLayout { Orientation = (scrollView.Orientation == ScrollOrientation.Vertical ? StackOrientation.Vertical : StackOrientation.Horizontal) };
                 foreach (var v in collection)
                 {
                     // ItemTemplate must already be set and must produce a ViewCell. Each item gets
                     // its own view with the item as BindingContext.
-                    var template = scrlView.ItemTemplate.CreateContent() as ViewCell;
+                    var template = scrollView.ItemTemplate.CreateContent() as ViewCell;
                     template.View.BindingContext = v;
                     mainDetailView.Children.Add(template.View);
                 }
-                scrlView.Content = mainDetailView;
+                scrollView.Content = mainDetailView;
             }
         }
     }

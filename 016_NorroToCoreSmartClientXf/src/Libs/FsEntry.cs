@@ -4,7 +4,7 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
 {
     /// <summary>
     /// Entry with a bindable font size and an optional horizontal alignment that is copied into
-    /// EntryTextAlginment.
+    /// EntryTextAlignment.
     /// </summary>
     public class FsEntry : Entry
     {
@@ -49,7 +49,7 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
         /// <value>
         /// The set text alignment.
         /// </value>
-        public FsEntryTextAlignment EntryTextAlginment { get; set; }
+        public FsEntryTextAlignment EntryTextAlignment { get; set; }
 
         /// <summary>
         /// Nullable, so null can mean that no alignment is chosen.
@@ -69,13 +69,13 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
             set { SetValue(FsEntryHorizontalTextAlignmentProperty, value); }
         }
         /// <summary>
-        /// Null is never copied, so EntryTextAlginment keeps its last value. That property is plain
+        /// Null is never copied, so EntryTextAlignment keeps its last value. That property is plain
         /// CLR and raises no change notification.
         /// </summary>
         public static void OnTextAlignmentChanged(BindableObject bindable, object oldValue, object newValue)
         {
             if (newValue != null)
-                (bindable as FsEntry).EntryTextAlginment = (FsEntryTextAlignment)newValue;
+                (bindable as FsEntry).EntryTextAlignment = (FsEntryTextAlignment)newValue;
         }
     }
 }

@@ -9,7 +9,7 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
         /// <summary>
         /// Item count when more data was last requested; it starts at 0 and is reset when the items source is replaced.
         /// </summary>
-        int outCout { get; set; }
+        int countAtLastLoadRequest { get; set; }
         public InfiniteListView()
         {
             ItemAppearing += InfiniteListView_ItemAppearing;
@@ -19,7 +19,7 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
         {
             base.OnPropertyChanged(propertyName);
             if (propertyName == ItemsSourceProperty.PropertyName)
-                outCout = 0;
+                countAtLastLoadRequest = 0;
         }
 
        
@@ -30,9 +30,9 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
                 var last = items[items.Count - 1];
                 // Fires once per list length. With 20 items the last item triggers a load, and it
                 // triggers again only after the list length changes from 20.
-                if (e.Item == last && items.Count != outCout)
+                if (e.Item == last && items.Count != countAtLastLoadRequest)
                 {
-                    outCout = items.Count;
+                    countAtLastLoadRequest = items.Count;
                     if (LoadMoreCommand != null)
                     {
                         if (LoadMoreCommand.CanExecute(null))

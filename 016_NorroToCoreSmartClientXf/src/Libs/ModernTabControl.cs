@@ -56,7 +56,7 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
                 {
                     if (child.ToString() == modernTapbuttonType)
                     {
-                        (child as ModernTapButton).SendIdToParent += RecieveIdFromChild;
+                        (child as ModernTapButton).SendIdToParent += ReceiveIdFromChild;
                         this.SendIdToChild += (child as ModernTapButton).ReceiveIdFromParent;
                     }
                     else if (child.ToString() == modernTapDisplayAreaType)
@@ -93,7 +93,7 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
         /// The code arrives as the sender, and setting it sends it back to every subscribed child,
         /// the sender included.
         /// </summary>
-        private void RecieveIdFromChild(object sender, EventArgs e)
+        private void ReceiveIdFromChild(object sender, EventArgs e)
         {
             var id = (string)sender;
             SelectedMapCode = id;

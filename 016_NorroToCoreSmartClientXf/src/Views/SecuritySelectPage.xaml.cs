@@ -59,7 +59,7 @@ namespace NorroTo.Core.SmartClient.Xf.Views
                 // The constructor shows the select view before any binding exists, so its header
                 // can only be filled once the view model arrives.
                 if (isPage == 1)
-                    header.Text = securitySelectViewModel.SecuritySelecteLabel;
+                    header.Text = securitySelectViewModel.SecuritySelectLabel;
             }
         }
 

@@ -295,10 +295,10 @@ namespace NorroTo.Lf.SmartClient.ViewModels
                 {
                     string msg = Translate("Popup_CampaignList_CongratMsg_Congrat") + campaign.RedeemRank + Translate("Popup_CampaignList_CongratMsg_FromCampaign") + campaign.CampaignName + Environment.NewLine + Translate("Popup_CampaignList_CongratMsg_AndEarn") + campaign.RedeemProductName + Translate("Popup_CampaignList_CongratMsg_Amount_1") + campaign.RedeemProductUnit + "\n" + Translate("Popup_CampaignList_CongratMsg_CheckInCart");
                     // Removing the handler before adding it keeps exactly one subscription when
-                    // rewards are redeemed repeatedly. GotoMycart then removes itself once it
+                    // rewards are redeemed repeatedly. GoToMyCart then removes itself once it
                     // runs.
-                    this.AgreePopupEvent -= this.GotoMycart;
-                    this.AgreePopupEvent += this.GotoMycart;
+                    this.AgreePopupEvent -= this.GoToMyCart;
+                    this.AgreePopupEvent += this.GoToMyCart;
                     this.DisplayPopup(Translate("Popup_CampaignList_Congratulations_Label"), msg, Translate("Popup_Button_OK"), this.AgreePopupEvent);
                 }
                 else
@@ -418,9 +418,9 @@ namespace NorroTo.Lf.SmartClient.ViewModels
             }
         }
 
-        private async Task GotoMycart(object sender, EventArgs e)
+        private async Task GoToMyCart(object sender, EventArgs e)
         {
-            this.AgreePopupEvent -= this.GotoMycart;
+            this.AgreePopupEvent -= this.GoToMyCart;
             // Navigation is moved to the main thread because the popup callback may not run on it.
             Device.BeginInvokeOnMainThread(() =>
             {

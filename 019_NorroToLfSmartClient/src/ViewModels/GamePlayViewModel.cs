@@ -29,7 +29,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
 
         #region *1* Fields
         #region **1.1** BetCalular
-        private BetCalulator betCalulator;
+        private BetCalculator betCalculator;
         #endregion
 
         #region **1.2** Service
@@ -629,9 +629,9 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
 
         /// <summary>
-        /// IsInputing
+        /// IsInputting
         /// </summary>
-        public bool IsInputing { get; set; }
+        public bool IsInputting { get; set; }
 
         /// <summary>
         /// Campaign Id
@@ -822,7 +822,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         /// </summary>
         public bool CanPlay
         {
-            get { return betCalulator.CanPlay(TotalCoins); }
+            get { return betCalculator.CanPlay(TotalCoins); }
         }
         /// <summary>
         /// Check CanTake
@@ -1042,7 +1042,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         #region ***4.1.10** CheckCanBetUp
         private bool CheckCanBetUp()
         {
-            return betCalulator.CanBetUp(DestinationAmount, InitialBet, IsNotPlaying);
+            return betCalculator.CanBetUp(DestinationAmount, InitialBet, IsNotPlaying);
         }
         #endregion
 
@@ -1052,15 +1052,15 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         /// </summary>
         public void BetUp()
         {
-            if (IsLoading || IsInputing)
+            if (IsLoading || IsInputting)
                 return;
             // Changing the bet invalidates any revealed board from the last game.
             ClearReveal();
             OnBetChange();
             // The next or previous bet is found from the calculator's step table, limited by
             // DestinationAmount.
-            int currentBetStep = betCalulator.GetCurrentBetStep(InitialBet);
-            InitialBet = betCalulator.GetNextBetCoin(currentBetStep, DestinationAmount);
+            int currentBetStep = betCalculator.GetCurrentBetStep(InitialBet);
+            InitialBet = betCalculator.GetNextBetCoin(currentBetStep, DestinationAmount);
         }
         #endregion
 
@@ -1070,12 +1070,12 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         /// </summary>
         public void BetDown()
         {
-            if (IsLoading || IsInputing)
+            if (IsLoading || IsInputting)
                 return;
             ClearReveal();
             OnBetChange();
-            int currentBetStep = betCalulator.GetCurrentBetStep(InitialBet);
-            InitialBet = betCalulator.GetPreviousBetCoin(currentBetStep, DestinationAmount);
+            int currentBetStep = betCalculator.GetCurrentBetStep(InitialBet);
+            InitialBet = betCalculator.GetPreviousBetCoin(currentBetStep, DestinationAmount);
         }
         #endregion
 
@@ -1175,7 +1175,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         private async void Start()
         {
             // Check IsLoading
-            if (IsLoading || IsPlaying || IsInputing)
+            if (IsLoading || IsPlaying || IsInputting)
             {
                 return;
             }
@@ -1248,7 +1248,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         private async void Choose(string choice)
         {
             // Check IsLoading
-            if (IsLoading || IsNotPlaying || IsInputing)
+            if (IsLoading || IsNotPlaying || IsInputting)
             {
                 return;
             }
@@ -1339,7 +1339,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         private async void Take()
         {
             //Check IsLoading
-            if (IsLoading || IsNotPlaying || IsInputing)
+            if (IsLoading || IsNotPlaying || IsInputting)
             {
                 return;
             }
@@ -2169,7 +2169,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
             long outMinimumBet;
             long.TryParse(Container.Resolve<string>("MinimumBet"), out outMinimumBet);
             minimumBet = outMinimumBet;
-            betCalulator = Container.Resolve<BetCalulator>("BetCalulator");
+            betCalculator = Container.Resolve<BetCalculator>("BetCalculator");
             // Runs after the services and lists are created, because LoadStatistics uses both.
             // Poke makes the counters jump straight to their values on the first load.
             // LoadStatistics starts the timer (StatisticsTimer is still null here).

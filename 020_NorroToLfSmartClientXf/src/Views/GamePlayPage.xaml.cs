@@ -229,7 +229,7 @@ namespace NorroTo.Lf.SmartClient.Xf.Views
 				// The stored input is cleared on focus. The value typed afterwards is applied
 				// through ChangeInputInitialBet when focus leaves.
 				vm.InputBet = null;
-				vm.IsInputing = true;
+				vm.IsInputting = true;
 				vm.IsEnabledButton = false;
 			}
 		}
@@ -242,7 +242,7 @@ namespace NorroTo.Lf.SmartClient.Xf.Views
 				// This runs before the CanBetUp/CanBetDown flags are read below, so the arrow
 				// visibility reflects the stake that was just typed rather than the previous one.
 				vm.ChangeInputInitialBet();
-				vm.IsInputing = false;
+				vm.IsInputting = false;
 				vm.IsEnabledButton = true;
 				BetDownButton.IsVisible = vm.CanBetDown;
 				BetDownDisableButton.IsVisible = vm.CannotBetDown;

@@ -3,21 +3,21 @@ using System;
 namespace NorroTo.Core.SmartClient.Libs
 {
     /// <summary>
-    /// Bets grow in steps: step n is floor(Mutiplier^n * MinimumnBet), capped by MaximumnBet and by
+    /// Bets grow in steps: step n is floor(multiplier^n * minimumBet), capped by maximumBet and by
     /// the coins held.
     /// </summary>
-    public class BetCalulator
+    public class BetCalculator
     {
-        double Mutiplier;
-        long MinimumnBet;
-        long MaximumnBet;
+        double multiplier;
+        long minimumBet;
+        long maximumBet;
         /// <summary>
         /// Fractional coins are dropped; with a minimum of 10, 9.99 coins cannot play.
         /// </summary>
         public bool CanPlay(decimal totalCoins)
         {
             long creditMoney = (long)Math.Floor(totalCoins);
-            if (creditMoney <= 0 || creditMoney < MinimumnBet)
+            if (creditMoney <= 0 || creditMoney < minimumBet)
             {
                 return false;
             }
@@ -28,17 +28,17 @@ namespace NorroTo.Core.SmartClient.Libs
         /// </summary>
         public bool CanBetUp(decimal totalCoins, decimal initialBet, bool isNotPlaying)
         {
-            if (initialBet >= MaximumnBet)
+            if (initialBet >= maximumBet)
             {
                 return false;
             }
             return isNotPlaying && Math.Floor(totalCoins) > initialBet;
         }
-        public BetCalulator(double mutiplier, long minimumnBet, long maximumnBet)
+        public BetCalculator(double multiplier, long minimumBet, long maximumBet)
         {
-            this.Mutiplier = mutiplier;
-            this.MinimumnBet = minimumnBet;
-            this.MaximumnBet = maximumnBet;
+            this.multiplier = multiplier;
+            this.minimumBet = minimumBet;
+            this.maximumBet = maximumBet;
         }
         /// <summary>
         /// A negative step counts as step 0. With multiplier 2 and minimum 10, step 2 gives 10*2^3
@@ -51,14 +51,14 @@ namespace NorroTo.Core.SmartClient.Libs
                 currentStep = 0;
             }
             long creditMoney = (long)Math.Floor(totalCoins);
-            long result = (long)Math.Floor(Math.Pow(this.Mutiplier, currentStep + 1) * this.MinimumnBet);
+            long result = (long)Math.Floor(Math.Pow(this.multiplier, currentStep + 1) * this.minimumBet);
             // Over the maximum, the maximum is returned only when the coins cover it; otherwise
             // the coin check below applies.
-            if (result > this.MaximumnBet)
+            if (result > this.maximumBet)
             {
-                if (creditMoney >= this.MaximumnBet)
+                if (creditMoney >= this.maximumBet)
                 {
-                    return this.MaximumnBet;
+                    return this.maximumBet;
                 }
             }
             // Too few coins for the step gives every whole coin held.
@@ -73,14 +73,14 @@ namespace NorroTo.Core.SmartClient.Libs
             // At step 0 or below there is nothing lower than the minimum.
             if (currentStep <= 0)
             {
-                return this.MinimumnBet;
+                return this.minimumBet;
             }
             long creditMoney = (long)Math.Floor(totalCoins);
-            long result = (long)Math.Floor(Math.Pow(this.Mutiplier, currentStep - 1) * this.MinimumnBet);
+            long result = (long)Math.Floor(Math.Pow(this.multiplier, currentStep - 1) * this.minimumBet);
             // Falls back to the minimum, not to the coins, when the lower step cannot be paid.
             if (creditMoney < result)
             {
-                return this.MinimumnBet;
+                return this.minimumBet;
             }
             return result;
         }
@@ -92,7 +92,7 @@ namespace NorroTo.Core.SmartClient.Libs
         {
             long currentBet = (long)Math.Floor(iCurrentBet);
             int i = 0;
-            long r = MinimumnBet;
+            long r = minimumBet;
             if (r >= currentBet)
             {
                 return i;
@@ -102,7 +102,7 @@ namespace NorroTo.Core.SmartClient.Libs
             while (r < currentBet)
             {
                 i++;
-                r = (long)Math.Floor(Math.Pow(this.Mutiplier, i) * this.MinimumnBet);
+                r = (long)Math.Floor(Math.Pow(this.multiplier, i) * this.minimumBet);
             }
             if (i > 0)
             {
