@@ -141,7 +141,6 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
                     // on null.
                     var stringInfo = new StringInfo(ChangeWord(Index, this) as string);
                     var length = stringInfo.LengthInTextElements;
-                    var usedView = this;
                     var height = Height;
                     var width = Width;
                     // Text width is estimated at 6.41605 per text element, not measured.
@@ -149,7 +148,7 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
                     var wordSize = length * 6.41605;
                     var fontSize = 9.25;
                     var animation = new Animation();
-                    var animationDirection = SetDirectionStart(Direction, usedView, width, height, wordSize, fontSize);
+                    var animationDirection = SetDirectionStart(Direction, this, width, height, wordSize, fontSize);
                     animation.Add(0, 1, animationDirection);
                     uint max = 0;
                     // Duration in ms is the travel distance at 0.05 px per ms. Example: width 360
@@ -209,10 +208,10 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
         }
 
         /// <summary>
-        /// The caller passes the word width into fontSize and the font size into wordSize, so
-        /// horizontal runs end at minus the word width and vertical runs end at minus 9.25.
+        /// Horizontal runs end at minus the word width and vertical runs end at minus the font
+        /// size (9.25).
         /// </summary>
-        static Animation SetDirectionStart(MarqueeDirection direction, MarqueeView usedView, double width, double height, double fontSize, double wordSize)
+        static Animation SetDirectionStart(MarqueeDirection direction, MarqueeView usedView, double width, double height, double wordSize, double fontSize)
         {
             switch (direction)
             {
@@ -220,22 +219,22 @@ namespace NorroTo.Core.SmartClient.Xf.Libs
                     return new Animation((t) =>
                     {
                         usedView.Content.TranslationY = t;
-                    }, height, -wordSize, Easing.Linear);
+                    }, height, -fontSize, Easing.Linear);
                 case MarqueeDirection.UpToDown:
                     return new Animation((t) =>
                     {
                         usedView.Content.TranslationY = t;
-                    }, -wordSize, height, Easing.Linear);
+                    }, -fontSize, height, Easing.Linear);
                 case MarqueeDirection.RightToLeft:
                     return new Animation((t) =>
                     {
                         usedView.Content.TranslationX = t;
-                    }, width, -fontSize, Easing.Linear);
+                    }, width, -wordSize, Easing.Linear);
                 case MarqueeDirection.LeftToRight:
                     return new Animation((t) =>
                     {
                         usedView.Content.TranslationX = t;
-                    }, -fontSize, width, Easing.Linear);
+                    }, -wordSize, width, Easing.Linear);
             }
             return null;
         }

@@ -22,12 +22,12 @@ namespace NorroTo.Core.SmartClient.Xf.Views
         {
             base.OnAppearing();
             // A null or non-cart binding context gives null here, so no handlers are attached.
-            var viw = this.BindingContext as MyCartViewModel;
+            var vm = this.BindingContext as MyCartViewModel;
 
-            if (viw != null)
+            if (vm != null)
             {
-                viw.TransitionOut += Vm_TransitionOut;
-                viw.TransitionIn += Vm_TransitionIn;
+                vm.TransitionOut += Vm_TransitionOut;
+                vm.TransitionIn += Vm_TransitionIn;
             }
         }
 
@@ -35,12 +35,12 @@ namespace NorroTo.Core.SmartClient.Xf.Views
         {
             // Detaching from the current view model stops its transition events reaching this page
             // while hidden.
-            var viw = this.BindingContext as MyCartViewModel;
+            var vm = this.BindingContext as MyCartViewModel;
 
-            if (viw != null)
+            if (vm != null)
             {
-                viw.TransitionOut -= Vm_TransitionOut;
-                viw.TransitionIn -= Vm_TransitionIn;
+                vm.TransitionOut -= Vm_TransitionOut;
+                vm.TransitionIn -= Vm_TransitionIn;
             }
 
             base.OnDisappearing();
@@ -53,17 +53,17 @@ namespace NorroTo.Core.SmartClient.Xf.Views
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
-            var viw = this.BindingContext as MyCartViewModel;
+            var vm = this.BindingContext as MyCartViewModel;
 
-            if (viw != null)
+            if (vm != null)
             {
                 // Removing before adding leaves one subscription per event, and removing a handler
                 // that was never added does nothing.
-                viw.TransitionOut -= Vm_TransitionOut;
-                viw.TransitionOut += Vm_TransitionOut;
+                vm.TransitionOut -= Vm_TransitionOut;
+                vm.TransitionOut += Vm_TransitionOut;
 
-                viw.TransitionIn -= Vm_TransitionIn;
-                viw.TransitionIn += Vm_TransitionIn;
+                vm.TransitionIn -= Vm_TransitionIn;
+                vm.TransitionIn += Vm_TransitionIn;
             }
         }
     }

@@ -74,12 +74,12 @@ namespace NorroTo.Core.SmartClient.Xf.Views
 
     async void PartForm_OnSwipedLeft(object sender, EventArgs e)
         {
-            await PartL_To_Left();
+            await SlidePartROut();
         }
 
         async void PartForm_OnSwipedRight(object sender, EventArgs e)
         {
-            await PartR_To_Right();
+            await SlidePartRIn();
         }
 
         async void NickNameBorder_OnTouched(object sender, EventArgs e)
@@ -87,13 +87,13 @@ namespace NorroTo.Core.SmartClient.Xf.Views
             
         }
 
-        async Task PartL_To_Left()
+        async Task SlidePartROut()
         {
             // Returns once the one-second slide to x = 1000 finishes.
             await PartR.TranslateTo(1000, 0, 1000);
         }
 
-        async Task PartR_To_Right()
+        async Task SlidePartRIn()
         {
             // Moves PartR back to x = 0 over 1000 ms.
             await Task.Run(() => { PartR.TranslateTo(0, 0, 1000); });

@@ -63,20 +63,20 @@ namespace NorroTo.Core.SmartClient.Xf.Views
         }
 
         public async Task Vm_TransitionOut(object sender, EventArgs e) {
-            await PartL_To_Left();
+            await SlidePartROut();
         }
 
         public async Task Vm_TransitionIn(object sender, EventArgs e) {
-            await PartR_To_Right();
+            await SlidePartRIn();
         }
 
-        async Task PartL_To_Left()
+        async Task SlidePartROut()
         {
             // Returns once the one-second slide to x = 1000 finishes.
             await PartR.TranslateTo(1000, 0, 1000);
         }
 
-        async Task PartR_To_Right()
+        async Task SlidePartRIn()
         {
             // Moves PartR back to x = 0 over 1000 ms.
             await Task.Run(() => { PartR.TranslateTo(0, 0, 1000); });

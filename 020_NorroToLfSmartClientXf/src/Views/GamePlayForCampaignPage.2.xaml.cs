@@ -6,7 +6,7 @@ namespace NorroTo.Lf.SmartClient.Xf.Views
 {
 	public partial class GamePlayForCampaignPage : DefaultPage
 	{
-		private sealed partial class p
+		private sealed partial class PrizeRowTemplate
 		{
 			/// <summary>
 			/// Builds the cell for one prize row. Bindings expect Ordinal,

@@ -15,7 +15,7 @@ namespace NorroTo.Lf.SmartClient.Xf.Views
         {
             InitializeComponent();
             Ranking.ItemTemplate = new DataTemplate(LoadDataTemplate);
-            Prizes.ItemTemplate = new DataTemplate(new p().LoadDataTemplate);
+            Prizes.ItemTemplate = new DataTemplate(new PrizeRowTemplate().LoadDataTemplate);
         }
 
         protected override void OnBindingContextChanged()

@@ -12,7 +12,7 @@ namespace NorroTo.Lf.SmartClient.Xf.Views
         /// <summary>
         /// Moves PartR to X offset 1000 over 1000 ms; the animation task itself is not awaited.
         /// </summary>
-        public async Task OpenPartR()
+        public async Task SlidePartROut()
         {
             await Task.Run(() => { PartR.TranslateTo(1000, 0, 1000); });
         }
@@ -20,7 +20,7 @@ namespace NorroTo.Lf.SmartClient.Xf.Views
         /// <summary>
         /// Returns PartR to its layout position over one second.
         /// </summary>
-        public async Task ClosePartR()
+        public async Task SlidePartRIn()
         {
             await Task.Run(() => { PartR.TranslateTo(0, 0, 1000); });
         }

@@ -6,7 +6,7 @@ namespace NorroTo.Lf.SmartClient.Xf.Views
 {
 	public partial class StatisticsPage : DefaultPage
 	{
-		private sealed partial class af
+		private sealed partial class CampaignWinnerRowTemplate
 		{
 			/// <summary>
 			/// Builds one list row for a campaign result. It returns a new ViewCell on every call,

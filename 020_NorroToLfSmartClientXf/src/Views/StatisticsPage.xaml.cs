@@ -69,7 +69,7 @@ namespace NorroTo.Lf.SmartClient.Xf.Views
         public async Task Vm_TransitionIn(object sender, System.EventArgs e)
         {
             // PartR starts 1000 to the right (InitializeComponent); this slides it in.
-            await ClosePartR();
+            await SlidePartRIn();
         }
     }
 }
