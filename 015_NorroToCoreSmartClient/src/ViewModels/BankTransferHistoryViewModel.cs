@@ -45,7 +45,7 @@ using System.Collections.ObjectModel;
 
 		/// <summary>
 		/// A new collection is built from BankTransferHistories on every read, so clearing or
-		/// adding to it changes nothing. Bindings see new rows only when line 95 raises the change.
+		/// adding to it changes nothing. Bindings see new rows only when Search raises the change.
 		/// </summary>
 		public ObservableCollection<BankTransferHistoryDataViewModel> BankTransferHistoryList 
 			=> new ObservableCollection<BankTransferHistoryDataViewModel>(BankTransferHistories);
@@ -77,7 +77,7 @@ using System.Collections.ObjectModel;
 			try {
 				userDialogs.ShowLoading(Translate("ProgressDialog_Loading"));
 				// The service call runs on a worker thread, so the UI is not blocked. The rows are
-				// appended and the list is only published after the await, when line 95 raises the
+				// appended and the list is only published after the await, when RaisePropertyChanged raises the
 				// change.
 				var pageIndex = PageIndex;
 				var loaded = new List<BankTransferHistoryDataViewModel>();

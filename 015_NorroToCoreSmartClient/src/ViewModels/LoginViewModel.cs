@@ -333,10 +333,10 @@ namespace NorroTo.Core.SmartClient.ViewModels
             try
             {
                 var userToken = new UserProfileToken(token);
-                this.Container.RegisterInstance(typeof(UserProfileToken), (string)null, (object)userToken, new ContainerControlledLifetimeManager());
+                this.Container.RegisterInstance(typeof(UserProfileToken), null, userToken, new ContainerControlledLifetimeManager());
 
                 await Task.Run(() => userData = this.formAuthenticationService.GetCurrentUserProfile(true));
-                this.Container.RegisterInstance(typeof(UserProfile), (string)null, (object)userData, new ContainerControlledLifetimeManager());
+                this.Container.RegisterInstance(typeof(UserProfile), null, userData, new ContainerControlledLifetimeManager());
 
                 var settingProvider = this.Container.Resolve<Settings>("Settings");
 

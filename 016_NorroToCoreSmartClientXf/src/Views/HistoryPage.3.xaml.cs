@@ -247,7 +247,7 @@ namespace NorroTo.Core.SmartClient.Xf.Views
 
             DefaultConfirmButton btnDelTracking = new DefaultConfirmButton()
             {
-                Text = (string)((IMarkupExtension)new TranslateExtension() { Text = "History_Button_Tracking" }).ProvideValue(null)
+                Text = (string)new TranslateExtension() { Text = "History_Button_Tracking" }.ProvideValue(null)
             };
             // The button sits in column 6 (97*), between the empty spacer columns 5 and 7.
             Grid.SetColumn(btnDelTracking, 6);

@@ -186,7 +186,7 @@ namespace NorroTo.Core.SmartClient.Xf.Views
             var feeTitle = new Libs.FsLabel
             {
                 FsFontSize = (double)Resources["deliveryPriceFontSize"],
-                Text = (string)((IMarkupExtension)new Libs.TranslateExtension { Text = "MyCart_Label_Fee" }).ProvideValue(null),
+                Text = (string)new Libs.TranslateExtension { Text = "MyCart_Label_Fee" }.ProvideValue(null),
                 TextColor = Color.FromHex("#FFFFFF"),
                 Margin = new Thickness(0),
                 VerticalTextAlignment = TextAlignment.Center

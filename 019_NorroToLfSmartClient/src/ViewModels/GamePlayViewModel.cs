@@ -27,18 +27,18 @@ namespace NorroTo.Lf.SmartClient.ViewModels
     public class GamePlayViewModel : ViewModelBase
     {
 
-        #region *1* Fields
-        #region **1.1** BetCalular
+        #region Fields
+        #region BetCalculator
         private BetCalculator betCalculator;
         #endregion
 
-        #region **1.2** Service
+        #region Service
         public IPlayService PlayService { get; set; }
         public IPlayStatisticsService PlayStatisticsService { get; set; }
         public IPromotionMessageService PromotionMessageService { get; set; }
         #endregion
 
-        #region **1.3** DelegateCommand
+        #region DelegateCommand
         public DelegateCommand<string> SetDifficultyCommand { get; set; }
         public DelegateCommand BetUpCommand { get; set; }
         public DelegateCommand BetDownCommand { get; set; }
@@ -47,7 +47,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
 
         #endregion
 
-        #region **1.4** Game
+        #region Game
         private DifficultyType difficulty;
         private List<string> scrollList;
         private bool? is1CorrectStage1;
@@ -83,7 +83,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         private decimal initialBet;
         #endregion
 
-        #region **1.5** Statistics
+        #region Statistics
         private ObservableCollection<StatisticsItemViewModel> statisticList;
         private ObservableCollection<StatisticsItemViewModel> statisticListTemp;
         private int totalPlay;
@@ -91,7 +91,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
 
         #endregion
 
-        #region **1.6** Button
+        #region Button
         /// <summary>
         /// Check Enabled Button
         /// </summary>
@@ -101,7 +101,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
 
         #endregion
 
-        #region *2* Constructor
+        #region Constructor
         /// <summary>
         /// 
         /// </summary>
@@ -117,9 +117,9 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region *3* Event
+        #region Event
 
-        #region **3.1** Event
+        #region Event
 
         /// <summary>
         /// CorrectChoose
@@ -153,11 +153,11 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         #endregion
         #endregion
 
-        #region *4* Property
+        #region Property
       
-        #region **4.1** Property
+        #region Property
 
-        #region ***4.1.1** property
+        #region property
         /// <summary>
         /// Difficulty
         /// </summary>
@@ -894,7 +894,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
 
         #endregion
 
-        #region ***4.1.2** OnCorrectChoose
+        #region OnCorrectChoose
         /// <summary>
         /// OnCorrectChoose
         /// </summary>
@@ -909,7 +909,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.3** OnIncorrectChoose
+        #region OnIncorrectChoose
         /// <summary>
         /// OnIncorrectChoose
         /// </summary>
@@ -924,7 +924,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.4** OnTransitionLevelIn
+        #region OnTransitionLevelIn
         /// <summary>
         /// Transition Level In
         /// </summary>
@@ -938,7 +938,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.5** OnTransitionLevelOut
+        #region OnTransitionLevelOut
         /// <summary>
         /// Transition Level Out
         /// </summary>
@@ -952,7 +952,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.6** OnStartGame
+        #region OnStartGame
         /// <summary>
         /// On Start Game
         /// </summary>
@@ -966,7 +966,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.7** OnEndGame
+        #region OnEndGame
         /// <summary>
         /// On End Game
         /// </summary>
@@ -991,7 +991,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
             }
         }
 
-        #region ***4.1.8** SetDifficulty
+        #region SetDifficulty
         private void SetDifficulty(string difficulty)
         {
             // Difficulty cannot change during a game.
@@ -1022,7 +1022,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.9** ButtonTapped
+        #region ButtonTapped
         private void ButtonTapped()
         {
 
@@ -1039,14 +1039,14 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.10** CheckCanBetUp
+        #region CheckCanBetUp
         private bool CheckCanBetUp()
         {
             return betCalculator.CanBetUp(DestinationAmount, InitialBet, IsNotPlaying);
         }
         #endregion
 
-        #region ***4.1.11** BetUp
+        #region BetUp
         /// <summary>
         /// BetUp
         /// </summary>
@@ -1064,7 +1064,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.12** BetDown
+        #region BetDown
         /// <summary>
         /// BetDown
         /// </summary>
@@ -1079,7 +1079,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.13** Load
+        #region Load
         private void Load(PlayData data)
         {
             CampaignId = data.CampaignId;
@@ -1171,7 +1171,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.14** Start
+        #region Start
         private async void Start()
         {
             // Check IsLoading
@@ -1244,7 +1244,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.15** Choose
+        #region Choose
         private async void Choose(string choice)
         {
             // Check IsLoading
@@ -1335,7 +1335,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.16** Take
+        #region Take
         private async void Take()
         {
             //Check IsLoading
@@ -1402,7 +1402,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.17** InitPrize
+        #region InitPrize
         private async Task InitPrize()
         {
             IUserDialogs UserDialogs = Acr.UserDialogs.UserDialogs.Instance;
@@ -1465,7 +1465,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.18** ChangeInputInitialBet
+        #region ChangeInputInitialBet
 
         /// <summary>
         /// ChangeInputInitialBet
@@ -1514,7 +1514,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
             }
         #endregion
 
-        #region ***4.1.19** LoadStatistics
+        #region LoadStatistics
 
         /// <summary>
         /// LoadStatistics
@@ -1611,7 +1611,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.20** StartTimer
+        #region StartTimer
 
         /// <summary>
         /// StartTimer
@@ -1646,7 +1646,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.21** Change TotalPlay
+        #region Change TotalPlay
 
         /// <summary>
         /// Smooth change TotalPlay
@@ -1684,7 +1684,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
 
         #endregion
 
-        #region ***4.1.22** Change TotalPrize
+        #region Change TotalPrize
 
         /// <summary>
         /// Smooth change TotalPrize
@@ -1720,7 +1720,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
 
         #endregion
 
-        #region ***4.1.23** Change PlayStatistics
+        #region Change PlayStatistics
 
         /// <summary>
         /// Smooth change PlayStatistics
@@ -1770,7 +1770,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
             }
         }
         #endregion
-        #region ***4.1.24** CompareVMData
+        #region CompareVMData
 
         /// <summary>
         /// Compare with the older data
@@ -1820,7 +1820,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.25** StopTimer
+        #region StopTimer
 
         /// <summary>
         /// Stops timer without redefinition of statistic timer to zero
@@ -1845,7 +1845,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.26** ConvertToPlayStatistics
+        #region ConvertToPlayStatistics
 
         /// <summary>
         /// Convert StatisticsItemViewModel to PlayStatistics
@@ -1881,7 +1881,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.27** CreateStatisticsVMData
+        #region CreateStatisticsVMData
 
         /// <summary>
         /// Convert from PlayStatistics to StatisticsItemViewModel
@@ -1919,7 +1919,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.28** ClearReveal
+        #region ClearReveal
 
         /// <summary>
         /// ClearReveal
@@ -1950,7 +1950,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.29** ChangeScrollList
+        #region ChangeScrollList
 
         /// <summary>
         /// ScrollList
@@ -1996,7 +1996,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.30** OnNavigatedTo
+        #region OnNavigatedTo
 
         public async override void OnNavigatedTo(NavigationParameters parameters)
         {
@@ -2062,7 +2062,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.31** OnNavigatingTo
+        #region OnNavigatingTo
         // Note  : cannot start async in onnavigatedto > call timer in onnavigagingto instead
         public override void OnNavigatingTo(NavigationParameters parameters)
         {
@@ -2080,7 +2080,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.32** OnNavigatedFrom
+        #region OnNavigatedFrom
         public override void OnNavigatedFrom(NavigationParameters parameters)
         {
             base.OnNavigatedFrom(parameters);
@@ -2092,7 +2092,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.33** Navigate - override
+        #region Navigate - override
         /// <summary>
         /// Override
         /// Navigate
@@ -2107,7 +2107,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.34** NavigateWithParams - override
+        #region NavigateWithParams - override
         /// <summary>
         /// Navigate With Params
         /// </summary>
@@ -2121,7 +2121,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
         #endregion
 
-        #region ***4.1.35** NavigateToBackPage - override
+        #region NavigateToBackPage - override
         /// <summary>
         /// Navigate To Back Page
         /// </summary>
@@ -2138,9 +2138,9 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         #endregion
         #endregion
 
-        #region *5* Method
+        #region Method
 
-        #region **5.1** Initial
+        #region Initial
 
         /// <summary>
         /// Initial

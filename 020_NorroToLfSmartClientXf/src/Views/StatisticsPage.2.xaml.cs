@@ -17,7 +17,7 @@ namespace NorroTo.Lf.SmartClient.Xf.Views
         /// </summary>
         private void InitializeComponent()
         {
-            Func<string, string> translate = key => (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            Func<string, string> translate = key => (string)new TranslateExtension { Text = key }.ProvideValue(null);
             Func<double, GridLength> star = value => new GridLength(value, GridUnitType.Star);
             Color tableHeaderBackground = Color.FromHex("#051C26");
             Color listBackground = Color.FromHex("#A6051C26");
@@ -204,7 +204,7 @@ namespace NorroTo.Lf.SmartClient.Xf.Views
             campaignContent.Children.Add(campaignTableHeaderFrame);
             var campaignList = new ListView();
             configureList(campaignList, "CampaignWinnerList");
-            campaignList.ItemTemplate = new DataTemplate(new af().LoadDataTemplate);
+            campaignList.ItemTemplate = new DataTemplate(new CampaignWinnerRowTemplate().LoadDataTemplate);
             campaignContent.Children.Add(campaignList);
             campaignTab.Children.Add(campaignContent);
             tabDetails.Children.Add(campaignTab);
