@@ -13,7 +13,7 @@ namespace NorroTo.Core.SmartClient.Xf.Views
         public HistoryPage()
         {
             InitializeComponent();
-            // The rows are built in code (HistoryPage.3 and .4).
+            // The rows are built in code (HistoryPage.PurchaseRowTemplate and .TransactionRowTemplate).
             PurchaseList.ItemTemplate = new DataTemplate(LoadDataTemplate);
             TransactionList.ItemTemplate = new DataTemplate(new HistoryItemTemplate().LoadDataTemplate);
         }

@@ -13,7 +13,7 @@ namespace NorroTo.Core.SmartClient.Xf.Views
 		public MyCartPage()
 		{
 			InitializeComponent();
-			// The rows are built in code (MyCartPage.4 and .5).
+			// The rows are built in code (MyCartPage.CartRowTemplate and .AddressCellTemplate).
 			CartList.ItemTemplate = new DataTemplate(LoadDataTemplate);
 			AddressList.ItemTemplate = new DataTemplate(CreateAddressCell);
 		}
