@@ -7,7 +7,7 @@ namespace NorroTo.Tests
 {
     public class ContractTests
     {
-        // Every contract that a client in 014 or 018 implements must load as a WCF contract.
+        // Every contract that a client in NorroTo.Core.ServiceClient or NorroTo.Lf.ServiceClient implements must load as a WCF contract.
         [Theory]
         [InlineData(typeof(VeldeLin.Core.AppServiceContract.IFormAuthenticationService))]
         [InlineData(typeof(VeldeLin.En.AppServiceContract.IBankService))]

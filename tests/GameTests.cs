@@ -12,7 +12,7 @@ namespace NorroTo.Tests
     // draws with seed 1, so each pick below always has the same outcome.
     public class GameTests
     {
-        // 019's resx (Thai): Gameplay_Button_Take, Popup_CampaignList_Congratulations_Label,
+        // NorroTo.Lf.SmartClient's resx (Thai): Gameplay_Button_Take, Popup_CampaignList_Congratulations_Label,
         // Popup_GPforCampaign_CampaignTimeUp_Label.
         const string Take = "เอาเลย", Congratulations = "แสดงความยินดี", TimeUp = "เวลาแคมเปญหมดแล้ว";
 

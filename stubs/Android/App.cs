@@ -1,5 +1,5 @@
 // Stand-in for Mono.Android's Android.App: activities, services, the application context, the
-// manifest attributes, notifications and the activity manager, as part 011 uses them.
+// manifest attributes, notifications and the activity manager, as NorroTo.App.Droid uses them.
 // AndroidSystem plays the system's side: it runs activity lifecycles, starts services and keeps
 // posted notifications, on the app's main thread.
 using System;

@@ -1,5 +1,5 @@
 // Stand-in for Mono.Android's Android.Content (with .PM and .Res): contexts, intents, broadcast
-// receivers, resources and assets, the clipboard, as part 011 uses them. The screen is a landscape phone of
+// receivers, resources and assets, the clipboard, as NorroTo.App.Droid uses them. The screen is a landscape phone of
 // 1920x1080 pixels at density 3; assets are the files of the Assets folder beside the running program.
 using System;
 using System.Collections.Generic;

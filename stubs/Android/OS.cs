@@ -1,4 +1,4 @@
-// Stand-in for the rest of Mono.Android that part 011 uses: Android.OS, .Runtime, .Util, .Net,
+// Stand-in for the rest of Mono.Android that NorroTo.App.Droid uses: Android.OS, .Runtime, .Util, .Net,
 // .Views, .Media, .Graphics, .Gms.Common and Java.Lang/.IO/.Security/.Text. Bundles hold values,
 // MediaPlayer keeps whether it plays (no sound), Java streams and digests do their work.
 using System;
@@ -225,7 +225,7 @@ namespace Android.Graphics.Drawables
 
 namespace Android.Gms.Common
 {
-    // Google Play services' status codes; part 011 only imports the namespace.
+    // Google Play services' status codes; NorroTo.App.Droid only imports the namespace.
     public static class ConnectionResult
     {
         public const int Success = 0;
@@ -307,6 +307,6 @@ namespace Java.Security
 
 namespace Java.Text
 {
-    // Java's text formats; part 011 only imports the namespace.
+    // Java's text formats; NorroTo.App.Droid only imports the namespace.
     public abstract class Format { }
 }

@@ -1,4 +1,4 @@
-// Stand-ins for the Android libraries part 011 uses besides Mono.Android: the support library
+// Stand-ins for the Android libraries NorroTo.App.Droid uses besides Mono.Android: the support library
 // (ContextCompat, NotificationCompat), ShortcutBadger, Firebase (app, instance id, messaging) and
 // the Facebook SDK (sign-in). They keep what a caller reads back: the badge count, the subscribed
 // topics, the posted notification, the signed-in Facebook user. Facebook sign-in is a plain

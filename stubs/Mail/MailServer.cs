@@ -1,4 +1,4 @@
-// Stand-in for the mail server the app's error reports go to (011 MainActivity.SendErrorMail): an
+// Stand-in for the mail server the app's error reports go to (NorroTo.App.Droid MainActivity.SendErrorMail): an
 // SMTP server on 127.0.0.1 that takes STARTTLS with a certificate it makes at start, signs in the
 // one account it holds (the error reporter's, as SendErrorMail gives it) and prints each mail it
 // receives: from, to, subject and the first line of the body.
