@@ -79,8 +79,8 @@ namespace NorroTo.Core.SmartClient.Service
 
             // Order matters: the session token is registered first, then the profile is fetched.
             // SetupNotification later resolves a UserProfile from the container.
-            var tokenmodel = FormAuthenticationService.LoginWithToken(profileData.Token, profileData.AuthType);
-            Container.RegisterInstance(new Fs.SmartClient.Client.UserProfileToken(tokenmodel.Token));
+            var loginResult = FormAuthenticationService.LoginWithToken(profileData.Token, profileData.AuthType);
+            Container.RegisterInstance(new Fs.SmartClient.Client.UserProfileToken(loginResult.Token));
             var userProfile = FormAuthenticationService.GetCurrentUserProfile(true);
             Container.RegisterInstance(userProfile);
 

@@ -180,8 +180,8 @@ namespace NorroTo.Core.SmartClient.ViewModels
                 // OuId is a registered string; the Guid constructor throws on an invalid value,
                 // and the general handler below catches that.
                 var ouId = new Guid(Container.Resolve<string>("OuId"));
-                var temp = await Task.Run(() => DepositService.GetOuBankAccount(new OuBankAccountCriteria { OuId = ouId }));
-                this.OuBankList = new ObservableCollection<OuBankAccountDisplayData>(temp);
+                var ouBankAccounts = await Task.Run(() => DepositService.GetOuBankAccount(new OuBankAccountCriteria { OuId = ouId }));
+                this.OuBankList = new ObservableCollection<OuBankAccountDisplayData>(ouBankAccounts);
                 // Prefills the sender's bank details from the saved account; if none is returned
                 // the fields stay empty for the user to fill in.
                 var userBankAccount = await Task.Run(() => DepositService.GetCurrentUserBankAccount());

@@ -133,8 +133,7 @@ namespace NorroTo.Core.SmartClient.ViewModels
                         {
                             if (item != null)
                             {
-                                var a = CreateMessageItemVM(item);
-                                Messages.Add(a);
+                                Messages.Add(CreateMessageItemVM(item));
                             }
                         }
 

@@ -82,9 +82,9 @@ namespace NorroTo.Core.SmartClient.ViewModels
             }
             catch (Exception ex)
             {
-                var classMail = DependencyService.Get<ISendMailService>();
-                if (classMail != null)
-                    classMail.Send(ex.ToString());
+                var sendMailService = DependencyService.Get<ISendMailService>();
+                if (sendMailService != null)
+                    sendMailService.Send(ex.ToString());
             }
             finally
             {
@@ -278,9 +278,9 @@ namespace NorroTo.Core.SmartClient.ViewModels
             }
             catch (Exception e)
             {
-                var classMail = DependencyService.Get<ISendMailService>();
-                if (classMail != null)
-                    classMail.Send(e.ToString());
+                var sendMailService = DependencyService.Get<ISendMailService>();
+                if (sendMailService != null)
+                    sendMailService.Send(e.ToString());
             }
         }
         public void Checkout()
@@ -422,9 +422,9 @@ namespace NorroTo.Core.SmartClient.ViewModels
             {
                 // This branch, like the login, endpoint and XML branches, resets IsCheckout. The
                 // DataValidation branch resets it through its popup.
-                var classMail = DependencyService.Get<ISendMailService>();
-                if (classMail != null)
-                    classMail.Send(ex.ToString());
+                var sendMailService = DependencyService.Get<ISendMailService>();
+                if (sendMailService != null)
+                    sendMailService.Send(ex.ToString());
                 IsCheckout = false;
             }
             finally

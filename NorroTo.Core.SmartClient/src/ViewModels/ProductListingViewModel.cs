@@ -342,10 +342,10 @@ namespace NorroTo.Core.SmartClient.ViewModels
             catch (Exception ex)
             {
                 // Send Email
-                var loadProductListService = Xamarin.Forms.DependencyService.Get<ISendMailService>(Xamarin.Forms.DependencyFetchTarget.GlobalInstance);
-                if (loadProductListService != null)
+                var sendMailService = Xamarin.Forms.DependencyService.Get<ISendMailService>(Xamarin.Forms.DependencyFetchTarget.GlobalInstance);
+                if (sendMailService != null)
                 {
-                    loadProductListService.Send(ex.ToString());
+                    sendMailService.Send(ex.ToString());
                 }
             }
             finally
@@ -482,10 +482,10 @@ namespace NorroTo.Core.SmartClient.ViewModels
             catch (Exception ex)
             {
                 // Send Email
-                var countlService = Xamarin.Forms.DependencyService.Get<ISendMailService>(Xamarin.Forms.DependencyFetchTarget.GlobalInstance);
-                if (countlService != null)
+                var sendMailService = Xamarin.Forms.DependencyService.Get<ISendMailService>(Xamarin.Forms.DependencyFetchTarget.GlobalInstance);
+                if (sendMailService != null)
                 {
-                    countlService.Send(ex.ToString());
+                    sendMailService.Send(ex.ToString());
                 }
                 return 0;
             }

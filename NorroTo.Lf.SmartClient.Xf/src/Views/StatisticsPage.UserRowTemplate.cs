@@ -20,24 +20,16 @@ namespace NorroTo.Lf.SmartClient.Xf.Views
                     ColumnSpacing = 0d,
                     RowSpacing = 0d
                 };
-                rowGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(3.6, GridUnitType.Star) });
-                rowGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(22.1, GridUnitType.Star) });
-                rowGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1.3, GridUnitType.Star) });
-                rowGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(14.8, GridUnitType.Star) });
-                rowGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(5.3, GridUnitType.Star) });
-                rowGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(14.8, GridUnitType.Star) });
-                rowGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(6.6, GridUnitType.Star) });
-                rowGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(8.1, GridUnitType.Star) });
-                rowGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(6.7, GridUnitType.Star) });
-                rowGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(3.8, GridUnitType.Star) });
-                rowGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(12.8, GridUnitType.Star) });
+                foreach (var width in StatisticsColumnWidths)
+                {
+                    rowGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(width, GridUnitType.Star) });
+                }
                 // The five row heights add up to 49.206 stars. They exist only to size the
                 // difficulty icons, because every label spans all five rows.
-                rowGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(13.373, GridUnitType.Star) });
-                rowGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(5, GridUnitType.Star) });
-                rowGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(13, GridUnitType.Star) });
-                rowGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(5, GridUnitType.Star) });
-                rowGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(12.833, GridUnitType.Star) });
+                foreach (var height in StatisticsRowHeights)
+                {
+                    rowGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(height, GridUnitType.Star) });
+                }
 
                 // Only odd columns (1, 3, 5, 7, 9) hold content; the even columns are spacers. The
                 // star widths add up to 99.9, so each one is about a percentage of the row width.

@@ -1222,13 +1222,13 @@ namespace NorroTo.Lf.SmartClient.ViewModels
             }
             catch (Exception ex)
             {
-                var errorSendError = DependencyService.Get<ISendMailService>();
+                var sendMailService = DependencyService.Get<ISendMailService>();
 
             // store send error
-            if (errorSendError != null)
+            if (sendMailService != null)
 
             {
-                    errorSendError.Send(ex.ToString());
+                    sendMailService.Send(ex.ToString());
                 }
                 OnEndGame();
             }
@@ -1319,13 +1319,13 @@ namespace NorroTo.Lf.SmartClient.ViewModels
             }
             catch (Exception ex)
             {
-                var errorSendError = DependencyService.Get<ISendMailService>();
+                var sendMailService = DependencyService.Get<ISendMailService>();
 
             // store send error
-            if (errorSendError != null)
+            if (sendMailService != null)
 
             {
-                    errorSendError.Send(ex.ToString());
+                    sendMailService.Send(ex.ToString());
                 }
             }
             finally
@@ -1386,13 +1386,13 @@ namespace NorroTo.Lf.SmartClient.ViewModels
             }
             catch (Exception ex)
             {
-                var errorSendError = DependencyService.Get<ISendMailService>();
+                var sendMailService = DependencyService.Get<ISendMailService>();
 
                 // store send error
-                if (errorSendError != null)
+                if (sendMailService != null)
 
                 {
-                    errorSendError.Send(ex.ToString());
+                    sendMailService.Send(ex.ToString());
                 }
             }
             finally
@@ -1449,13 +1449,13 @@ namespace NorroTo.Lf.SmartClient.ViewModels
             }
             catch (Exception ex)
             {
-                var errorSendError = DependencyService.Get<ISendMailService>();
+                var sendMailService = DependencyService.Get<ISendMailService>();
 
                 // store send error
-                if (errorSendError != null)
+                if (sendMailService != null)
 
                 {
-                    errorSendError.Send(ex.ToString());
+                    sendMailService.Send(ex.ToString());
                 }
             }
             finally
@@ -1564,12 +1564,12 @@ namespace NorroTo.Lf.SmartClient.ViewModels
             }
             catch (Exception ex)
             {
-                var errorSendError = DependencyService.Get<ISendMailService>();
+                var sendMailService = DependencyService.Get<ISendMailService>();
 
-                if (errorSendError != null)
+                if (sendMailService != null)
 
                 {
-                    errorSendError.Send(ex.ToString());
+                    sendMailService.Send(ex.ToString());
                 }
                 if (StatisticsTimer != null)
                 {
@@ -1984,13 +1984,13 @@ namespace NorroTo.Lf.SmartClient.ViewModels
             }
             catch (Exception ex)
             {
-                var errorSendError = DependencyService.Get<ISendMailService>();
+                var sendMailService = DependencyService.Get<ISendMailService>();
 
                 // store send error
-                if (errorSendError != null)
+                if (sendMailService != null)
 
                 {
-                    errorSendError.Send(ex.ToString());
+                    sendMailService.Send(ex.ToString());
                 }
             }
         }
@@ -2050,13 +2050,13 @@ namespace NorroTo.Lf.SmartClient.ViewModels
             }
             catch (Exception ex)
             {
-                var errorSendError = DependencyService.Get<ISendMailService>();
+                var sendMailService = DependencyService.Get<ISendMailService>();
 
                 // store send error
-                if (errorSendError != null)
+                if (sendMailService != null)
 
                 {
-                    errorSendError.Send(ex.ToString());
+                    sendMailService.Send(ex.ToString());
                 }
             }
         }
