@@ -107,6 +107,8 @@ namespace NorroTo.Tests
                 Assert.True(app.WaitFor("# page GameSelectPage"), app.Screen());
                 app.Tap("newluckyfarmpanel.png");
                 Assert.True(app.WaitFor("# page GamePlayPage"), app.Screen());
+                app.Type("entry:", "99999");
+                Assert.Contains("entry: 1000", app.Screen()); // the maximum, capped by the coins
                 app.Type("entry:", "1000");
                 app.Tap("tap: Play");
                 app.Tap("treestage1.png | 1"); // the bad plant

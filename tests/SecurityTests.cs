@@ -3,6 +3,7 @@ using System.Linq;
 using System.Resources;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading;
 using AndroidLauncher;
 using NorroTo.App.Droid.Service;
 using NorroTo.Core.SmartClient.ViewModels;
@@ -168,6 +169,13 @@ namespace NorroTo.Tests
                 See(app, "# popup PasswordPopup");
                 app.Tap("ic_close_white.png");
                 Assert.DoesNotContain("# popup", app.Screen());
+                // A nickname the server cannot take shows the error and stays in edit mode.
+                session.Server.Dispose();
+                app.Tap("tap: EDIT");
+                app.Type("entry: Mali", "Malai");
+                See(app, T("Popup_InternetConnectionSignalError_Label"));
+                Assert.Contains("entry: Malai", app.Screen());
+                Assert.Empty(app.Errors);
             }
         }
 
@@ -176,6 +184,7 @@ namespace NorroTo.Tests
         {
             using (var session = new AppSession("2000"))
             {
+                ShopTests.AddAddress(ShopTests.Player(session), "Home");
                 var app = OpenProfile(session);
                 app.Tap("tap: OFF");
                 See(app, "# popup PasswordPopup");
@@ -183,6 +192,14 @@ namespace NorroTo.Tests
                 Pin(app, "123456");
                 See(app, T("Popup_SecuritySelect_CreatePassword_Label_PasswordSaved"));
                 app.Tap("tap: OK");
+                // A cancelled turn-off leaves nothing behind for the next popup's OK.
+                app.Tap("tap: ON");
+                app.Tap("tap: CANCEL");
+                app.Tap("button: Delete");
+                app.Tap("tap: OK");
+                Assert.True(SpinWait.SpinUntil(() => !app.Screen().Contains("1 Silom Road"), 10000), app.Screen());
+                Assert.Contains("tap: ON", app.Screen());
+                Assert.True(session.Server.State.Users.Single(u => u.FacebookId == "2000").IsEnablePin);
                 app.Tap("tap: ON");
                 See(app, T("Popup_Profile_AutoPinInActive"));
                 app.Tap("tap: OK");
@@ -196,6 +213,15 @@ namespace NorroTo.Tests
                 app.Tap("tap: OFF");
                 See(app, "tap: ON");
                 Assert.DoesNotContain("# popup", app.Screen());
+                // Turning it on with the server down shows the error and leaves it off.
+                app.Tap("tap: ON");
+                app.Tap("tap: OK");
+                See(app, "tap: OFF");
+                session.Server.Dispose();
+                app.Tap("tap: OFF");
+                See(app, T("Popup_InternetConnectionSignalError_Label"));
+                Assert.Contains("tap: OFF", app.Screen());
+                Assert.Empty(app.Errors);
             }
         }
 

@@ -65,7 +65,7 @@ namespace NorroTo.Tests
 
         // The player's services as the app builds them, logged in on the server directly: what the
         // player did before (addresses, purchases) is set up through them.
-        static IUnityContainer Player(AppSession session)
+        internal static IUnityContainer Player(AppSession session)
         {
             var c = new UnityContainer();
             c.RegisterInstance("BaseUrl", session.BaseUrl);
@@ -80,7 +80,7 @@ namespace NorroTo.Tests
             return c;
         }
 
-        static void AddAddress(IUnityContainer player, string name, bool active = true) =>
+        internal static void AddAddress(IUnityContainer player, string name, bool active = true) =>
             player.Resolve<IBusinessEntityAddressService>().AddBusinessEntityDeliveryAddress(new BusinessEntityDeliveryAddressUpdateRequest
             {
                 Name = name, Address = "1 Silom Road", Remark = "Malee", ZipCode = "10500", TelNo = "0812345678", IsActive = active,

@@ -261,8 +261,9 @@ namespace NorroTo.Core.SmartClient.ViewModels
 
         private void DeleteAddress(BusinessEntityDeliveryAddressUpdateRequest beDeliveryAddressData)
         {
-            // The handler is removed before it is added, so a cancelled popup leaves no second copy.
-            AgreePopupEvent -= new Func<object, EventArgs, Task>(toDeleteAddress);
+            // The invocation list is cleared first, as in SetEnablePin, so that a handler left by a
+            // cancelled popup (a delete, or turning the auto PIN off) cannot fire on this one.
+            AgreePopupEvent = null;
             AgreePopupEvent += new Func<object, EventArgs, Task>(toDeleteAddress);
             // The address goes along as the popup's parameters and comes back through sender in
             // toDeleteAddress. This is how the handler knows which address to remove.
@@ -342,9 +343,32 @@ namespace NorroTo.Core.SmartClient.ViewModels
                 }
                 else
                 {
-                    // The update runs on the calling thread and is not in a try block, so a
-                    // service fault leaves edit mode switched on.
-                    userProfileService.UpdatePlayerName(nickName);
+                    // The update runs on the calling thread. A failure shows its popup and
+                    // leaves edit mode switched on.
+                    try
+                    {
+                        userProfileService.UpdatePlayerName(nickName);
+                    }
+                    catch (FaultException<DataValidationException> fex)
+                    {
+                        DisplayPopup(Translate("Popup_Label_Warning"), fex.Detail.Message, Translate("Popup_Button_OK"));
+                        return;
+                    }
+                    catch (FaultException<UserNotLoginException>)
+                    {
+                        UserNotLogin();
+                        return;
+                    }
+                    catch (EndpointNotFoundException)
+                    {
+                        InternetFailed(false);
+                        return;
+                    }
+                    catch (Exception)
+                    {
+                        ConnectionServerError(false);
+                        return;
+                    }
                 }
             }
             else
@@ -385,17 +409,35 @@ namespace NorroTo.Core.SmartClient.ViewModels
             {
                 if (HasPin())
                 {
-                    // The server flag is set before local state changes. If the call throws, the
-                    // async void method ends without updating IsEnablePin, the timer or the
-                    // container.
-                    await Task.Run(() => { userProfileService.SetEnableAutoPin(true); });
-                    IsEnablePin = true;
-                    securityPinService.CreateTimer();
-                    securityPinService.ResetTimer();
-                    RegisterPopupEvent();
-                    // The new value is registered again as a container singleton so later resolves
-                    // of "IsEnablePin" see it. The constructor reads this key.
-                    Container.RegisterInstance(typeof(bool),"IsEnablePin", IsEnablePin, new ContainerControlledLifetimeManager());
+                    // The server flag is set before local state changes. If the call fails, its
+                    // popup shows and IsEnablePin, the timer and the container stay as they were.
+                    try
+                    {
+                        await Task.Run(() => { userProfileService.SetEnableAutoPin(true); });
+                        IsEnablePin = true;
+                        securityPinService.CreateTimer();
+                        securityPinService.ResetTimer();
+                        RegisterPopupEvent();
+                        // The new value is registered again as a container singleton so later resolves
+                        // of "IsEnablePin" see it. The constructor reads this key.
+                        Container.RegisterInstance(typeof(bool),"IsEnablePin", IsEnablePin, new ContainerControlledLifetimeManager());
+                    }
+                    catch (FaultException<DataValidationException> fex)
+                    {
+                        DisplayPopup(Translate("Popup_Label_Warning"), fex.Detail.Message, Translate("Popup_Button_OK"));
+                    }
+                    catch (FaultException<UserNotLoginException>)
+                    {
+                        UserNotLogin();
+                    }
+                    catch (EndpointNotFoundException)
+                    {
+                        InternetFailed(false);
+                    }
+                    catch (Exception)
+                    {
+                        ConnectionServerError(false);
+                    }
                 }
                 else
                 {

@@ -1269,7 +1269,7 @@ namespace NorroTo.Lf.SmartClient.ViewModels
                     if (data.Status == PlayStatus.Win || data.Status == PlayStatus.Lose)
                     {
                         PlaySoundEffect(data.Status == PlayStatus.Win ? SoundEffectList.Correct : SoundEffectList.Incorrect);
-                        await OnIncorrectChoose(index);
+                        await (data.Status == PlayStatus.Win ? OnCorrectChoose(index) : OnIncorrectChoose(index));
 
                         // Load runs before OnEndGame so that listeners see the final status and
                         // prizes; the wallet is refreshed first, as a won prize is paid.
@@ -1488,7 +1488,8 @@ namespace NorroTo.Lf.SmartClient.ViewModels
             }
             else if (InputBet >= maximumBet)
             {
-                InputBet = maximumBet;
+                // The maximum is capped by the wallet too.
+                InputBet = Math.Min(maximumBet, DestinationAmount);
             }
             else if (InputBet < maximumBet && InputBet >= minimumBet)
             {

@@ -110,16 +110,15 @@ namespace NorroTo.Lf.SmartClient.ViewModels
         }
 
         /// <summary>
-        /// This is async void, so OnNavigatedTo continues without waiting for it. Exceptions from
-        /// the loaders are handled inside each one, not here.
+        /// OnNavigatedTo continues without waiting for the loaders. Exceptions from the loaders
+        /// are handled inside each one, not here.
         /// </summary>
-        private async void LazyLoading()
+        private void LazyLoading()
         {
-            // All three loaders start from one background task. Each one is async void and returns
-            // at its first await, so their service calls overlap and they share the same loading
-            // dialog and lists. Whichever finishes first may have its items cleared by another
-            // loader that runs later.
-            await System.Threading.Tasks.Task.Run(() =>
+            // All three loaders start on the UI thread. Each one is async void and returns at its
+            // first await, so their service calls overlap, but each clears the lists before any of
+            // them resumes, and each resumes on the UI thread to fill its own list.
+            Device.BeginInvokeOnMainThread(() =>
             {
                 // load statistics data
                 LoadUserStatistics();
@@ -253,9 +252,9 @@ namespace NorroTo.Lf.SmartClient.ViewModels
                 if (this.UserStatisticsList.Count() > 0)
                 {
                     PageIndex = 0;
-                    // This clears a copy that is thrown away once the line ends. Only PageIndex is
-                    // actually reset here; the rows in UserStatisticsList2 stay.
-                    this.UserStatisticsList.Clear();
+                    // The backing list is cleared, as UserStatisticsList only returns a copy, so
+                    // paging starts over with PageIndex.
+                    this.UserStatisticsList2.Clear();
                 }
 
                 // clear previous items
@@ -337,9 +336,8 @@ namespace NorroTo.Lf.SmartClient.ViewModels
                 if (this.UserStatisticsList.Count() > 0)
                 {
                     PageIndex = 0;
-                    // As in the jackpot loader, this clears a copy built by the getter.
-                    // UserStatisticsList2 keeps its rows, and only PageIndex goes back to 0.
-                    this.UserStatisticsList.Clear();
+                    // As in the jackpot loader, the backing list is cleared with PageIndex.
+                    this.UserStatisticsList2.Clear();
                 }
 
                 // clear previous items
